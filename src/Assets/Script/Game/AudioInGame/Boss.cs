@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Boss : MonoBehaviour {
+
+    public RectTransform bossIdle;
+
+
+    public Boss()
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TreasureChest : MonoBehaviour
+{
+    public enum Type
+    {
+        Bomb,
+        Stripe,
+        ColorSwap,
+        MagicBall
+
+    }
+    public Type treasureType;
+    public int levelNo;
+}

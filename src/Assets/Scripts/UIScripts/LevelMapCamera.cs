@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelMapCamera : MonoBehaviour
+{
+public int minZoom;
+public int maxZoom;
+}

@@ -1,0 +1,292 @@
+using UnityEngine;
+
+public partial class GameManager : MonoBehaviour
+{
+	/*
+	 * Find how many matches are there to be cleared so that
+	 * hint can be shown.
+	 */
+
+	void calculateHints () 
+	{
+		int matchDataIndex = 1;
+
+		for (int i = 0; i < LevelData.noOfPartitions; i++) {
+			int colNum = columnOnTop + matchDataIndex - i;
+			
+			if (colNum >= LevelData.noOfPartitions) {
+				colNum -= LevelData.noOfPartitions;
+			}
+			if (colNum < 0) {
+				colNum += LevelData.noOfPartitions;
+			}
+			
+			int pickFromCol = colNum;
+
+			if(LevelData.rowLockingOn && rowLocked[pickFromCol])
+				continue;//if  row is locked this shud be ignored
+
+			GameObject[,] tempCubes = new GameObject[LevelData.noOfPartitions, LevelData.noOfRows];
+			
+			//assign all current values to our temp array
+			for (int a = 0; a < LevelData.noOfPartitions; a++) {
+				for (int b = 0; b < LevelData.noOfRows; b++) {
+					tempCubes [a, b] = cubes [a, b];
+				}
+			}
+			
+			int t1 = 0;
+			
+			for (int k = 0; k < LevelData.noOfCubeRows; k++) {
+				if (cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
+				    cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
+				    cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
+					t1 = k;
+					break;
+				}
+			}
+			
+			int[] temp = new int[LevelData.noOfRows];
+			int[] temp2 = new int[LevelData.noOfRows];
+			
+			int r = pickFromCol;
+			
+			for (int j = 0; j < LevelData.noOfRows; j++) {
+				if (cubes[r,j].GetComponent<Cube>().isCaged || cubes[r,j].GetComponent<Cube>().cubeType == Cube.Type.Concrete) {
+					
+					int value1, value2;
+					
+					if (r == 0) {
+						value2 = LevelData.noOfPartitions - 1;
+					} else {
+						value2 = r - 1;
+					}
+					
+					if (r == LevelData.noOfPartitions - 1) {
+						value1 = 0;
+					} else {
+						value1 = r + 1;
+					}
+					
+					if (!cubes[value2,j].GetComponent<Cube>().isCaged && cubes[value2,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
+						r = value2;
+					} else if (!cubes[value1,j].GetComponent<Cube>().isCaged && cubes[value1,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
+						r = value1;
+					} else {
+						//Both left and right E is concrete or caged.
+						//So, no matches and shooter cube will never reach last row.
+						//return as no hints are possible.
+						return;
+					}
+				}
+				
+				temp [j] = r;
+				temp2 [j] = j;			
+			}
+			
+			for (int j = LevelData.noOfRows - 2; j >= t1; j--) {
+				if (cubes[pickFromCol, j] != null && cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
+				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
+				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
+					int t2 = 1;
+					for (int k = 1; k < LevelData.noOfRows; k++) {
+						if (cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
+						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
+						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
+							t2 = j + k;
+							break;
+						}
+					}
+					cubes [temp [t2], temp2 [t2]] = cubes [temp [j], temp2 [j]];
+				}
+			}
+			
+
+			cubes [temp [t1], temp2 [t1]] = shooterCube;
+			hintShootAtIndex = temp[t1];
+			
+			for (int q = 0; q < LevelData.noOfPartitions; q++) {
+				for (int w = 0; w < LevelData.noOfCubeRows; w++) {
+					int colNum2 = columnOnTop + matchDataIndex - q;
+					
+					if (colNum2 >= LevelData.noOfPartitions) {
+						colNum2 -= LevelData.noOfPartitions;
+					}
+					if (colNum2 < 0) {
+						colNum2 += LevelData.noOfPartitions;
+					}
+				
+					int cubeTypeCheck = checkCubeType(cubes[colNum2,w].GetComponent<Cube>().cubeType);									
+				
+					bool isInMatchList = false;						
+				
+					if (matches.Count > 0) {
+						for (int z = 0; z < (int)matches ["matches"].x; z++) {						
+							arg = "match" + z + "Count";						
+							for (int j = 0; j < matches[arg].x; j++) {							
+								if (matches  [("match" + z + System.String.Empty + j)] == new Vector3(colNum2, w, cubeTypeCheck)) {									
+									isInMatchList = true;
+								}
+							}
+						}
+					}
+					
+					if (isInMatchList == false) {						
+						checkAll = 0;
+						checkVal = 0;	
+						matchIndex2 = 0;
+						
+						checkMatch(colNum2, w, 0, 3);					
+					}
+				}
+			}
+			
+			
+			for (int z = 0; z < (int)matches ["matches"].x; z++) {			
+				arg = "match" + z + "Count";			
+				if (!matches.ContainsKey(arg)) {
+					continue;
+				}
+				if (matches [arg].x > 2) {					
+					hintCubes = new GameObject[(int)matches [arg].x];
+					
+					int index1 = 0;
+					
+					for (int m = 0; m < (int)matches [arg].x; m++) {
+						string str = "match" + z + System.String.Empty + m;
+						int x = (int) matches [str].x;
+						int y = (int)matches [str].y;
+						
+						hintCubes [index1] = cubes[x,y];
+						cubes [x, y].GetComponent<Cube> ().isHint = true;
+						if (LevelData.gameMode == 0) {
+							wheelBase [x, y].GetComponent<wheelBaseScript> ().isHint = true;
+							wheelBase [x, y].GetComponent<wheelBaseScript> ().animateColor (cubes [x, y].GetComponent<Cube> ().cubeType);
+						}else{
+							flatBGCubes [x, y].GetComponent<wheelBaseScript> ().isHint = true;
+							flatBGCubes[x, y].GetComponent<wheelBaseScript> ().animateColor (cubes [x, y].GetComponent<Cube> ().cubeType);
+						}
+						index1++;
+					}
+	
+					hintFound = true;
+					break;
+				}
+			}					
+
+			for (int a = 0; a < LevelData.noOfPartitions; a++) {
+				for (int b = 0; b < LevelData.noOfRows; b++) {
+					 
+					cubes [a, b] = tempCubes [a, b];
+				}
+			}
+			
+			if(hintFound)
+			{
+				showColumnHint(hintShootAtIndex, false);
+				matches.Clear();
+				break;
+			}
+		}
+	}
+ 
+	void removeDuplicateHints ()
+	{
+	}
+
+	GameObject checkEligibleForBED (int CubeX, int CubeY)
+	{
+		if (cubes[CubeX, CubeY] == null || cubes[CubeX, CubeY].GetComponent<Cube>().cubeType == Cube.Type.BED1 ||
+		    cubes[CubeX, CubeY].GetComponent<Cube>().cubeType == Cube.Type.BED2 || 
+		    cubes[CubeX, CubeY].GetComponent<Cube>().cubeType == Cube.Type.BED3) {
+			CubeY++;
+			return checkEligibleForBED (CubeX, CubeY);
+		} else {
+			randomJMain = CubeY;
+			return cubes [CubeX, CubeY];
+		}
+	}
+
+	void initBEDElementVal ()
+	{
+		BEDTotalElements = 0;
+		BEDTotalElements = LevelData.targetElementsBED[0] + LevelData.targetElementsBED[1] + LevelData.targetElementsBED[2];
+
+		BEDElementsCount = new int[BEDTotalElements];
+		for(int a = 0; a < BEDElementsCount.Length; a++)
+		{
+			BEDElementsCount[a] = 0;
+		}
+	}
+
+	void addBEDElement()
+	{
+		if(triggerBed1)
+		{
+			if(bed1J == LevelData.noOfRows - 1)
+			{		
+				makeBEDElement(bed1I, bed1J, BED1_COLOR);			
+				bed1I = -1;
+				bed1J = -1;
+			}	
+			triggerBed1 = false;
+		}
+		if(triggerBed2)
+		{
+			if(bed2J == LevelData.noOfRows - 1)
+			{		
+				makeBEDElement(bed2I, bed2J, BED2_COLOR);			
+				bed2I = -1;
+				bed2J = -1;
+			}
+			triggerBed2 = false;
+		}
+		if(triggerBed3)
+		{
+			if(bed3J == LevelData.noOfRows - 1)
+			{		
+				makeBEDElement(bed3I, bed3J, BED3_COLOR);			
+				bed3I = -1;
+				bed3J = -1;
+			}
+			triggerBed3 = false;
+		}
+	}
+
+	public void makeBEDElement(int randomI, int randomJ, int bedType)
+	{
+		nullifyCube(cubes[randomI, randomJ]);
+		cubes[randomI, randomJ] = makeNewCube(bedType);//may need a new cube
+		cubes[randomI, randomJ].GetComponent<Cube>().x = randomI;
+		cubes[randomI, randomJ].GetComponent<Cube>().y = randomJ;
+		cubes[randomI, randomJ].transform.parent = columns [randomI].transform;				
+		
+		int c = randomJ;
+		
+		float singleUnitSize = 0.0f;
+		float shooterCubeDistance = 0.0f;
+		if(LevelData.gameMode == 0)
+		{
+			singleUnitSize = defaultPosition + c * incrPosition + getIncrementPos (c);
+			shooterCubeDistance = defaultScale + c * incrementScale;
+		}
+		else if(LevelData.gameMode == 1)
+		{
+			singleUnitSize = defaultPositionY + c * incrPositionY;
+			shooterCubeDistance = defaultScale;
+		}
+		
+		singleUnitSize += 2;//for making powers to go on top of stack.
+
+		cubes [randomI, LevelData.noOfCubeRows].transform.localPosition = new Vector3 (0, singleUnitSize, 0);
+		cubes [randomI, LevelData.noOfCubeRows].transform.localScale = new Vector3 (shooterCubeDistance, shooterCubeDistance, shooterCubeDistance);
+	}
+
+	void animateCantUsePickBED(GameObject obj)
+	{
+		Debug.Log ("Animate Cannot use pick on BED Element !");
+	}
+
+	void testCheckBomb()
+	{}
+}

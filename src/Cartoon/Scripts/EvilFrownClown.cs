@@ -1,0 +1,165 @@
+using UnityEngine;
+
+public class EvilFrownClown : MonoBehaviour {
+	
+	public GameObject cloud;
+	public GameObject[] animStates;
+	
+	public Vector3 activePosition;
+	public Vector3 activeScale;
+	public Vector3 activeZoomedOutPosition;
+	public Vector3 activeZoomedOutScale;
+	public Vector3 inactivePosition;
+	public Vector3 inactiveScale;
+	public Vector3 screenCenterPosition;
+	public Vector3 screenCenterScale;
+	public Vector3 modalPosition;
+	public Vector3 modalScale;
+	public Vector3 modalPositionZoomedOut;
+	public Vector3 modalScaleZoomedOut;
+	
+	
+	public ParticleSystem bubbleParticles;
+	public GameObject upDownAnimObj;
+	
+	public static EvilFrownClown instance;
+	
+	public bool startAnimFinished = false;
+	
+	// Use this for initialization
+	public void Start () {
+		instance = this;
+		transform.localPosition = inactivePosition;
+		transform.localScale = inactiveScale;
+		
+		if(StartScript.aspectRatio >= 1f && StartScript.aspectRatio < 1.4f) 
+		{
+			activePosition = new Vector3(-15.7f,13.9f,0f);
+			activeZoomedOutPosition = new Vector3(-22.8f,9.5f,0f);
+		}
+		else if(StartScript.aspectRatio >= 1.4f && StartScript.aspectRatio < 1.6f) 
+		{
+			activePosition = new Vector3(-16.8f,13.9f,0f);
+			activeZoomedOutPosition = new Vector3(-22.8f,9.5f,0f);
+		}
+	}
+	
+	public static EvilFrownClown getInstance() {
+		return instance;
+	}
+	
+	public void idleState() {
+		animStates[0].SetActive (true);
+		animStates[1].SetActive (false);
+		animStates[2].SetActive (false);
+		animStates[3].SetActive (false);
+	}
+
+	public void gulpState() {
+		animStates[0].SetActive (false);
+		animStates[1].SetActive (true);
+		animStates[2].SetActive (false);
+		animStates[3].SetActive (false);
+	}
+
+	public void happyState() {
+		animStates[0].SetActive (false);
+		animStates[1].SetActive (false);
+		animStates[2].SetActive (true);
+		animStates[3].SetActive (false);
+	}
+	
+	public void hurtState() {
+		animStates[0].SetActive (false);
+		animStates[1].SetActive (false);
+		animStates[2].SetActive (false);
+		animStates[3].SetActive (true);
+	}
+	public void bringToCenter(){
+		LeanTween.cancel(gameObject);
+		AudioManager.PlayCloudSwoosh();
+		
+		happyState();
+		Vector3 startPos = transform.localPosition;
+		Vector3 r1 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
+		Vector3 r2 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
+		Vector3 gotoPos = screenCenterPosition;
+		Vector3[] p = {startPos, r1, r2, gotoPos};
+		
+		LeanTween.delayedCall(0.7f, ()=> {
+			AudioManager.PlayEvilBlockHeadHappy();
+		});
+		Debug.Log ("IBC 1");
+		instance.gameObject.transform.position = screenCenterPosition;
+		instance.gameObject.transform.localScale = screenCenterScale;
+		Debug.Log ("IBC 2");
+	}
+	
+	public void takeToActivePosition() {
+		LeanTween.cancel(gameObject);
+		LeanTween.moveLocal(gameObject, activePosition, 1f).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.scale(gameObject, activeScale, 1f).setEase(LeanTweenType.easeInOutQuad);
+	}
+	
+	public void toggleZoomPosition(bool isZoomingIn) {
+		
+		if(startAnimFinished) {
+			
+			if(isZoomingIn) {
+				LeanTween.cancel(gameObject);
+				LeanTween.moveLocal(gameObject, activePosition, 0.3f).setEase(LeanTweenType.easeInOutQuad);
+				LeanTween.scale(gameObject, activeScale, 0.3f).setEase(LeanTweenType.easeInOutQuad);
+				bubbleParticles.startLifetime = 1f;
+			} else {
+				LeanTween.cancel(gameObject);
+				LeanTween.moveLocal(gameObject, activeZoomedOutPosition, 0.3f).setEase(LeanTweenType.easeInOutQuad);
+				LeanTween.scale(gameObject, activeZoomedOutScale, 0.3f).setEase(LeanTweenType.easeInOutQuad);
+				bubbleParticles.startLifetime = 2f;
+			}
+			
+		}
+		
+	}
+	
+	public void takeToActiveZoomedOutPosition() {
+		LeanTween.cancel(gameObject);
+		LeanTween.moveLocal(gameObject, activeZoomedOutPosition, 1f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(delegate {
+			startAnimFinished = true;
+		});
+		LeanTween.scale(gameObject, activeZoomedOutScale, 1f).setEase(LeanTweenType.easeInOutQuad);
+	}
+	
+	public void comeNearModal() {
+		if (LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL) {
+			return;
+		}
+		LeanTween.cancel (gameObject);
+		Vector3 currentModalPosition = GameManager.isZoomedOutMode ? modalPosition : modalPositionZoomedOut;
+		Vector3 currentModalScale = GameManager.isZoomedOutMode ? modalScale : modalScaleZoomedOut;
+		LeanTween.moveLocal (gameObject, currentModalPosition, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.scale (gameObject, currentModalScale, 1f).setEase (LeanTweenType.easeInOutQuad);
+	}
+	
+	public void goBackToActive() {
+		if (LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL) {
+			return;
+		}
+		LeanTween.cancel (gameObject);
+		Vector3 currentActivePosition = GameManager.isZoomedOutMode ? activePosition : activeZoomedOutPosition;
+		Vector3 currentActiveScale = GameManager.isZoomedOutMode ? activeScale : activeZoomedOutScale;
+		LeanTween.moveLocal (gameObject, currentActivePosition, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.scale (gameObject, currentActiveScale, 1f).setEase (LeanTweenType.easeInOutQuad);
+	}
+	
+	public void animateEvilBlockHead() {
+		Vector3 currentPosition = upDownAnimObj.transform.localPosition;
+		currentPosition.y-=0.5f;
+		LeanTween.moveLocal(upDownAnimObj, currentPosition, 0.8f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{
+			currentPosition.y+=0.5f;
+			LeanTween.moveLocal(upDownAnimObj, currentPosition, 0.8f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{
+				animateEvilBlockHead();
+			});
+		});
+	}
+	
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+public class HelpDialogScript : MonoBehaviour
+{
+
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+
+}
