@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArabicSupport;
 using UnityStandardAssets.ImageEffects;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;

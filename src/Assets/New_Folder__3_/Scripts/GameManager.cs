@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
-using ArabicSupport;
 
 public partial class GameManager : MonoBehaviour {
 
