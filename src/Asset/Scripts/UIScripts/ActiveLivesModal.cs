@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// The get-lives modal's panel shown while unlimited lives are on.
+public class ActiveLivesModal : MonoBehaviour {
+}

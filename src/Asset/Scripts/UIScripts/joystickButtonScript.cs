@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A button that the gamepad can select.
+public class joystickButtonScript : MonoBehaviour {
+}
