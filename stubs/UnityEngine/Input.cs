@@ -26,6 +26,8 @@ namespace UnityEngine
         static bool nextLeft, left, leftBefore;
 
         public static bool simulateMouseWithTouches = true;
+        // No game pad is connected here.
+        public static string[] GetJoystickNames() { return new string[0]; }
 
         internal static void SetKey(KeyCode key, bool down) { if (down) next.Add(key); else next.Remove(key); }
         internal static void SetTouches(Touch[] touches) { nextTouches = touches ?? new Touch[0]; }

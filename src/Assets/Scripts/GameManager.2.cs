@@ -17,7 +17,7 @@ public partial class GameManager : MonoBehaviour
 		float shrinkTime = 0.75f;
 		float shrinkDelay = 0.25f;
 		if (LevelData.gameMode == 0) {
-			int column = this.columnOnTop;
+			int column = columnOnTop;
 			for (int i = 0; i < LevelData.noOfPartitions; i++) {
 				float rowDelay = 0f;
 				LeanTween.delayedCall (soundDelay + soundDelayStep * (float)i, delegate() {
@@ -25,9 +25,9 @@ public partial class GameManager : MonoBehaviour
 				});
 				for (int j = 0; j < LevelData.noOfRows; j++) {
 					float row = (float)j;
-					float position = this.defaultPosition + row * this.incrPosition + this.getIncrementPos ((int)row);
+					float position = defaultPosition + row * incrPosition + getIncrementPos ((int)row);
 					if (row < (float)LevelData.noOfCubeRows) {
-						this.cubes [column, j].SetActive (true);
+						cubes [column, j].SetActive (true);
 					} else if (row >= (float)LevelData.noOfCubeRows) {
 						position += 3f;
 					}
@@ -43,8 +43,8 @@ public partial class GameManager : MonoBehaviour
 						delay = 0f;
 					}
 					if (j < LevelData.noOfCubeRows) {
-						LeanTween.cancel (this.wheelBase [column, j].gameObject);
-						LeanTween.scale (this.wheelBase [column, j], new Vector3 (0f, 0f, 0f), this.zNextShooterPos).setDelay (delay).setEase (this.buttonBounceCurve);
+						LeanTween.cancel (wheelBase [column, j].gameObject);
+						LeanTween.scale (wheelBase [column, j], new Vector3 (0f, 0f, 0f), zNextShooterPos).setDelay (delay).setEase (this.buttonBounceCurve);
 					}
 					rowDelay += rowDelayStep;
 				}
@@ -56,7 +56,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			LeanTween.scale (this.centerCircle, new Vector3 (0f, 0f, 0f), shrinkTime).setDelay (shrinkDelay).setEase ((LeanTweenType)INVISIBLE_COLOR);
 		} else {
-			int column = this.firstIndex;
+			int column = firstIndex;
 			float scaleTime = 0.75f;
 			rowDelayStep = 0.05f;
 			float startDelay = 0.25f;
@@ -67,9 +67,9 @@ public partial class GameManager : MonoBehaviour
 				});
 				for (int l = 0; l < LevelData.noOfRows; l++) {
 					float row = (float)l;
-					float position = this.defaultPositionY + row * this.incrPositionY;
+					float position = defaultPositionY + row * incrPositionY;
 					if (row < (float)LevelData.noOfCubeRows) {
-						this.cubes [column, l].SetActive (true);
+						cubes [column, l].SetActive (true);
 					} else if (row >= (float)LevelData.noOfCubeRows) {
 						position += 3f;
 					}
@@ -86,16 +86,16 @@ public partial class GameManager : MonoBehaviour
 					}
 					delay += startDelay;
 					if (l < LevelData.noOfCubeRows) {
-						LeanTween.scale (this.cubes [k, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
-						if (LevelData.targetMode == 1 && this.frozen [column, l] != null) {
-							LeanTween.scale (this.frozen [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
+						LeanTween.scale (cubes [k, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
+						if (LevelData.targetMode == 1 && frozen [column, l] != null) {
+							LeanTween.scale (frozen [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
 						}
-						if (this.concrete [column, l] != null) {
-							LeanTween.scale (this.concrete [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
+						if (concrete [column, l] != null) {
+							LeanTween.scale (concrete [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
 						}
-						LeanTween.cancel (this.flatBGCubes [column, l]);
-						LeanTween.cancel (this.flatBGCubes [column, l].transform.GetChild (0).gameObject);
-						LeanTween.scale (this.flatBGCubes [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
+						LeanTween.cancel (flatBGCubes [column, l]);
+						LeanTween.cancel (flatBGCubes [column, l].transform.GetChild (0).gameObject);
+						LeanTween.scale (flatBGCubes [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
 					}
 					rowDelay += rowDelayStep;
 				}
@@ -286,13 +286,13 @@ public partial class GameManager : MonoBehaviour
 	{
 		int partition = 0;
 		partition = UnityEngine.Random.Range (0, LevelData.noOfPartitions);
-		if (!this.rowLocked [partition]) {
+		if (!rowLocked [partition]) {
 			this.rowUnlock ();
 		} else {
 			AudioManager.PlayColumnUnlock ();
-			this.rowLocked [partition] = false;
+			rowLocked [partition] = false;
 			for (int i = 0; i < LevelData.noOfCubeRows; i++) {
-				this.cubes [partition, i].GetComponent<Cube> ().setActiveLocked (false);
+				cubes [partition, i].GetComponent<Cube> ().setActiveLocked (false);
 			}
 		}
 	}
@@ -301,7 +301,7 @@ public partial class GameManager : MonoBehaviour
 	{
 		bool allLocked = true;
 		for (int i = 0; i < LevelData.noOfPartitions; i++) {
-			if (!this.rowLocked [i]) {
+			if (!rowLocked [i]) {
 				allLocked = false;
 				break;
 			}
@@ -337,14 +337,14 @@ public partial class GameManager : MonoBehaviour
 		if (LevelData.currentScore >= LevelData.targetScore [0]) {
 			return;
 		}
-		if (LevelData.currentTime <= 6f && !GameManager.added3Moves && !GameManager.showingLevelEnd && !GameManager.vo.isPlaying && !Monetization.shownAddMoves) {
+		if (LevelData.currentTime <= 6f && !GameManager.added3Moves && !GameManager.showingLevelEnd && !vo.isPlaying && !Monetization.shownAddMoves) {
 			float delay = 0f;
 			if (StartScript.UnityCheckForAd (true, StartScript.adPlacementIDs.rewardedVideo)) {
 				LeanTween.delayedCall (delay, delegate() {
 					this.monetization.extraMovesPopUp ();
 				});
 			}
-		} else if (LevelData.levelNo > COLOR7_H_COLOR && !GameManager.vo.isPlaying && !GameManager.showingLevelEnd && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !Monetization.shownPowerUpOnce) {
+		} else if (LevelData.levelNo > COLOR7_H_COLOR && !vo.isPlaying && !GameManager.showingLevelEnd && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !Monetization.shownPowerUpOnce) {
 			if (LevelData.currentTime <= this.getTimeToTriggerAt () && LevelData.currentScore <= this.getScoreForPowerUp ()) {
 				if (LevelData.targetScore [0] - LevelData.currentScore >= 2000) {
 					bool hasBoostersLeft = Booster.hasBoostersLeft ();
@@ -378,16 +378,16 @@ public partial class GameManager : MonoBehaviour
 			return;
 		}
 		this.rowDestroyed = false;
-		this.burstCounter++;
-		if (!GameManager.shiftingCages) {
+		burstCounter++;
+		if (!shiftingCages) {
 			this.testCheckMatch ();
 			this.destroyCubes ();
 			this.doTheShifting ();
-			if (!GameManager.blasting && GameManager.matchComboCount <= 0 && LevelData.rowLockingOn) {
+			if (!GameManager.blasting && matchComboCount <= 0 && LevelData.rowLockingOn) {
 				AudioManager.PlayColumnLock ();
-				this.rowLocked [InputManager.shootedColumn] = true;
+				rowLocked [InputManager.shootedColumn] = true;
 				for (int i = 0; i < LevelData.noOfCubeRows; i++) {
-					this.cubes [InputManager.shootedColumn, i].GetComponent<Cube> ().setActiveLocked (true);
+					cubes [InputManager.shootedColumn, i].GetComponent<Cube> ().setActiveLocked (true);
 				}
 				this.checkForLevelEndRowLock ();
 			}
@@ -409,11 +409,11 @@ public partial class GameManager : MonoBehaviour
 					}
 				});
 			}
-			if (!this.blastingInViewZone && Camera.main.transform.position.z != -195f && LevelData.gameMode == 0) {
-				this.zoomCamera (false);
+			if (!blastingInViewZone && Camera.main.transform.position.z != -195f && LevelData.gameMode == 0) {
+				zoomCamera (false);
 			}
 			if (!this.jammingTime.itsJammingTime) {
-				if (GameManager.matchComboCount >= 1 && GameManager.matchComboCount < 4 && this.zippyPlayedCount < 1) {
+				if (matchComboCount >= 1 && matchComboCount < 4 && this.zippyPlayedCount < 1) {
 					if (UnityEngine.Random.Range (0, 2) == 0) {
 						this.zipsackCharacter.hopState ();
 					} else {
@@ -423,7 +423,7 @@ public partial class GameManager : MonoBehaviour
 					if (UnityEngine.Random.Range (0, 3) < 1) {
 						AudioManager.PlayZippyHappy ();
 					}
-				} else if (GameManager.matchComboCount >= 4 && this.zippyPlayedCount < 2) {
+				} else if (matchComboCount >= 4 && this.zippyPlayedCount < 2) {
 					if (UnityEngine.Random.Range (0, 2) == 0) {
 						this.zipsackCharacter.danceState ();
 					} else {
@@ -435,8 +435,8 @@ public partial class GameManager : MonoBehaviour
 		} else {
 			for (int j = 0; j < LevelData.noOfPartitions; j++) {
 				for (int k = 0; k < LevelData.noOfCubeRows; k++) {
-					if (this.cubes [j, k] != null && this.cubes [j, k].GetComponent<Cube> ().cubeType == Cube.Type.Concrete) {
-						this.cubes [j, k].GetComponent<Concrete> ().poppedThisTurn = false;
+					if (cubes [j, k] != null && cubes [j, k].GetComponent<Cube> ().cubeType == Cube.Type.Concrete) {
+						cubes [j, k].GetComponent<Concrete> ().poppedThisTurn = false;
 					}
 				}
 			}
@@ -463,34 +463,34 @@ public partial class GameManager : MonoBehaviour
 			if (GameManager.isZoomedOutMode && !GameManager.targetCleared) {
 				if (GameManager.playerHasZoomed) {
 					if (!GameManager.playerZoomedOutStatus) {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				} else {
-					this.zoomCamera (true);
+					zoomCamera (true);
 				}
 			}
 			if (!this.jammingTime.itsJammingTime) {
 				if (!this.jammingTime.showingLevelCompletedPopUp) {
 					this.zipsackCharacter.idleState ();
 				}
-				if (GameManager.matchComboCount == 0 && !GameManager.isMagicBall && !GameManager.isColorSwap) {
+				if (matchComboCount == 0 && !GameManager.isMagicBall && !GameManager.isColorSwap) {
 					AudioManager.PlayZippySad ();
 					this.zipsackCharacter.cryState ();
 					LeanTween.delayedCall (1.1f, delegate() {
-						GameManager.stripeCounter = 0;
+						stripeCounter = 0;
 						this.zipsackCharacter.idleState ();
 					});
 				}
 			}
 			if (LevelData.isTimeLevel && LevelData.currentTime > 0f && !GameManager.showingLevelEnd && !this.jammingTime.showingLevelCompletedPopUp || !LevelData.isTimeLevel && LevelData.currentMoves != 5 && LevelData.currentMoves != 1 && LevelData.currentMoves != 0 && !GameManager.showingLevelEnd && !this.jammingTime.showingLevelCompletedPopUp) {
-				if (GameManager.matchComboCount >= 3) {
-					GameManager.vo.PlayVOEffect (this.lastVo++);
+				if (matchComboCount >= 3) {
+					vo.PlayVOEffect (this.lastVo++);
 					if (this.lastVo > 4) {
 						this.lastVo = 0;
 					}
 				}
 			}
-			if (GameManager.matchComboCount <= 0) {
+			if (matchComboCount <= 0) {
 				LevelData.noBurstCounter++;
 			} else {
 				LevelData.noBurstCounter = 0;
@@ -500,7 +500,7 @@ public partial class GameManager : MonoBehaviour
 					this.jammingTime.show5Moves ();
 				} else if (LevelData.currentMoves == 3 && !GameManager.added3Moves && !GameManager.showingLevelEnd) {
 					float extraMovesDelay = 0f;
-					if (GameManager.vo.isPlaying) {
+					if (vo.isPlaying) {
 						extraMovesDelay = 1.6f;
 					}
 					if (StartScript.UnityCheckForAd (true, StartScript.adPlacementIDs.rewardedVideo)) {
@@ -512,7 +512,7 @@ public partial class GameManager : MonoBehaviour
 					if (LevelData.levelNo >= COLOR7_H_COLOR && LevelData.targetScore [0] - LevelData.currentScore >= 2000) {
 						bool hasBoostersLeft3 = Booster.hasBoostersLeft ();
 						float powerUpDelay = 0f;
-						if (GameManager.vo.isPlaying) {
+						if (vo.isPlaying) {
 							powerUpDelay = 1.6f;
 						}
 						LeanTween.delayedCall (powerUpDelay, delegate() {
@@ -541,7 +541,7 @@ public partial class GameManager : MonoBehaviour
 					if (LevelData.levelNo >= COLOR7_H_COLOR) {
 						bool hasBoostersLeft4 = Booster.hasBoostersLeft ();
 						float promptDelay = 0f;
-						if (GameManager.vo.isPlaying) {
+						if (vo.isPlaying) {
 							promptDelay = 1.6f;
 						}
 						LeanTween.delayedCall (promptDelay, delegate() {
@@ -555,17 +555,17 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 			this.zippyPlayedCount = 0;
-			GameManager.matchComboCount = 0;
-			GameManager.directMatch = false;
+			matchComboCount = 0;
+			directMatch = false;
 			GameManager.isMagicBall = false;
 			GameManager.isColorSwap = false;
 			if (LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL && this.lastCageAddCounter > 2 && !GameManager.showingObjective && !GameManager.showingLevelEnd) {
 				this.lastCageAddCounter = 0;
 				GameManager.blasting = true;
 				LeanTween.delayedCall (0.5f, delegate() {
-					this.zoomCamera (false);
+					zoomCamera (false);
 				});
-				LeanTween.delayedCall (this.zNextShooterPos, delegate() {
+				LeanTween.delayedCall (zNextShooterPos, delegate() {
 					EvilFrownClown.getInstance ().gulpState ();
 					this.addInvisibleElement ();
 				});
@@ -576,16 +576,16 @@ public partial class GameManager : MonoBehaviour
 					GameManager.blasting = false;
 					if (GameManager.playerHasZoomed) {
 						if (!GameManager.playerZoomedOutStatus) {
-							this.zoomCamera (true);
+							zoomCamera (true);
 						}
 					} else {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				});
 			}
 			if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL && this.lastCageAddCounter > 2 && !GameManager.showingObjective && !GameManager.showingLevelEnd) {
 				this.lastCageAddCounter = 0;
-				LeanTween.delayedCall (this.zNextShooterPos, delegate() {
+				LeanTween.delayedCall (zNextShooterPos, delegate() {
 					EvilKingPin.getInstance ().idleState ();
 				});
 				LeanTween.delayedCall (2.5f, delegate() {
@@ -598,7 +598,7 @@ public partial class GameManager : MonoBehaviour
 				int concreteCount = 0;
 				for (int l = 0; l < LevelData.noOfPartitions; l++) {
 					for (int m = 0; m < LevelData.noOfCubeRows; m++) {
-						if (this.cubes [l, m].GetComponent<Cube> ().cubeType == Cube.Type.Concrete) {
+						if (cubes [l, m].GetComponent<Cube> ().cubeType == Cube.Type.Concrete) {
 							concreteCount++;
 						}
 					}
@@ -614,10 +614,10 @@ public partial class GameManager : MonoBehaviour
 				bool currentlyZoomedOut = false;
 				LeanTween.delayedCall (0.5f, delegate() {
 					currentlyZoomedOut = GameManager.isZoomedOutMode;
-					this.zoomCamera (false);
+					zoomCamera (false);
 					this.audioManagerObj.GetComponent<AudioManager> ().playPeakingBossConcreteSound ();
 				});
-				LeanTween.delayedCall (this.zNextShooterPos, delegate() {
+				LeanTween.delayedCall (zNextShooterPos, delegate() {
 					EvilPeakyPirate.getInstance ().happyState ();
 					this.addConcreteElement (currentlyZoomedOut);
 				});
@@ -628,10 +628,10 @@ public partial class GameManager : MonoBehaviour
 					GameManager.blasting = false;
 					if (GameManager.playerHasZoomed) {
 						if (!GameManager.playerZoomedOutStatus) {
-							this.zoomCamera (true);
+							zoomCamera (true);
 						}
 					} else {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				});
 			}
@@ -641,9 +641,9 @@ public partial class GameManager : MonoBehaviour
 				bool currentlyZoomedOut2 = false;
 				LeanTween.delayedCall (0.5f, delegate() {
 					currentlyZoomedOut2 = GameManager.isZoomedOutMode;
-					this.zoomCamera (false);
+					zoomCamera (false);
 				});
-				LeanTween.delayedCall (this.zNextShooterPos, delegate() {
+				LeanTween.delayedCall (zNextShooterPos, delegate() {
 					this.audioManagerObj.GetComponent<AudioManager> ().playSillyBossStitchSound ();
 					EvilSillySpool.getInstance ().magicState ();
 					this.addCageElement (currentlyZoomedOut2);
@@ -653,10 +653,10 @@ public partial class GameManager : MonoBehaviour
 					GameManager.blasting = false;
 					if (GameManager.playerHasZoomed) {
 						if (!GameManager.playerZoomedOutStatus) {
-							this.zoomCamera (true);
+							zoomCamera (true);
 						}
 					} else {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				});
 			}
@@ -666,7 +666,7 @@ public partial class GameManager : MonoBehaviour
 				bool currentlyZoomedOut3 = false;
 				LeanTween.delayedCall (0.5f, delegate() {
 					currentlyZoomedOut3 = GameManager.isZoomedOutMode;
-					this.zoomCamera (false);
+					zoomCamera (false);
 					EvilWickedWoody.getInstance ().magicState ();
 					this.audioManagerObj.GetComponent<AudioManager> ().playWoodyBossLockSound ();
 				});
@@ -678,10 +678,10 @@ public partial class GameManager : MonoBehaviour
 					GameManager.blasting = false;
 					if (GameManager.playerHasZoomed) {
 						if (!GameManager.playerZoomedOutStatus) {
-							this.zoomCamera (true);
+							zoomCamera (true);
 						}
 					} else {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				});
 			}
@@ -689,9 +689,9 @@ public partial class GameManager : MonoBehaviour
 				this.lastCageAddCounter = 0;
 				GameManager.blasting = true;
 				LeanTween.delayedCall (0.5f, delegate() {
-					this.zoomCamera (false);
+					zoomCamera (false);
 				});
-				LeanTween.delayedCall (this.zNextShooterPos, delegate() {
+				LeanTween.delayedCall (zNextShooterPos, delegate() {
 					EvilChubbyChief.getInstance ().capoieraState ();
 				});
 				LeanTween.delayedCall (2.5f, delegate() {
@@ -709,10 +709,10 @@ public partial class GameManager : MonoBehaviour
 					GameManager.blasting = false;
 					if (GameManager.playerHasZoomed) {
 						if (!GameManager.playerZoomedOutStatus) {
-							this.zoomCamera (true);
+							zoomCamera (true);
 						}
 					} else {
-						this.zoomCamera (true);
+						zoomCamera (true);
 					}
 				});
 			}

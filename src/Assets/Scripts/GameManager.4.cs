@@ -88,7 +88,7 @@ public partial class GameManager : MonoBehaviour {
                     checkVal++;
                     if (check == 0)
                         addToMatch(new Vector3(i, j, temp));
-                    addToMatch(new Vector3(tempI, tempJ, nextTemp));
+                    if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
                     checkMatch(tempI, tempJ, 2, 3);
                 } else {
                     checkVal++;
@@ -113,7 +113,7 @@ public partial class GameManager : MonoBehaviour {
                         checkVal++;
                         if (check == 0)
                             addToMatch(new Vector3(i, j, temp));
-                        addToMatch(new Vector3(tempI, tempJ, nextTemp));
+                        if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
                         checkMatch(tempI, tempJ, 1, 3);
                     } else {
                         checkVal++;
@@ -140,7 +140,7 @@ public partial class GameManager : MonoBehaviour {
                         checkVal++;
                         if (check == 0)
                             addToMatch(new Vector3(i, j, temp));
-                        addToMatch(new Vector3(tempI, tempJ, nextTemp));
+                        if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
                         checkMatch(tempI, tempJ, 4, 3);
                     } else {
                         checkVal++;
@@ -204,7 +204,7 @@ public partial class GameManager : MonoBehaviour {
             }
         }
     }
-    void addToMatch(Vector3 newVect) {
+    bool addToMatch(Vector3 newVect) {
         bool PASS = true;
         if (matchIndex2 > 0) {
             for (int i = 0; i < matchIndex2; i++) {
@@ -221,6 +221,7 @@ public partial class GameManager : MonoBehaviour {
             matches["match" + matchIndex1 + string.Empty + matchIndex2] = newVect;
             matchIndex2++;
         }
+        return PASS;
     }
 
     void checkForConcrete(int x, int y) {

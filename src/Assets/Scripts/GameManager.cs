@@ -216,7 +216,7 @@ public partial class GameManager : MonoBehaviour {
     for (int x = 0; x < LevelData.noOfPartitions; x++) {
       for (int y = 0; y < LevelData.noOfRows; y++) {
         if (cubes[x, y] != null) {
-          int typeInterval = this.checkCubeType(cubes[x, y].GetComponent<Cube>().cubeType);
+          int typeInterval = checkCubeType(cubes[x, y].GetComponent<Cube>().cubeType);
           if (cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible
             || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker
             || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator
@@ -230,30 +230,30 @@ public partial class GameManager : MonoBehaviour {
           //Check right
           if (x == 0) {
             if (cubes[LevelData.noOfPartitions - 1, y] != null)
-              if (this.checkCubeType(cubes[LevelData.noOfPartitions - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[LevelData.noOfPartitions - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
                 matchesFound++;
           } else {
             if (cubes[x - 1, y] != null)
-              if (this.checkCubeType(cubes[x - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[x - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
                 matchesFound++;
           }
           //Check left
           if (x == LevelData.noOfPartitions - 1) {
             if (cubes[0, y] != null)
-              if (this.checkCubeType(cubes[0, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[0, y].GetComponent<Cube>().cubeType) == typeInterval)
                 matchesFound++;
           } else {
             if (cubes[x + 1, y] != null)
-              if (this.checkCubeType(cubes[x + 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[x + 1, y].GetComponent<Cube>().cubeType) == typeInterval)
                 matchesFound++;
           }
           //Check down
           if (y != 0 && cubes[x, y - 1] != null)
-            if (this.checkCubeType(cubes[x, y - 1].GetComponent<Cube>().cubeType) == typeInterval)
+            if (checkCubeType(cubes[x, y - 1].GetComponent<Cube>().cubeType) == typeInterval)
               matchesFound++;
           //Check up 
           if (y != LevelData.noOfRows - 1 && cubes[x, y + 1] != null)
-            if (this.checkCubeType(cubes[x, y + 1].GetComponent<Cube>().cubeType) == typeInterval)
+            if (checkCubeType(cubes[x, y + 1].GetComponent<Cube>().cubeType) == typeInterval)
               matchesFound++;
           if (matchesFound > 1)
             return true;

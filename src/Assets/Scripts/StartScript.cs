@@ -270,10 +270,14 @@ public class StartScript : MonoBehaviour {
 			if (LevelEndVictory.levelEndFreeGift) {
 				GameManager.getInstance ().levelEndVictory.giftSuccess ();
 			}
+			if (Monetization.watchingForExtraMoves) {
+				GameManager.getInstance ().monetization.giveExtraMoves ();
+			}
 		}
 		GetLivesModal.comingFromWatchedAD = false;
 		FreeGiftDisplay.adAvailableGift = false;
 		LevelEndVictory.levelEndFreeGift = false;
+		Monetization.watchingForExtraMoves = false;
 	}
 
 	// A level-end ad is shown once every few played levels.

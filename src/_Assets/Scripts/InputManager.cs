@@ -856,7 +856,7 @@ public class InputManager : MonoBehaviour
 		{
 			return;
 		}
-		if (StartScript.getInstance().curInGameState != StartScript.InGameState.Normal)
+		if (StartScript.getInstance().curInGameState != StartScript.inGameStates.gamePlay)
 		{
 			return;
 		}
@@ -3182,7 +3182,7 @@ public class InputManager : MonoBehaviour
 	
 	public void detectPinch()
 	{
-		if (StartScript.getInstance().curGameState == StartScript.gameStates.inGameState && StartScript.getInstance().curInGameState == StartScript.InGameState.Normal)
+		if (StartScript.getInstance().curGameState == StartScript.gameStates.inGameState && StartScript.getInstance().curInGameState == StartScript.inGameStates.gamePlay)
 		{
 			Touch touchZero = Input.GetTouch(0);
 			Touch touchOne = Input.GetTouch(1);

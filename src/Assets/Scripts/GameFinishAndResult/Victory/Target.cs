@@ -1,0 +1,7 @@
+// A level's goal, as LevelData.targetMode holds it.
+public enum Target {
+    Score,
+    Clear,
+    BED,
+    Collect
+}
