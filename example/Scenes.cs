@@ -1,0 +1,292 @@
+// The scene table: per scene, the objects the game finds by name, tag or type, the game components they carry,
+// and only the editor values a job cannot run without. Every other reference is a blank placeholder (Placeholders.cs).
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+	public static class Scenes
+	{
+		public const string First = "StartScene";
+		public const string Story = "StoryScene";
+		public const string Menu = "MenuScene";
+		public const string GameScene = "GameScene";
+
+		public static void Register()
+		{
+			Shapes();
+			Prefabs.Register();
+			UnityHost.RegisterScene(First, BuildStart);
+			UnityHost.RegisterScene(Story, BuildStory);
+			UnityHost.RegisterScene(Menu, BuildMenu);
+			UnityHost.RegisterScene(GameScene, BuildGame);
+		}
+
+		public static Component FindInactive(Type type) => Kit.FindInactive(type);
+
+		// What the placeholders of some fields must carry, and the array lengths the code indexes.
+		static void Shapes()
+		{
+			Placeholders.Shapes.Clear();
+			Placeholders.SceneOwned.Clear();
+			foreach (Type t in new[] {
+				typeof(StartScript), typeof(LoadingScreen), typeof(AudioManager), typeof(EffectManager), typeof(TutorialCanvas),
+				typeof(StoryBoard), typeof(MenuManager), typeof(newlevelmapScript), typeof(ZipsackMenu), typeof(LevelStartModal),
+				typeof(LifeSystem), typeof(GameManager), typeof(InputManager), typeof(HUDS), typeof(ModalBooster),
+				typeof(LevelEndVictory), typeof(LevelEndDefeat), typeof(JammingTime), typeof(ZipsackInGame), typeof(InAppModal),
+				typeof(Booster), typeof(HudElementScript), typeof(Settings), typeof(StarStrip) })
+				Placeholders.SceneOwned.Add(t);
+
+			Shape<GameManager>("addRowLockEffect", 0, typeof(ParticleSystem));
+			Shape<GameManager>("cageBossThrowTrail", 0, typeof(ParticleSystem));
+			Shape<GameManager>("concreteBossThrowTrail", 0, typeof(ParticleSystem));
+			Shape<GameManager>("invisibleBossThrowTrail", 0, typeof(ParticleSystem));
+			Shape<GameManager>("bedSprites", 3);
+			Shape<GameManager>("inGameCams", 3);
+			Shape<JammingTime>("JamPS", 0, typeof(ParticleSystem));
+			Shape<JammingTime>("mainBG", 0, typeof(SpriteRenderer));
+			Shape<InGameBG>("mainBG", 0, typeof(SpriteRenderer));
+			Shape<HUDS>("startLevelObjective", 0).ChildComponents = new[] { typeof(Text) };
+			Shape<GetLivesInGameModal>("activeOfferStatusText", 0, typeof(activePopupScript));
+			Shape<LifeSystemDisplay>("infiniteLife", 0, typeof(colorLerpScript));
+			Shape<colorLerpScript>("colorOffsets", 2);
+			Shape<StoryBoard>("holdSkip", 0, typeof(Image));
+			Shape<StoryBoard>("frames", 35, typeof(Image));
+			Shape<StoryBoard>("subtitles", 9, typeof(Text));
+			Shape<ZipsackInGame>("animStates", 16, typeof(Animator));
+			Shape<ZipsackMenu>("animStates", 14, typeof(Animator));
+			Shape<EvilPeakyPirate>("animStates", 6, typeof(Animator));
+			Shape<EvilKingPin>("animStates", 6, typeof(Animator));
+			Shape<EvilSillySpool>("animStates", 4, typeof(Animator));
+			Shape<EvilWickedWoody>("animStates", 4, typeof(Animator));
+			Shape<EvilFrownClown>("animStates", 4, typeof(Animator));
+			Shape<EvilChubbyChief>("animStates", 4, typeof(Animator));
+			Shape<StarStrip>("starLevelObj", 3);
+			Shape<Objectives>("BEDObjective", 3);
+			Shape<Objectives>("BEDObjectiveText", 3);
+			Shape<Objectives>("BEDObjectiveTick", 3);
+			Shape<Objectives>("CollectObjective", 4);
+			Shape<Objectives>("CollectObjectiveText", 4);
+			Shape<Objectives>("CollectObjectiveTick", 4);
+			Shape<LevelEndVictory>("stars", 3);
+			Shape<LevelEndVictory>("starsObj", 3);
+			Shape<LevelEndVictory>("starShinersObj", 3);
+			Shape<LevelEndVictory>("starDiamondObj", 3);
+			Shape<LevelStartModal>("stars", 3);
+			Shape<InAppModal>("boosterTypes", 6);
+			Shape<MenuManager>("levelButtons", 80, typeof(Level));
+			Shape<MenuManager>("allCams", 3, typeof(Camera));
+			Shape<MenuManager>("dailyBonusElements", 7, typeof(dailyBonusElement));
+			Shape<MenuManager>("sliderBosses", 4);
+			Shape<buttonInfoScript>("stars", 3);
+			Shape<newlevelmapScript>("bosses", 4);
+			Shape<FreeGiftDisplay>("timerText", 0, typeof(Text));
+			Shape<FreeGiftDisplay>("freeText", 0, typeof(Text));
+			Shape<FreeGiftDisplay>("heartNoText", 0, typeof(Text));
+			Shape<FreeGiftDisplay>("goldNoText", 0, typeof(Text));
+			Shape<FreeGiftDisplay>("freeGiftIcon", 0, typeof(Button));
+		}
+
+		static Placeholders.Shape Shape<T>(string field, int length, params Type[] components)
+		{
+			var s = new Placeholders.Shape { Owner = typeof(T), Field = field, Length = length, Components = components };
+			Placeholders.Shapes.Add(s);
+			return s;
+		}
+
+		// The scene's camera (Camera.main when tagged); menu and game blur theirs behind modals.
+		static GameObject MainCamera(Kit k, GameObject parent = null, string name = "Main Camera", bool tagged = true)
+		{
+			GameObject cam = k.Obj(name, parent, typeof(Camera), typeof(UnityStandardAssets.ImageEffects.BlurOptimized));
+			if (tagged) cam.tag = "MainCamera";
+			return cam;
+		}
+
+		// ---- the first scene: StartScript and the objects that persist ----
+
+		static readonly string[] Sounds = {
+			"MenuBG", "InGameBG", "MatchExp", "EFD", "BossLaugh", "BombForm", "BombExplosion", "BEDRemoved", "BEDCollected",
+			"StripeForm", "StripeExplosion", "CSForm", "CSExplosion", "MBForm", "MBExplosion", "ColumnLock", "ColumnUnlock",
+			"ZoomIn", "ZoomOut", "Rotate", "Shoot", "UIClick1", "UIClick2", "UIClick3", "UISweep", "Pick", "Swap", "Change",
+			"Shuffler", "ObjectiveUp", "ObjectiveDown", "SettingsUp", "SettingsDown", "Transition", "Victory", "Defeat",
+			"ChangePop", "LogoTring", "ZipsackAnimSound", "CloudSwoosh", "freeGift", "cannotShootSound", "BossAnimationSound" };
+
+		static void BuildStart()
+		{
+			var k = new Kit();
+			MainCamera(k);
+			// StartScript keeps its object across loads, and with it the save and the lives.
+			k.Obj("StartUpObject", typeof(StartScript), typeof(DataSaver), typeof(LifeSystem));
+			k.Ui("LoadingScreen", typeof(Canvas), typeof(CanvasGroup), typeof(Animator), typeof(LoadingScreen));
+
+			GameObject audio = k.Obj("AudioManager", typeof(AudioManager));
+			audio.tag = "audiomanager";
+			foreach (string s in Sounds) k.Obj(s, audio, typeof(AudioSource));
+			GameObject vo = k.Obj("VO", audio, typeof(AudioSource));
+			k.Obj("VO1", vo, typeof(AudioSource));
+			k.Obj("VO2", vo, typeof(AudioSource));
+
+			k.Obj("EffectManager", typeof(EffectManager));
+			Tutorials(k);
+			k.Done(keepPlaceholders: true);
+		}
+
+		// Each tutorial shows its overlays one by one (a CanvasGroup each, hidden until shown); some boosters'
+		// tutorial icons sit at fixed child places.
+		static void Tutorials(Kit k)
+		{
+			GameObject canvas = k.Ui("TutorialCanvas", typeof(Canvas));
+			var tc = canvas.AddComponent<TutorialCanvas>();
+			Tutorial T(string name)
+			{
+				GameObject t = k.Ui(name, canvas);
+				var tut = t.AddComponent<Tutorial>();
+				tut.tutorialOverlays = new RectTransform[8];
+				for (int i = 0; i < tut.tutorialOverlays.Length; i++)
+				{
+					GameObject o = k.Ui(name + ".overlay" + i, t, typeof(CanvasGroup));
+					for (int j = 0; j < 4; j++) k.Ui(name + ".overlay" + i + ".part" + j, o);
+					o.SetActive(false);
+					tut.tutorialOverlays[i] = (RectTransform)o.transform;
+				}
+				return tut;
+			}
+			tc.level1TutorialObj = T("level1Tutorial");
+			tc.level2TutorialObj = T("level2Tutorial");
+			tc.level4TutorialObj = T("level4Tutorial");
+			tc.level7TutorialObj = T("level7Tutorial");
+			tc.level10TutorialObj = T("level10Tutorial");
+			tc.level11TutorialObj = T("level11Tutorial");
+			tc.level12TutorialObj = T("level12Tutorial");
+			tc.level13TutorialObj = T("level13Tutorial");
+			tc.level20TutorialObj = T("level20Tutorial");
+			tc.level40TutorialObj = T("level40Tutorial");
+			tc.level60TutorialObj = T("level60Tutorial");
+			tc.level80TutorialObj = T("level80Tutorial");
+			tc.level4EndTutorialObj = T("level4EndTutorial");
+			tc.level7EndTutorialObj = T("level7EndTutorial");
+			foreach (Tutorial t in new[] { tc.level10TutorialObj, tc.level11TutorialObj })
+				Kit.Add(t.transform.GetChild(1).GetChild(3).gameObject, typeof(UITransformHandler));
+			foreach (Tutorial t in new[] { tc.level12TutorialObj, tc.level13TutorialObj })
+				Kit.Add(t.transform.GetChild(0).GetChild(0).gameObject, typeof(UITransformHandler));
+		}
+
+		// ---- the story, shown the first time ----
+
+		static void BuildStory()
+		{
+			var k = new Kit();
+			GameObject cam = MainCamera(k);
+			var story = (StoryBoard)k.Obj("StoryBoard", typeof(AudioSource), typeof(StoryBoard)).GetComponent(typeof(StoryBoard));
+			story.mainCamera = cam;
+			story.sFxAudioSrc = k.Obj("StorySFX", typeof(AudioSource)).GetComponent<AudioSource>();
+			k.Done();
+		}
+
+		// ---- the level map ----
+
+		static void BuildMenu()
+		{
+			var k = new Kit();
+			// The map's camera is not Camera.main: over the map, the level's camera is (GameScene lies on top).
+			MainCamera(k, null, "MapCamera", false);
+			GameObject menu = k.Obj("_MenuManager", typeof(MenuManager));
+			k.Obj("FogOfMap", typeof(FogOfMap)).GetComponent<FogOfMap>().menuManagerObj = menu;
+			k.Obj("ZipsackOnMap", typeof(zipsackOnMapScript));
+			k.Ui("SpecialOffer", typeof(specialOfferScript));
+
+			GameObject map = k.Obj("LevelMap", typeof(newlevelmapScript));
+			var mapScript = map.GetComponent<newlevelmapScript>();
+			mapScript.buttonList = k.Obj("buttonList", map);
+			for (int i = 0; i < 80; i++) k.Obj("buttonPlace" + (i + 1), mapScript.buttonList);
+			mapScript.buttonPrefab = Prefabs.LevelButton();
+
+			k.Ui("ZipsackMenu", typeof(ZipsackMenu));
+
+			GameObject levelStart = k.Ui("Canvas_LevelStart", typeof(Canvas), typeof(LevelStartModal));
+			GameObject modal = k.Ui("LevelStartModal", levelStart);
+			var ls = levelStart.GetComponent<LevelStartModal>();
+			ls.levelStartModal = modal;
+			ls.bombBooster = Booster(k, "Bomb", modal, global::Booster.Type.Bomb).GetComponent<Button>();
+			ls.stripeBooster = Booster(k, "HStripe", modal, global::Booster.Type.HStripe).GetComponent<Button>();
+
+			k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			k.Ui("Canvas - Settings", typeof(Canvas), typeof(Settings)).GetComponent<Settings>().settingsType = global::Settings.Type.LevelMap;
+			k.Done();
+		}
+
+		static Booster Booster(Kit k, string name, GameObject parent, Booster.Type type)
+		{
+			var b = (Booster)k.Ui(name, parent, typeof(Button), typeof(Image), typeof(Booster)).GetComponent(typeof(Booster));
+			b.boosterType = type;
+			return b;
+		}
+
+		// ---- a level ----
+
+		static void BuildGame()
+		{
+			var k = new Kit();
+			// The game camera rig: the GameManager places and zooms it; screen touches are turned into world points through it.
+			MainCamera(k, k.Obj("FGCameras"));
+
+			// Start runs in this order: JammingTime, ZipsackInGame and the HUD are ready before the GameManager starts,
+			// and the GameManager before the InputManager.
+			k.Obj("JammingTime", typeof(JammingTime));
+			k.Obj("ZipsackInGame", typeof(ZipsackInGame));
+			GameObject hud = k.Ui("Canvas - HUDS", typeof(Canvas), typeof(HUDS));
+			foreach (string d in new[] { "Score", "Moves", "Time", "Objective" })
+				k.Ui(d + "Text", k.Ui(d + "Display", hud), typeof(Text));
+			k.Ui("addedTimeText", hud, typeof(Text));
+			Booster cs = HudBooster(k, "CSButtonBooster", hud, global::Booster.Type.ColorSwap);
+			Booster mb = HudBooster(k, "MagicButtonBooster", hud, global::Booster.Type.MagicBall);
+			Booster pick = HudBooster(k, "PickButtonBooster", hud, global::Booster.Type.Pick);
+			Booster shuffler = HudBooster(k, "ShufflerButtonBooster", hud, global::Booster.Type.Shuffler);
+
+
+			GameObject gmObj = k.Obj("_GameManager");
+			var gm = gmObj.AddComponent<GameManager>();
+			gm.cubePrefabs = Prefabs.Cubes();
+			gm.waitForDestruction = 0;
+
+			GameObject wheelMode = k.Obj("WheelMode");
+			k.Obj("TheGameWheel", k.Obj("WheelShake", wheelMode, typeof(Animator)));
+			gm.wheelModeGameObj = wheelMode;
+			gm.flatPatternBase = k.Obj("FlatPatternBase", k.Obj("FlatShake", typeof(Animator)));
+			k.Obj("Shooter");
+			gm.hintToShoot = Prefabs.HintPointer();
+
+			GameObject zoomButton = k.Ui("ZoomButton");
+			k.Ui("ZoomOutIcon", zoomButton, typeof(pulseScript)).tag = "zoomOut";
+			k.Ui("ZoomInIcon", zoomButton).tag = "zoomIn";
+			k.Ui("2_1");
+
+			k.Obj("InputManager", typeof(InputManager));
+
+			var modalBooster = (ModalBooster)k.Ui("Canvas - ModalBooster", typeof(Canvas), typeof(ModalBooster)).GetComponent(typeof(ModalBooster));
+			modalBooster.colorSwapBoosterButton = cs;
+			modalBooster.magicBallBoosterButton = mb;
+			modalBooster.pickBoosterButton = pick;
+			modalBooster.shufflerBoosterButton = shuffler;
+
+			k.Ui("Canvas - LevelEndVictory", typeof(Canvas), typeof(LevelEndVictory));
+			k.Ui("Canvas - LevelEndDefeat", typeof(Canvas), typeof(LevelEndDefeat));
+			k.Ui("StarStrip", typeof(StarStrip));
+			k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			k.Ui("Canvas - Settings", typeof(Canvas), typeof(Settings)).GetComponent<Settings>().settingsType = global::Settings.Type.Game;
+			k.Done();
+		}
+
+		static Booster HudBooster(Kit k, string name, GameObject parent, Booster.Type type)
+		{
+			GameObject go = k.Ui(name, parent, typeof(Button), typeof(Image), typeof(HudElementScript), typeof(Booster));
+			var b = go.GetComponent<Booster>();
+			b.boosterType = type;
+			// the count the booster shows is the HUD element's counter
+			b.availableText = go.GetComponent<HudElementScript>().counterText = k.Ui(name + "Count", go, typeof(Text)).GetComponent<Text>();
+			return b;
+		}
+	}
+}
