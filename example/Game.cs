@@ -53,16 +53,24 @@ namespace Example
 			return game;
 		}
 
-		// The game keeps its singletons and some objects in statics; a new game starts without them,
-		// as a new process would (their Start/Awake assign them again).
+		// The game keeps its singletons, flags and level state in statics; a new game starts with them as a new
+		// process would: each static field of the game is put back to the value it had before the first game ran.
+		static List<(FieldInfo field, object value)> firstStatics;
+
 		static void ForgetSingletons()
 		{
-			foreach (Type t in Placeholders.GameAssembly.GetTypes())
+			if (firstStatics == null)
 			{
-				if (t.IsGenericTypeDefinition) continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+				firstStatics = new List<(FieldInfo, object)>();
+				foreach (Type t in Placeholders.GameAssembly.GetTypes())
+				{
+					if (t.IsGenericTypeDefinition) continue;
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) firstStatics.Add((f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null)));
+				}
 			}
+			foreach (var (field, value) in firstStatics)
+				field.SetValue(null, value is Array a ? a.Clone() : value);
 		}
 
 		// Texts set one after another on objects of the same name (the 80 level labels, a counting score) make one line.
