@@ -207,6 +207,10 @@ namespace Example
 			int dot = typeAndMethod.LastIndexOf('.');
 			if (dot <= 0) throw new ArgumentException("click wants Type.method: " + typeAndMethod);
 			string typeName = typeAndMethod.Substring(0, dot), methodName = typeAndMethod.Substring(dot + 1);
+			// Name/Type.method: the button on the named object (the HUD's four boosters share a type)
+			string objectName = null;
+			int slash = typeName.IndexOf('/');
+			if (slash >= 0) { objectName = typeName.Substring(0, slash); typeName = typeName.Substring(slash + 1); }
 			Type type = Placeholders.GameAssembly.GetType(typeName) ?? throw new ArgumentException("no game type " + typeName);
 			MethodInfo method = null;
 			foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
@@ -215,7 +219,7 @@ namespace Example
 			object target = null;
 			if (!method.IsStatic)
 			{
-				target = Find(type);
+				target = objectName == null ? Find(type) : GameObject.Find(objectName)?.GetComponent(type);
 				if (target == null) throw new InvalidOperationException("no " + typeName + " in the scene");
 			}
 			ParameterInfo[] ps = method.GetParameters();
@@ -254,7 +258,7 @@ namespace Example
 
 		// ---- commands ----
 
-		// One input line: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click Type.method [args]
+		// One input line: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click [Name/]Type.method [args]
 		public void Run(string line)
 		{
 			string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);

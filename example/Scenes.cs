@@ -48,6 +48,7 @@ namespace Example
 			Shape<JammingTime>("JamPS", 0, typeof(ParticleSystem));
 			Shape<JammingTime>("mainBG", 0, typeof(SpriteRenderer));
 			Shape<InGameBG>("mainBG", 0, typeof(SpriteRenderer));
+			Shape<HudElementScript>("iconHud", 0, typeof(Image));
 			Shape<HUDS>("startLevelObjective", 0).ChildComponents = new[] { typeof(Text) };
 			Shape<GetLivesInGameModal>("activeOfferStatusText", 0, typeof(activePopupScript));
 			Shape<LifeSystemDisplay>("infiniteLife", 0, typeof(colorLerpScript));
@@ -193,6 +194,9 @@ namespace Example
 			// The map's camera is not Camera.main: over the map, the level's camera is (GameScene lies on top).
 			MainCamera(k, null, "MapCamera", false);
 			GameObject menu = k.Obj("_MenuManager", typeof(MenuManager));
+			// the booster intros on the level start modal (levels 5 and 8): one overlay each
+			menu.GetComponent<MenuManager>().level4EndTutorialObj = IntroTutorial(k, "level4EndTutorial");
+			menu.GetComponent<MenuManager>().level7EndTutorialObj = IntroTutorial(k, "level7EndTutorial");
 			k.Obj("FogOfMap", typeof(FogOfMap)).GetComponent<FogOfMap>().menuManagerObj = menu;
 			k.Obj("ZipsackOnMap", typeof(zipsackOnMapScript));
 			k.Ui("SpecialOffer", typeof(specialOfferScript));
@@ -212,9 +216,24 @@ namespace Example
 			ls.bombBooster = Booster(k, "Bomb", modal, global::Booster.Type.Bomb).GetComponent<Button>();
 			ls.stripeBooster = Booster(k, "HStripe", modal, global::Booster.Type.HStripe).GetComponent<Button>();
 
-			k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			// the shop's window is a UI rect (its size is set per page)
+			GameObject inApp = k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			inApp.GetComponent<InAppModal>().dialogBox = k.Ui("InAppDialog", inApp);
 			k.Ui("Canvas - Settings", typeof(Canvas), typeof(Settings)).GetComponent<Settings>().settingsType = global::Settings.Type.LevelMap;
+			// the inbox lists each message on its own line
+			var inbox = (InboxModal)k.Ui("Canvas - Inbox", typeof(Canvas), typeof(InboxModal)).GetComponent(typeof(InboxModal));
+			inbox.messageInboxList = new MessageInbox[5];
+			for (int i = 0; i < inbox.messageInboxList.Length; i++)
+				inbox.messageInboxList[i] = (MessageInbox)k.Ui("Message" + i, inbox.gameObject, typeof(MessageInbox)).GetComponent(typeof(MessageInbox));
 			k.Done();
+		}
+
+		static Tutorial IntroTutorial(Kit k, string name)
+		{
+			GameObject t = k.Ui(name);
+			var tut = t.AddComponent<Tutorial>();
+			tut.tutorialOverlays = new[] { (RectTransform)k.Ui(name + ".overlay0", t, typeof(CanvasGroup)).transform };
+			return tut;
 		}
 
 		static Booster Booster(Kit k, string name, GameObject parent, Booster.Type type)
@@ -235,7 +254,9 @@ namespace Example
 			// Start runs in this order: JammingTime, ZipsackInGame and the HUD are ready before the GameManager starts,
 			// and the GameManager before the InputManager.
 			k.Obj("JammingTime", typeof(JammingTime));
-			k.Obj("ZipsackInGame", typeof(ZipsackInGame));
+			GameObject zipsack = k.Obj("ZipsackInGame", typeof(ZipsackInGame), typeof(BoxCollider2D));
+			// boss levels hide and move the bubbles' parent
+			zipsack.GetComponent<ZipsackInGame>().bubbleParticles = k.Obj("BubbleParticles", k.Obj("Bubbles", zipsack), typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 			GameObject hud = k.Ui("Canvas - HUDS", typeof(Canvas), typeof(HUDS));
 			foreach (string d in new[] { "Score", "Moves", "Time", "Objective" })
 				k.Ui(d + "Text", k.Ui(d + "Display", hud), typeof(Text));
@@ -270,11 +291,15 @@ namespace Example
 			modalBooster.magicBallBoosterButton = mb;
 			modalBooster.pickBoosterButton = pick;
 			modalBooster.shufflerBoosterButton = shuffler;
+			// the buttons a used booster counts down, by booster number - 1 (Swap and ChangeShooter have no HUD button)
+			modalBooster.boosterButtons = new[] { (RectTransform)pick.transform, null, (RectTransform)cs.transform, (RectTransform)mb.transform, null, (RectTransform)shuffler.transform };
 
 			k.Ui("Canvas - LevelEndVictory", typeof(Canvas), typeof(LevelEndVictory));
 			k.Ui("Canvas - LevelEndDefeat", typeof(Canvas), typeof(LevelEndDefeat));
 			k.Ui("StarStrip", typeof(StarStrip));
-			k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			// the shop's window is a UI rect (its size is set per page)
+			GameObject gameInApp = k.Ui("Canvas - InAppModal", typeof(Canvas), typeof(InAppModal));
+			gameInApp.GetComponent<InAppModal>().dialogBox = k.Ui("InAppDialog", gameInApp);
 			k.Ui("Canvas - Settings", typeof(Canvas), typeof(Settings)).GetComponent<Settings>().settingsType = global::Settings.Type.Game;
 			k.Done();
 		}

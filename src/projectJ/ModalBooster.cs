@@ -265,6 +265,7 @@ public class ModalBooster : MonoBehaviour {
 			});
 		} else {
 
+			Booster.inGameFourBooster = true;
 			LeanTween.alpha (backLay, 0f, 0.25f);
 			LeanTween.moveLocal (modalBoosterWindow.gameObject, new Vector3(0f, -400f, 0), 0.25f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (()=>{
 				this.gameObject.SetActive (false);

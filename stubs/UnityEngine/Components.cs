@@ -187,12 +187,21 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
     }
 
-    // There is no Android here: these hold no Java object and return defaults.
+    // There is no Android here: a plain phone. An object asked for is an empty Java object; the UI mode is
+    // Android's normal one (Configuration.UI_MODE_TYPE_NORMAL 1, not UI_MODE_TYPE_TELEVISION 4); anything else is the default.
     public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public T GetStatic<T>(string fieldName) => default;
-        public T Call<T>(string methodName, params object[] args) => default;
+        public T GetStatic<T>(string fieldName) => Answer<T>(fieldName);
+        public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName);
+
+        static T Answer<T>(string name)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
+            if (typeof(T) == typeof(int) && name == "UI_MODE_TYPE_TELEVISION") return (T)(object)4;
+            if (typeof(T) == typeof(int) && name == "getCurrentModeType") return (T)(object)1;
+            return default;
+        }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {

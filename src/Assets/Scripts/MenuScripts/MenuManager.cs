@@ -76,6 +76,9 @@ public class MenuManager : MonoBehaviour {
         StartScript.getInstance().setGameState(StartScript.gameStates.menuState);
         StartScript.getInstance().setMenuState(StartScript.menuStates.map);
         StartScript.getInstance().loadingObj.disableLoading();
+        // The music and effects stay as the player set them in Settings.
+        AudioManager.ChangeMusicStatus(PlayerPrefs.GetInt("MuteMusicSetting") == 0);
+        AudioManager.changeSFXStatus(PlayerPrefs.GetInt("MuteSFXSetting") == 0);
         AudioManager.PlayMenuBGMusic();
 
         // A new player starts on level 1.
