@@ -440,6 +440,7 @@ public class LevelEndVictory : MonoBehaviour {
         z = 0f;
 
         LevelData.wonOrLost += "Won";
+        StartScript.nextLevelToLoad = LevelData.levelNo + 1;
         if (LevelData.levelNo == 1)
         {
             PlayerPrefs.SetInt("Achievement1", 1);
