@@ -50,7 +50,11 @@ namespace Example
 			Shape<InGameBG>("mainBG", 0, typeof(SpriteRenderer));
 			Shape<HudElementScript>("iconHud", 0, typeof(Image));
 			Shape<HUDS>("startLevelObjective", 0).ChildComponents = new[] { typeof(Text) };
-			Shape<GetLivesInGameModal>("activeOfferStatusText", 0, typeof(activePopupScript));
+			// a status popup shows its message on its Text
+			Shape<GetLivesInGameModal>("activeOfferStatusText", 0, typeof(activePopupScript), typeof(Text));
+			Shape<GetLivesModal>("activeOfferStatusText", 0, typeof(activePopupScript));
+			Shape<FreeGiftDisplay>("cantGiveGift", 0, typeof(Text));
+			Shape<InAppModal>("purchaseFailedText", 0, typeof(Text));
 			Shape<LifeSystemDisplay>("infiniteLife", 0, typeof(colorLerpScript));
 			Shape<colorLerpScript>("colorOffsets", 2);
 			Shape<StoryBoard>("holdSkip", 0, typeof(Image));
@@ -208,6 +212,30 @@ namespace Example
 			mapScript.buttonPrefab = Prefabs.LevelButton();
 
 			k.Ui("ZipsackMenu", typeof(ZipsackMenu));
+			// the lives on the map: count and time to the next life; unlimited lives show a heart that cycles colours
+			var lifeDisplay = (LifeSystemDisplay)k.Ui("LifeSystemDisplay", typeof(LifeSystemDisplay)).GetComponent(typeof(LifeSystemDisplay));
+			var infiniteLife = (colorLerpScript)k.Ui("InfiniteLife", lifeDisplay.gameObject, typeof(Image), typeof(colorLerpScript)).GetComponent(typeof(colorLerpScript));
+			infiniteLife.colorOffsets = new[] { Color.white, Color.grey };
+			infiniteLife.lerpTime = 0.5f;
+			lifeDisplay.infiniteLife = infiniteLife.gameObject;
+			// the get-lives modal: a bought heart shows its count on child 2
+			var getLives = (GetLivesModal)k.Ui("GetLivesModal", typeof(GetLivesModal)).GetComponent(typeof(GetLivesModal));
+			getLives.heartObj = k.Ui("Heart", getLives.gameObject);
+			for (int i = 0; i < 3; i++) k.Ui("Heart" + i, getLives.heartObj, i == 2 ? new[] { typeof(Text) } : Type.EmptyTypes);
+			// the daily bonus (hidden until due): a day each in its row, each with its own pulse
+			var menuManager = menu.GetComponent<MenuManager>();
+			menuManager.dailyBonusObj = k.Ui("DailyBonus");
+			menuManager.dailyBonusElements = new dailyBonusElement[7];
+			for (int i = 0; i < 7; i++)
+			{
+				GameObject day = k.Ui("DailyBonusDay" + (i + 1), menuManager.dailyBonusObj, typeof(dailyBonusElement));
+				menuManager.dailyBonusElements[i] = day.GetComponent<dailyBonusElement>();
+				menuManager.dailyBonusElements[i].pulseObj = k.Ui("DailyBonusDay" + (i + 1) + "Pulse", day, typeof(pulseScript)).GetComponent<pulseScript>();
+			}
+			menuManager.dailyBonusObj.SetActive(false);
+			// after the last level (hidden until then)
+			menuManager.gameCompleteObj = k.Ui("GameComplete");
+			menuManager.gameCompleteObj.SetActive(false);
 
 			GameObject levelStart = k.Ui("Canvas_LevelStart", typeof(Canvas), typeof(LevelStartModal));
 			GameObject modal = k.Ui("LevelStartModal", levelStart);
@@ -275,7 +303,7 @@ namespace Example
 			GameObject wheelMode = k.Obj("WheelMode");
 			k.Obj("TheGameWheel", k.Obj("WheelShake", wheelMode, typeof(Animator)));
 			gm.wheelModeGameObj = wheelMode;
-			gm.flatPatternBase = k.Obj("FlatPatternBase", k.Obj("FlatShake", typeof(Animator)));
+			gm.flatPatternBase = k.Obj("FlatPatternBase", k.Obj("FlatShake"), typeof(Animator));
 			k.Obj("Shooter");
 			gm.hintToShoot = Prefabs.HintPointer();
 

@@ -76,6 +76,8 @@ public class MenuManager : MonoBehaviour {
         StartScript.getInstance().setGameState(StartScript.gameStates.menuState);
         StartScript.getInstance().setMenuState(StartScript.menuStates.map);
         StartScript.getInstance().loadingObj.disableLoading();
+        EffectManager.InitMenuEffects();
+        EffectManager.LoadMenuEffects();
         // The music and effects stay as the player set them in Settings.
         AudioManager.ChangeMusicStatus(PlayerPrefs.GetInt("MuteMusicSetting") == 0);
         AudioManager.changeSFXStatus(PlayerPrefs.GetInt("MuteSFXSetting") == 0);
