@@ -231,13 +231,9 @@ public partial class GameManager : MonoBehaviour
 
         if (cleared)
         {
-            targetCleared = true;
             showingLevelEnd = true;
             jammingTime.showLevelCompleted();
-            LeanTween.delayedCall(2f, () =>
-            {
-                jammingTime.StartJT();
-            });
+            startJTWhenSettled(burstCounter);
         }
         else if (LevelData.isTimeLevel ? LevelData.currentTime <= 0 : LevelData.currentMoves <= 0)
         {
@@ -245,5 +241,21 @@ public partial class GameManager : MonoBehaviour
             levelEndDefeat.showLevelEndDefeat();
             showingLevelEnd = true;
         }
+    }
+
+    // Jamming Time starts when the matches still running from the last shot (a bomb's or a stripe's own
+    // checks) have settled: no match check for 2 seconds.
+    void startJTWhenSettled(int checks)
+    {
+        LeanTween.delayedCall(2f, () =>
+        {
+            if (burstCounter != checks)
+            {
+                startJTWhenSettled(burstCounter);
+                return;
+            }
+            targetCleared = true;
+            jammingTime.StartJT();
+        });
     }
 }

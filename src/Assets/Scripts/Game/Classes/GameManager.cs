@@ -20,7 +20,7 @@ public partial class GameManager : MonoBehaviour
 
 		}
 
-		MAX_CUBE_POOL_INDEX[MAGIC_BALL_COLOR] = 1;  //Magic Ball
+		MAX_CUBE_POOL_INDEX[MAGIC_BALL_COLOR] = LevelData.TOTAL_CUBE_SPACES / 4;  //Magic Ball
 		if (LevelData.containsConcrete)
 		{
 			MAX_CUBE_POOL_INDEX[CONCRETE_COLOR] = LevelData.GRID_SPACES; //Concrete Block
