@@ -162,7 +162,10 @@ namespace Example
 			GameObject NewObject(string name, bool rect, Shape shape)
 			{
 				GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-				go.transform.SetParent(holder, false);
+				// each under a blank parent of its own, so code that hides a reference's parent hides nothing else
+				var parent = new GameObject(name + ".parent", typeof(RectTransform));
+				parent.transform.SetParent(holder, false);
+				go.transform.SetParent(parent.transform, false);
 				if (shape == null) return go;
 				foreach (Type c in shape.Components) Carry(go, c);
 				if (shape.ChildComponents.Length > 0)

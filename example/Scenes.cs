@@ -282,9 +282,7 @@ namespace Example
 			// Start runs in this order: JammingTime, ZipsackInGame and the HUD are ready before the GameManager starts,
 			// and the GameManager before the InputManager.
 			k.Obj("JammingTime", typeof(JammingTime));
-			GameObject zipsack = k.Obj("ZipsackInGame", typeof(ZipsackInGame), typeof(BoxCollider2D));
-			// boss levels hide and move the bubbles' parent
-			zipsack.GetComponent<ZipsackInGame>().bubbleParticles = k.Obj("BubbleParticles", k.Obj("Bubbles", zipsack), typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			k.Obj("ZipsackInGame", typeof(ZipsackInGame), typeof(BoxCollider2D));
 			GameObject hud = k.Ui("Canvas - HUDS", typeof(Canvas), typeof(HUDS));
 			foreach (string d in new[] { "Score", "Moves", "Time", "Objective" })
 				k.Ui(d + "Text", k.Ui(d + "Display", hud), typeof(Text));
