@@ -31,12 +31,6 @@ public class BoosterBossTutorialTests
 		return h;
 	}
 
-	static bool WaitUntil(GameHarness h, Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.1f) h.Wait(0.1f);
-		return done();
-	}
-
 	// Play can go on: nothing is blasting and no modal or objective is up.
 	static bool Settled() => !GameManager.blasting && !GameManager.showingObjective && InputManager.canShoot;
 
@@ -65,7 +59,7 @@ public class BoosterBossTutorialTests
 	public void Pick_NoCloses_BuyCostsFiveGold_YesTakesTheTappedCube()
 	{
 		using var h = AtLevel(18, () => { PastTutorials(); PlayerPrefs.SetInt("Pick", 1); StartScript.SetGoldCoins(10); });
-		Assert.True(WaitUntil(h, Settled, 5));
+		Assert.True(h.WaitUntil(Settled, 5));
 
 		h.Run("click PickButtonBooster/Booster.addBooster", "wait 1");
 		Assert.True(GameManager.showingObjective);
@@ -100,7 +94,7 @@ public class BoosterBossTutorialTests
 	public void ColorSwapOrMagicBall_ChangesTheShooter_ItsShotSpendsNoMove(string button, string pref)
 	{
 		using var h = AtLevel(18, () => { PastTutorials(); PlayerPrefs.SetInt(pref, 1); });
-		Assert.True(WaitUntil(h, Settled, 5));
+		Assert.True(h.WaitUntil(Settled, 5));
 		int moves = LevelData.currentMoves;
 		h.Run("click " + button + "/Booster.addBooster", "wait 1", "click ModalBooster.YesButton", "wait 1");
 		Assert.Equal(0, PlayerPrefs.GetInt(pref));
@@ -117,7 +111,7 @@ public class BoosterBossTutorialTests
 	public void Shuffler_MovesTheCubesAbout()
 	{
 		using var h = AtLevel(18, () => { PastTutorials(); PlayerPrefs.SetInt("Shuffler", 1); });
-		Assert.True(WaitUntil(h, Settled, 5));
+		Assert.True(h.WaitUntil(Settled, 5));
 		int moves = LevelData.currentMoves;
 		GameObject[] before = GameManager.cubes.Cast<GameObject>().ToArray();
 		h.Run("click ShufflerButtonBooster/Booster.addBooster", "wait 1", "click ModalBooster.YesButton", "wait 0.5");
@@ -132,7 +126,7 @@ public class BoosterBossTutorialTests
 	public void BoosterWithoutGold_OpensTheShop_ClosingItGivesPlayBack()
 	{
 		using var h = AtLevel(18, () => { PastTutorials(); PlayerPrefs.SetInt("ColorSwap", 1); });
-		Assert.True(WaitUntil(h, Settled, 5));
+		Assert.True(h.WaitUntil(Settled, 5));
 
 		h.Run("click PickButtonBooster/Booster.addBooster", "wait 1");
 		Assert.Equal(StartScript.inGameStates.inApp, StartScript.getInstance().curInGameState);
@@ -141,7 +135,7 @@ public class BoosterBossTutorialTests
 		int moves = LevelData.currentMoves;
 		h.Run("key W", "key W");
 		Assert.Equal(moves - 1, LevelData.currentMoves);
-		Assert.True(WaitUntil(h, Settled, 30));
+		Assert.True(h.WaitUntil(Settled, 30));
 
 		h.Run("click CSButtonBooster/Booster.addBooster", "wait 1", "click ModalBooster.BuyBooster", "wait 1");
 		Assert.Equal(StartScript.inGameStates.inApp, StartScript.getInstance().curInGameState);
@@ -174,7 +168,7 @@ public class BoosterBossTutorialTests
 	static void Shoot(GameHarness h)
 	{
 		ShootOnce(h);
-		WaitUntil(h, () => Settled() || GameManager.showingLevelEnd, 30);
+		h.WaitUntil(() => Settled() || GameManager.showingLevelEnd, 30);
 	}
 
 	// Peaky Pirate, level 20: the first play waits for a touch; the pirate throws concrete as it comes in and
@@ -193,20 +187,20 @@ public class BoosterBossTutorialTests
 		h.Run("tap 540 960", "wait 1");
 		Assert.Equal(1, PlayerPrefs.GetInt("BOSS20INTRO"));
 		int concrete = Concrete();
-		Assert.True(WaitUntil(h, Settled, 15));
+		Assert.True(h.WaitUntil(Settled, 15));
 		Assert.Equal(concrete + 1, Concrete());
 
 		Shoot(h);
 		Shoot(h);
 		Assert.Equal(2, GameManager.getInstance().lastCageAddCounter);
 		ShootOnce(h);
-		Assert.True(WaitUntil(h, () => GameManager.getInstance().lastCageAddCounter == 0, 10));
+		Assert.True(h.WaitUntil(() => GameManager.getInstance().lastCageAddCounter == 0, 10));
 		concrete = Concrete();
-		Assert.True(WaitUntil(h, Settled, 10));
+		Assert.True(h.WaitUntil(Settled, 10));
 		Assert.Equal(concrete + 1, Concrete());
 
 		while (!GameManager.showingLevelEnd && LevelData.currentMoves > 0) Shoot(h);
-		Assert.True(WaitUntil(h, () => StartScript.getInstance().curInGameState == StartScript.inGameStates.won, 30));
+		Assert.True(h.WaitUntil(() => StartScript.getInstance().curInGameState == StartScript.inGameStates.won, 30));
 		Assert.Empty(h.Exceptions);
 	}
 
@@ -218,14 +212,14 @@ public class BoosterBossTutorialTests
 	{
 		using var h = AtLevel(levelNo, () => { PastTutorials(); PlayerPrefs.SetInt("BOSS" + levelNo + "INTRO", 1); });
 		Func<int> acted = levelNo == 40 ? (Func<int>)Caged : LockedColumns;
-		Assert.True(WaitUntil(h, Settled, 10));
+		Assert.True(h.WaitUntil(Settled, 10));
 		Shoot(h);
 		Shoot(h);
 		Assert.Equal(2, GameManager.getInstance().lastCageAddCounter);
 		ShootOnce(h);
-		Assert.True(WaitUntil(h, () => GameManager.getInstance().lastCageAddCounter == 0, 10));
+		Assert.True(h.WaitUntil(() => GameManager.getInstance().lastCageAddCounter == 0, 10));
 		int before = acted();
-		Assert.True(WaitUntil(h, Settled, 10));
+		Assert.True(h.WaitUntil(Settled, 10));
 		Assert.Equal(before + 1, acted());
 		Assert.Empty(h.Exceptions);
 	}
@@ -235,7 +229,7 @@ public class BoosterBossTutorialTests
 	public void KingPin_SpinsTheWheel_EachShotTurnsItBack()
 	{
 		using var h = AtLevel(80, () => { PastTutorials(); PlayerPrefs.SetInt("BOSS80INTRO", 1); });
-		Assert.True(WaitUntil(h, Settled, 10));
+		Assert.True(h.WaitUntil(Settled, 10));
 		float Spin()
 		{
 			float z = GameManager.theGameWheel.transform.eulerAngles.z;
@@ -246,7 +240,7 @@ public class BoosterBossTutorialTests
 		float before = Spin();
 		Assert.NotEqual(0f, before);
 		h.Run("key W");
-		Assert.True(WaitUntil(h, Settled, 30));
+		Assert.True(h.WaitUntil(Settled, 30));
 		Assert.True(Math.Sign(Spin()) == -Math.Sign(before));
 		Assert.Empty(h.Exceptions);
 	}
@@ -269,11 +263,11 @@ public class BoosterBossTutorialTests
 			using (var h = AtLevel(10, prefs, dir))
 			{
 				Tutorial tut = TutorialCanvas.getInstance().level10TutorialObj;
-				Assert.True(WaitUntil(h, () => tut.moveNo == 0 && InputManager.canShoot, 5));
+				Assert.True(h.WaitUntil(() => tut.moveNo == 0 && InputManager.canShoot, 5));
 				Assert.True(InputManager.showingTutorial);
 				h.Run("key W");
 				Assert.False(InputManager.canShoot);
-				Assert.True(WaitUntil(h, () => tut.moveNo == 1, 10));
+				Assert.True(h.WaitUntil(() => tut.moveNo == 1, 10));
 				h.Run("tap 540 960", "wait 1.5");
 				Assert.Equal(1, PlayerPrefs.GetInt("lockColorSwap"));
 				Assert.Equal(2, tut.moveNo);
@@ -285,7 +279,7 @@ public class BoosterBossTutorialTests
 			}
 			using (var h = AtLevel(10, () => { }, dir))
 			{
-				Assert.True(WaitUntil(h, Settled, 5));
+				Assert.True(h.WaitUntil(Settled, 5));
 				h.Wait(2);
 				Assert.Equal(-1, TutorialCanvas.getInstance().level10TutorialObj.moveNo);
 				Assert.False(InputManager.showingTutorial);
@@ -301,7 +295,7 @@ public class BoosterBossTutorialTests
 	{
 		using var h = AtLevel(2, () => PlayerPrefs.SetInt("Tutorial1Done", 1));
 		Tutorial tut = TutorialCanvas.getInstance().level2TutorialObj;
-		Assert.True(WaitUntil(h, () => tut.moveNo == 0 && InputManager.canSwitch, 5));
+		Assert.True(h.WaitUntil(() => tut.moveNo == 0 && InputManager.canSwitch, 5));
 		Assert.False(InputManager.canShoot);
 		h.Run("click GameManager.switchShooters", "wait 1.5");
 		Assert.Equal(1, tut.moveNo);
@@ -329,21 +323,21 @@ public class BoosterBossTutorialTests
 		try
 		{
 			Monetization m = GameManager.getInstance().monetization;
-			Assert.True(WaitUntil(h, () => Monetization.showingPowerUpPopUp, 60));
+			Assert.True(h.WaitUntil(() => Monetization.showingPowerUpPopUp, 60));
 			float time = LevelData.currentTime;
 			Assert.InRange(time, 31f, 32f);
 			h.Wait(2);
 			Assert.Equal(time, LevelData.currentTime);
 			h.Run("click JammingTime.hideSuggestPowerUp");
 
-			Assert.True(WaitUntil(h, () => GameManager.showingLevelEnd, 40));
+			Assert.True(h.WaitUntil(() => GameManager.showingLevelEnd, 40));
 			Assert.False(Monetization.shownAddMoves);
 			Assert.True(m.canShowExtraMoves && m.hidden);
 			Assert.Equal(StartScript.inGameStates.defeat, StartScript.getInstance().curInGameState);
 
 			Advertisement.SetReadyForTest(true);
 			h.Run("click LevelEndDefeat.KeepPlayingLevel");
-			Assert.True(WaitUntil(h, () => Monetization.shownAddMoves, 10));
+			Assert.True(h.WaitUntil(() => Monetization.shownAddMoves, 10));
 			Assert.False(m.canShowExtraMoves);
 			Assert.InRange(LevelData.currentTime, 5.5f, 6f);
 			time = LevelData.currentTime;
@@ -365,7 +359,7 @@ public class BoosterBossTutorialTests
 	public void NoPadConnected_KeysAndTouchStillPlay()
 	{
 		using var h = AtLevel(18, PastTutorials);
-		Assert.True(WaitUntil(h, Settled, 5));
+		Assert.True(h.WaitUntil(Settled, 5));
 		Assert.Empty(Input.GetJoystickNames());
 		int column = GameManager.columnOnTop;
 		h.Run("key D", "wait 0.5");

@@ -32,12 +32,6 @@ public class EconomyTests
 		return h;
 	}
 
-	static bool WaitUntil(GameHarness h, Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.25f) h.Wait(0.25f);
-		return done();
-	}
-
 	// The last shot of a moves level: the level's moves are down to one (as the earlier shots would have left them);
 	// W until the shot goes (not while the wheel turns).
 	static void LastShot(GameHarness h)
@@ -65,7 +59,7 @@ public class EconomyTests
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
 
 		var victory = h.Find<LevelEndVictory>();
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.won), 60));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.won), 60));
 		h.Wait(6);
 		Assert.Equal("Level 1", victory.levelTitle.text);
 		Assert.Equal("Score " + LevelData.currentScore, victory.scoreAchieved.text);
@@ -79,7 +73,7 @@ public class EconomyTests
 		Assert.Equal(2, PlayerPrefs.GetInt("PlayerOnLevel"));
 
 		h.Click("LevelEndVictory.NextLevel");
-		Assert.True(WaitUntil(h, () => MenuManager.lastLevelNo == 2, 15));
+		Assert.True(h.WaitUntil(() => MenuManager.lastLevelNo == 2, 15));
 		h.Wait(1);
 		Assert.Equal("Level 2", LevelStartModal.getInstance().titleText.text);
 		Assert.Equal(StartScript.menuStates.levelObjective, StartScript.getInstance().curMenuState);
@@ -96,7 +90,7 @@ public class EconomyTests
 		// the score the earlier shots would have made
 		LevelData.currentScore = LevelData.targetScore[0];
 		LastShot(h);
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.won), 30));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.won), 30));
 		h.Wait(6);
 		Assert.Equal(7, PlayerPrefs.GetInt("PlayerOnLevel"));
 
@@ -115,7 +109,7 @@ public class EconomyTests
 			Assert.Equal(StartScript.menuStates.map, StartScript.getInstance().curMenuState);
 			Assert.False(MenuManager.getInstance().getShowingObjective());
 		}
-		Assert.Empty(h.Exceptions);
+		Assert.True(!h.Exceptions.Any(), string.Join("\n", h.Exceptions));
 	}
 
 	[Fact]
@@ -126,7 +120,7 @@ public class EconomyTests
 		LevelData.currentScore = LevelData.targetScore[0];
 		LastShot(h);
 		var victory = h.Find<LevelEndVictory>();
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.won), 30));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.won), 30));
 		h.Wait(6);
 		Assert.Equal("Game completed", victory.levelTitle.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("Level80Done"));
@@ -135,7 +129,7 @@ public class EconomyTests
 		// through the map to the game-complete screen; a tap anywhere (the mouse) closes it
 		h.Click("LevelEndVictory.NextLevel");
 		GameObject complete = MenuManager.getInstance().gameCompleteObj;
-		Assert.True(WaitUntil(h, () => complete.activeSelf, 15));
+		Assert.True(h.WaitUntil(() => complete.activeSelf, 15));
 		h.Run("wait 2", "drag 540 960 540 960", "wait 1");
 		Assert.False(complete.activeSelf);
 	}
@@ -148,7 +142,7 @@ public class EconomyTests
 		using var h = AtLevel(5, 20);
 		var defeat = h.Find<LevelEndDefeat>();
 		LastShot(h);
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.defeat), 20));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.defeat), 20));
 		Assert.Equal("9", defeat.keepPlayingValue.text);
 
 		h.Click("LevelEndDefeat.KeepPlayingLevel");
@@ -160,7 +154,7 @@ public class EconomyTests
 
 		// the next time costs 14: too much, so the shop opens on its gold page; closing it shows the defeat again
 		LastShot(h);
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.defeat), 20));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.defeat), 20));
 		Assert.Equal("14", defeat.keepPlayingValue.text);
 		h.Click("LevelEndDefeat.KeepPlayingLevel");
 		h.Wait(1);
@@ -168,13 +162,13 @@ public class EconomyTests
 		Assert.True(InGameState(StartScript.inGameStates.inApp) && shop.goldObject.activeSelf && !shop.boosterObject.activeSelf);
 		Assert.Equal(11, StartScript.GetGoldCoins());
 		h.Click("InAppModal.CloseLevelObjective");
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.defeat), 3));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.defeat), 3));
 
 		h.Click("LevelEndDefeat.CloseButton");
 		Assert.Equal(4, LifeSystem.getInstance().getCurrentLifeCount());
 		h.Wait(3);
 		h.Click("LevelEndDefeat.CloseButton");
-		Assert.True(WaitUntil(h, () => StartScript.getInstance().curGameState == StartScript.gameStates.menuState, 15));
+		Assert.True(h.WaitUntil(() => StartScript.getInstance().curGameState == StartScript.gameStates.menuState, 15));
 		Assert.Equal(4, LifeSystem.getInstance().getCurrentLifeCount());
 		Assert.Empty(h.Exceptions);
 	}
@@ -187,7 +181,7 @@ public class EconomyTests
 		using var h = AtLevel(5, 20, () => PlayerPrefs.SetInt("TotalFuel", 1));
 		var defeat = h.Find<LevelEndDefeat>();
 		LastShot(h);
-		Assert.True(WaitUntil(h, () => InGameState(StartScript.inGameStates.defeat), 20));
+		Assert.True(h.WaitUntil(() => InGameState(StartScript.inGameStates.defeat), 20));
 		h.Click("LevelEndDefeat.CloseButton");
 		h.Wait(3);
 		Assert.Equal(0, LifeSystem.getInstance().getCurrentLifeCount());
@@ -204,7 +198,7 @@ public class EconomyTests
 		Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
 
 		h.Click("LevelEndDefeat.RetryLevel");
-		Assert.True(WaitUntil(h, () => StartScript.getInstance().curMenuState == StartScript.menuStates.levelObjective, 5));
+		Assert.True(h.WaitUntil(() => StartScript.getInstance().curMenuState == StartScript.menuStates.levelObjective, 5));
 		Assert.Equal(5, MenuManager.lastLevelNo);
 		Assert.Equal("Level 5", LevelStartModal.getInstance().titleText.text);
 		Assert.Empty(h.Exceptions);

@@ -63,6 +63,13 @@ public sealed class GameHarness : IDisposable
 		return this;
 	}
 
+	// Runs frames until done holds, for at most the given game seconds; says whether it came.
+	public bool WaitUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / Example.Game.Step && !done(); i++) Game.Frame();
+		return done();
+	}
+
 	// Calls Type.method [args] on the scene's object of that type, as a button's onClick would.
 	public object Click(string typeAndMethod, params string[] args) => Game.Click(typeAndMethod, args);
 

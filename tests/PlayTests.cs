@@ -33,8 +33,7 @@ public class PlayTests
 	// Runs frames until the condition holds (at most the given game time).
 	static void Until(GameHarness h, Func<bool> condition, float seconds)
 	{
-		for (int i = 0; i < seconds / Example.Game.Step && !condition(); i++) h.Game.Frame();
-		Assert.True(condition(), "not reached in " + seconds + " s");
+		Assert.True(h.WaitUntil(condition, seconds), "not reached in " + seconds + " s");
 	}
 
 	// Turns the wheel (or slides the flat columns) with the keys until the column is on top.

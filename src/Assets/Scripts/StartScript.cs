@@ -171,7 +171,6 @@ public class StartScript : MonoBehaviour {
 		if (levelName == "GameScene") {
 			if (SceneManager.GetSceneByName ("GameScene").isLoaded) {
 				SceneManager.UnloadSceneAsync ("GameScene");
-				yield return null;
 			}
 			SceneManager.LoadScene ("GameScene", LoadSceneMode.Additive);
 			yield return null;
