@@ -247,6 +247,20 @@ public class BoosterBossTutorialTests
 
 	// ---- job 7: tutorials and help ----
 
+	// Level 1: turn to column 8 and shoot, a touch, turn back to column 5 and shoot, a touch: the tutorial ends.
+	[Fact]
+	public void Level1Tutorial_TwoTurnsAndShotsEndIt()
+	{
+		using var h = AtLevel(1, () => { });
+		h.Run("key D", "wait 1", "key W", "wait 2", "tap 540 960", "wait 8");
+		Assert.Equal(3, TutorialCanvas.getInstance().level1TutorialObj.moveNo);
+		Assert.Equal(0, PlayerPrefs.GetInt("Tutorial1Done"));
+		h.Run("key A", "wait 1", "key A", "wait 1", "key A", "wait 1", "key W", "wait 2", "tap 540 960", "wait 8");
+		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial1Done"));
+		Assert.Equal(13, LevelData.currentMoves);
+		Assert.Empty(h.Exceptions);
+	}
+
 	// Level 10: the first shot moves the tutorial on, a touch unlocks the ColorSwap, the next ends it; the next
 	// play does not show it.
 	[Fact]

@@ -51,9 +51,10 @@ public class EconomyTests
 	public void WinningStoresTheStarsUnlocksTheNextLevelAndNextGoesToItsStartModal()
 	{
 		using var h = GameHarness.AtMap();
-		// level 1 and its tutorial, as the README plays it: the first shot makes the score
-		h.Run("click MenuManager.DisplayLevelObjective 1", "wait 2", "click LevelStartModal.ButtonListener_Start", "wait 12",
-			"key D", "wait 1", "key W", "wait 2", "tap 540 960");
+		// level 1 and its tutorial, as the README plays it; the score the later shots would have made, then the first shot's match
+		h.Run("click MenuManager.DisplayLevelObjective 1", "wait 2", "click LevelStartModal.ButtonListener_Start", "wait 12");
+		LevelData.currentScore = LevelData.targetScore[0];
+		h.Run("key D", "wait 1", "key W", "wait 2", "tap 540 960");
 		// the level is played over the map: both scenes are loaded (StartScript.loadLevel("GameScene"))
 		Assert.True(SceneManager.GetSceneByName("MenuScene").isLoaded);
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);

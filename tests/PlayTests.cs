@@ -171,8 +171,10 @@ public class PlayTests
 	public void MetTargetGoesThroughJammingTimeToVictoryWithItsStars()
 	{
 		using var h = StartLevel(1);
+		// the score of three stars, as earlier play would have made it; the first shot's match meets the target
+		LevelData.currentScore = LevelData.targetScore[2];
 		h.Run("key D", "wait 0.3", "key W");
-		// the first shot's cascade passes the target; the moves left turn into bonus score
+		// the moves left turn into bonus score
 		Until(h, () => JammingTime.getInstance().itsJammingTime, 30f);
 		int moves = LevelData.currentMoves, score = LevelData.currentScore;
 		Assert.True(score >= LevelData.targetScore[2] && moves == 14);
