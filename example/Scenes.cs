@@ -69,8 +69,6 @@ namespace Example
 			Shape<EvilFrownClown>("animStates", 4, typeof(Animator));
 			Shape<EvilChubbyChief>("animStates", 4, typeof(Animator));
 			Shape<StarStrip>("starLevelObj", 3);
-			Shape<Objectives>("BEDObjective", 3);
-			Shape<Objectives>("BEDObjectiveText", 3);
 			Shape<Objectives>("BEDObjectiveTick", 3);
 			Shape<Objectives>("CollectObjective", 4);
 			Shape<Objectives>("CollectObjectiveText", 4);
@@ -295,6 +293,16 @@ namespace Example
 
 			GameObject gmObj = k.Obj("_GameManager");
 			var gm = gmObj.AddComponent<GameManager>();
+			// the objective panel: the count of each kind of BED element is the Text under its image
+			gm.objectivesDisplay = (Objectives)k.Ui("Objectives", hud, typeof(Objectives)).GetComponent(typeof(Objectives));
+			gm.objectivesDisplay.BED = (RectTransform)k.Ui("BED", gm.objectivesDisplay.gameObject).transform;
+			gm.objectivesDisplay.BEDObjective = new Image[3];
+			gm.objectivesDisplay.BEDObjectiveText = new Text[3];
+			for (int i = 0; i < 3; i++)
+			{
+				gm.objectivesDisplay.BEDObjective[i] = k.Ui("BEDObjective" + i, gm.objectivesDisplay.BED.gameObject, typeof(Image)).GetComponent<Image>();
+				gm.objectivesDisplay.BEDObjectiveText[i] = k.Ui("BEDObjectiveText" + i, gm.objectivesDisplay.BEDObjective[i].gameObject, typeof(Text)).GetComponent<Text>();
+			}
 			gm.cubePrefabs = Prefabs.Cubes();
 			gm.waitForDestruction = 0;
 

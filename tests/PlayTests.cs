@@ -435,24 +435,26 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void ElementsBroughtDownToTheBottomAreCollected()
+	public void ElementsBroughtDownToTheBottomAreCollectedByKind()
 	{
-		using var h = StartLevel(14);
-		// level 14: two BED1 elements wait in columns 2 and 5; shots blast the cubes below them
+		using var h = StartLevel(23);
+		// level 23: one BED1 and two BED2 elements wait at the top of their columns; each kind shows its own count
+		Assert.Equal(("1", "2"), (h.Text("BEDObjectiveText0"), h.Text("BEDObjectiveText1")));
+		// shots blast the cubes below the BED2 elements only
 		var below = new List<(int i, int j)>();
 		for (int i = 0; i < LevelData.noOfPartitions; i++)
 			for (int j = 0; j < LevelData.noOfCubeRows; j++)
-				if (GameManager.cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.BED1)
+				if (GameManager.cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.BED2)
 					for (int k = 0; k < j; k++) below.Add((i, k));
-		Assert.Equal(2, LevelData.targetElementsBED[0]);
-		for (int shot = 0; shot < 10 && LevelData.targetElementsBED[0] == 2 && !GameManager.showingLevelEnd; shot++)
+		for (int shot = 0; shot < 12 && LevelData.targetElementsBED[1] == 2 && !GameManager.showingLevelEnd; shot++)
 		{
 			int column = MatchingColumn(g => g.Exists(c => below.Contains(c)));
 			ShootInto(h, column);
 		}
-		Until(h, () => LevelData.targetElementsBED[0] < 2, 3f);
-		Assert.Equal(LevelData.targetElementsBED[0].ToString(), h.Text("_GameManager.objectivesDisplay.BEDObjectiveText[0]"));
-		Assert.True(CountOnGrid(Cube.Type.BED1) <= LevelData.targetElementsBED[0]);
+		Until(h, () => LevelData.targetElementsBED[1] < 2, 3f);
+		Assert.Equal((1, 1), (LevelData.targetElementsBED[0], LevelData.targetElementsBED[1]));
+		Assert.Equal(("1", "1"), (h.Text("BEDObjectiveText0"), h.Text("BEDObjectiveText1")));
+		Assert.Equal(1, CountOnGrid(Cube.Type.BED2));
 		Assert.Empty(h.Exceptions);
 	}
 
