@@ -32,6 +32,8 @@ public class SettingsSocialTests
 				Assert.True(Muted("UIClick1"));
 				Assert.True(settings.musicToggle.activeSelf);
 				Assert.Equal("Cadeau gratuit", h.Text("_MenuManager.freeGiftObj.timerText"));
+				// a boss's defeat reason too
+				Assert.Equal("Vous avez perdu contre Captain Buttons", I2.Loc.ScriptLocalization.LostToCptButtons);
 
 				h.Run("click Settings.playGameToggle");
 				Assert.True(settings.GPGrey.activeSelf);
