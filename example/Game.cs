@@ -260,7 +260,7 @@ namespace Example
 
 		// ---- commands ----
 
-		// One input line: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click [Name/]Type.method [args]
+		// One input line: wait S | key K | hold K S | pad NAME | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click [Name/]Type.method [args]
 		public void Run(string line)
 		{
 			string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -270,6 +270,10 @@ namespace Example
 				case "wait": Wait(F(p, 1)); break;
 				case "key": Key(ParseKey(p, 1)); break;
 				case "hold": Hold(ParseKey(p, 1), F(p, 2)); break;
+				case "pad":
+					if (p.Length < 2) throw new ArgumentException("pad wants a name");
+					UnityHost.ConnectPad(string.Join(" ", p[1..]));
+					break;
 				case "tap": Tap(F(p, 1), F(p, 2)); break;
 				case "swipe": Swipe(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
 				case "drag": Drag(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;

@@ -311,6 +311,9 @@ namespace Example
 			k.Ui("2_1");
 
 			k.Obj("InputManager", typeof(InputManager));
+			// the pad's buttons, in ControllerButtons order (UP, LEFT, RIGHT, BUTA, BUTB): Y, the left and right shoulders, A, B
+			k.Obj("GamePad", typeof(PadController)).GetComponent<PadController>().keys = new[] {
+				KeyCode.JoystickButton3, KeyCode.JoystickButton4, KeyCode.JoystickButton5, KeyCode.JoystickButton0, KeyCode.JoystickButton1 };
 
 			var modalBooster = (ModalBooster)k.Ui("Canvas - ModalBooster", typeof(Canvas), typeof(ModalBooster)).GetComponent(typeof(ModalBooster));
 			modalBooster.colorSwapBoosterButton = cs;

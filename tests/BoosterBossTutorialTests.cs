@@ -1,5 +1,5 @@
 // Issue 13 jobs 4 (in-game boosters), 5 (bosses), 7 (tutorials and help), 8 (extra-moves and power-up offers)
-// and 9 (no game pad): each through the game as the start program builds it.
+// and 9 (no game pad, or one connected): each through the game as the start program builds it.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -383,6 +383,29 @@ public class BoosterBossTutorialTests
 		Assert.NotEqual(column, GameManager.columnOnTop);
 		int moves = LevelData.currentMoves;
 		h.Run("tap 540 960");
+		Assert.Equal(moves - 1, LevelData.currentMoves);
+		Assert.Empty(h.Exceptions);
+	}
+
+	// With a pad connected its buttons play: LEFT turns the wheel, BUTB switches the shooters, UP zooms, BUTA shoots.
+	[Fact]
+	public void PadConnected_ButtonsTurnSwitchZoomAndShoot()
+	{
+		using var h = AtLevel(18, PastTutorials);
+		Assert.True(h.WaitUntil(Settled, 5));
+		h.Run("pad Gamepad");
+		int p = LevelData.noOfPartitions, column = GameManager.columnOnTop;
+		h.Run("hold JoystickButton4 0.1", "wait 0.5");
+		Assert.Equal((column - 1 + p) % p, GameManager.columnOnTop);
+		GameObject shooter = GameManager.shooterCube;
+		h.Run("key JoystickButton1");
+		Assert.True(h.WaitUntil(Settled, 3));
+		Assert.Same(shooter, GameManager.nextShooter);
+		bool zoomedOut = GameManager.isZoomedOutMode;
+		h.Run("key JoystickButton3", "wait 1");
+		Assert.NotEqual(zoomedOut, GameManager.isZoomedOutMode);
+		int moves = LevelData.currentMoves;
+		h.Run("key JoystickButton0");
 		Assert.Equal(moves - 1, LevelData.currentMoves);
 		Assert.Empty(h.Exceptions);
 	}

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, A = 97, D = 100, W = 119, UpArrow = 273, RightArrow = 275, LeftArrow = 276 }
+    public enum KeyCode { None = 0, A = 97, D = 100, W = 119, UpArrow = 273, RightArrow = 275, LeftArrow = 276,
+        JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -24,17 +25,19 @@ namespace UnityEngine
         static Touch[] nextTouches = new Touch[0], frameTouches = new Touch[0];
         static Vector3 nextMouse, mouse;
         static bool nextLeft, left, leftBefore;
+        static readonly List<string> pads = new List<string>();
 
         public static bool simulateMouseWithTouches = true;
-        // No game pad is connected here.
-        public static string[] GetJoystickNames() { return new string[0]; }
+        // The pads the host connected, in the order connected.
+        public static string[] GetJoystickNames() { return pads.ToArray(); }
 
         internal static void SetKey(KeyCode key, bool down) { if (down) next.Add(key); else next.Remove(key); }
         internal static void SetTouches(Touch[] touches) { nextTouches = touches ?? new Touch[0]; }
         internal static void SetMouse(Vector3 position, bool leftDown) { nextMouse = position; nextLeft = leftDown; }
+        internal static void ConnectPad(string name) { pads.Add(name); }
         internal static void Reset()
         {
-            next.Clear(); now.Clear(); before.Clear();
+            next.Clear(); now.Clear(); before.Clear(); pads.Clear();
             nextTouches = frameTouches = new Touch[0];
             nextMouse = mouse = Vector3.zero;
             nextLeft = left = leftBefore = false;

@@ -29,6 +29,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
         public static void SetTouches(Touch[] touches) => Input.SetTouches(touches);
         public static void SetMouse(Vector3 position, bool leftDown) => Input.SetMouse(position, leftDown);
+        public static void ConnectPad(string name) => Input.ConnectPad(name);
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void SetDataPath(string persistentDataPath)
         {
