@@ -289,7 +289,7 @@ public class PlayTests
 		// the match's 100, and 1000 for each frozen cell under it; a cell at its last level thaws and counts
 		Assert.Equal(score + 1000 * hit, LevelData.currentScore);
 		Assert.Equal(frozen - thawed, LevelData.currentFrozen);
-		Assert.Equal(LevelData.currentFrozen.ToString(), h.Text("_GameManager.objectivesDisplay.frozenDisplay"));
+		Assert.Equal(LevelData.currentFrozen.ToString(), h.Text("Objectives.frozenDisplay"));
 		foreach (var (i, j) in group) Assert.Equal(0, Freeze(i, j));
 		Assert.Empty(h.Exceptions);
 	}
@@ -473,7 +473,7 @@ public class PlayTests
 		TurnTo(h, column);
 		h.Run("key W");
 		Until(h, () => LevelData.targetCollectX[k, 1] == 11 - 3, 2f);
-		Assert.Equal("8", h.Text("_GameManager.objectivesDisplay.CollectObjectiveText[" + k + "]"));
+		Assert.Equal("8", h.Text("Objectives.CollectObjectiveText[" + k + "]"));
 		Assert.Empty(h.Exceptions);
 	}
 
