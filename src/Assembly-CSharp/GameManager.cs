@@ -4,8 +4,10 @@ using System;
 using UnityEngine.Advertisements;
 using System.Runtime.InteropServices;
 #if UNITY_IPHONE
+using UnityEngine.iOS;
 #endif
 #if UNITY_ANDROID
+using MiniJSON;
 #endif
 public partial class GameManager : MonoBehaviour{
 	private void setUpWheel()

@@ -48,11 +48,9 @@ namespace UnityEngine
         static void Set(string key, char type, string value) { prefs[key] = (type, value); Save(); }
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out var v) && v.type == 'i' ? int.Parse(v.value, CultureInfo.InvariantCulture) : defaultValue;
-        public static float GetFloat(string key) => prefs.TryGetValue(key, out var v) && v.type == 'f' ? float.Parse(v.value, CultureInfo.InvariantCulture) : 0;
         public static string GetString(string key) => prefs.TryGetValue(key, out var v) && v.type == 's' ? v.value : "";
         public static bool HasKey(string key) => prefs.ContainsKey(key);
     }

@@ -63,7 +63,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         static readonly List<string> sceneNames = new List<string>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -82,7 +81,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) if (g.sceneData != null) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
-            coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); loads.Clear(); unloads.Clear(); deferred.Clear();
+            coroutines.Clear(); toDestroy.Clear(); loads.Clear(); unloads.Clear(); deferred.Clear();
             scenes.Clear();
             activeScene = new SceneData("", -1); keepScene = null;
             scenes.Add(activeScene);
@@ -192,19 +191,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all) if (b.started && Runs(b)) Call(b, "Update", null);
 
             foreach (Coroutine c in coroutines.ToArray()) if (c.Ready) c.Step();
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (i.cancelled || i.owner.destroyed) { i.cancelled = true; continue; }
-                if (Time.time < i.due || Time.frameCount <= i.frame) continue;
-                if (i.rate > 0) i.due += i.rate; else i.cancelled = true;
-                Call(i.owner, i.method, null);
-            }
-            invokes.RemoveAll(i => i.cancelled);
 
             all = behaviours.ToArray();
             foreach (MonoBehaviour b in all) if (b.started && Runs(b)) Call(b, "LateUpdate", null);
 
-            foreach (Coroutine c in coroutines.ToArray()) if (c.atEndOfFrame && !c.done && !c.owner.destroyed) c.Step();
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
             EndOfFrame();
         }

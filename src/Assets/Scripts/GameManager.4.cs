@@ -89,7 +89,7 @@ public partial class GameManager : MonoBehaviour {
                     if (check == 0)
                         addToMatch(new Vector3(i, j, temp));
                     if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
-                    checkMatch(tempI, tempJ, 2, 3);
+                        checkMatch(tempI, tempJ, 2, 3);
                 } else {
                     checkVal++;
                 }
@@ -114,7 +114,7 @@ public partial class GameManager : MonoBehaviour {
                         if (check == 0)
                             addToMatch(new Vector3(i, j, temp));
                         if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
-                        checkMatch(tempI, tempJ, 1, 3);
+                            checkMatch(tempI, tempJ, 1, 3);
                     } else {
                         checkVal++;
                     }
@@ -141,7 +141,7 @@ public partial class GameManager : MonoBehaviour {
                         if (check == 0)
                             addToMatch(new Vector3(i, j, temp));
                         if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
-                        checkMatch(tempI, tempJ, 4, 3);
+                            checkMatch(tempI, tempJ, 4, 3);
                     } else {
                         checkVal++;
                     }
