@@ -94,18 +94,31 @@ public class SettingsSocialTests
 		Assert.Empty(h.Exceptions);
 	}
 
-	// Once a move is made, Home asks first: the ModalBack window shows and the level stays.
+	// Once a move is made, Home asks first through the ModalBack window: Stay closes it and play goes on;
+	// Leave goes back to the map and the level is given up (a life).
 	[Fact]
-	public void HomeAfterAShotAsksThroughModalBack()
+	public void HomeAfterAShotAsksThroughModalBackThenStayAndLeave()
 	{
 		using var h = GameHarness.AtMap(setPrefs: () => PlayerPrefs.SetInt("introBombBoosterOnLoad", 1));
 		h.Run("click MenuManager.DisplayLevelObjective 5", "wait 2", "click LevelStartModal.ButtonListener_Start", "wait 6");
 		h.Run("key W", "wait 4", "click Settings.SettingsButton", "wait 1", "click Settings.homeButton", "wait 1");
 		Assert.True(InputManager.hasShooted);
 		Assert.Equal(StartScript.inGameStates.pauseExit, StartScript.getInstance().curInGameState);
-		Assert.True(h.Find<Settings>().modalBack.modalBackWindow.gameObject.activeSelf);
-		Assert.Equal("Level 5", h.Find<Settings>().modalBack.levelText.text);
+		ModalBack modalBack = h.Find<Settings>().modalBack;
+		Assert.True(modalBack.modalBackWindow.gameObject.activeSelf);
+		Assert.Equal("Level 5", modalBack.levelText.text);
 		Assert.Equal(SceneManager.GetSceneByName("GameScene"), SceneManager.GetActiveScene());
+
+		h.Run("click ModalBack.stayButton", "wait 1");
+		Assert.False(modalBack.modalBackWindow.gameObject.activeSelf);
+		Assert.Equal(StartScript.inGameStates.gamePlay, StartScript.getInstance().curInGameState);
+		Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
+
+		h.Run("click Settings.SettingsButton", "wait 1", "click Settings.homeButton", "wait 1", "click ModalBack.leaveButton", "wait 3");
+		Assert.False(modalBack.modalBackWindow.gameObject.activeSelf);
+		Assert.Equal(SceneManager.GetSceneByName("MenuScene"), SceneManager.GetActiveScene());
+		Assert.Equal(LevelData.targetMoves, LevelData.currentMoves);
+		Assert.Equal(4, LifeSystem.getInstance().getCurrentLifeCount());
 		Assert.Empty(h.Exceptions);
 	}
 
