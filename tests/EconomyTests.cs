@@ -207,25 +207,44 @@ public class EconomyTests
 
 	// ---- job 3: lives ----
 
+	// Lives refill on the clock, also while the game was closed. Started two refill times (30 minutes) and 610 s
+	// after LastFuelTime with one life: three lives, the next counted from two refill times on, 19:xx to go.
+	// Started with two lives eight refill times earlier: full, and a life taken then is counted from now.
 	[Fact]
-	public void ALifeComesBackAfterTheRefillTimeAndNotBeforeAndNeverPastTheMaximum()
+	public void LivesThatCameDueWhileTheGameWasClosedAreGivenUpToTheMaximum()
 	{
-		using var h = new GameHarness(setPrefs: OnLevel(1, 0, () => PlayerPrefs.SetInt("TotalFuel", 3)));
-		// the editor's refill time, lowered to 4 seconds
-		h.Find<LifeSystem>().refillTime = 4;
-		h.Wait(3.5f);
-		var display = h.Find<LifeSystemDisplay>();
-		Assert.Equal("3", display.lifeCountText.text);
-		Assert.Equal("00:01", display.lifeTimerText.text);
-		h.Wait(1);
-		Assert.Equal("4", display.lifeCountText.text);
-		h.Wait(4);
-		Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
-		h.Wait(10);
-		Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
-		Assert.Equal("00:00", display.lifeTimerText.text);
-		Assert.Equal("Lives full! Continue playing", display.getLives_NextLifeText.text);
-		Assert.Empty(h.Exceptions);
+		DateTime last = DateTime.Parse(DateTime.Now.AddSeconds(-2 * 1800 - 610).ToString());
+		using (var h = new GameHarness(setPrefs: OnLevel(1, 0, () =>
+		{
+			PlayerPrefs.SetInt("TotalFuel", 1);
+			PlayerPrefs.SetString("LastFuelTime", last.ToString());
+		})))
+		{
+			h.Wait(3);
+			var display = h.Find<LifeSystemDisplay>();
+			Assert.Equal("3", display.lifeCountText.text);
+			Assert.Equal(last.AddSeconds(2 * 1800).ToString(), PlayerPrefs.GetString("LastFuelTime"));
+			Assert.StartsWith("19:", display.lifeTimerText.text);
+			Assert.Empty(h.Exceptions);
+		}
+		using (var h = new GameHarness(setPrefs: OnLevel(1, 0, () =>
+		{
+			PlayerPrefs.SetInt("TotalFuel", 2);
+			PlayerPrefs.SetString("LastFuelTime", last.AddSeconds(-6 * 1800).ToString());
+		})))
+		{
+			h.Wait(3);
+			var display = h.Find<LifeSystemDisplay>();
+			Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
+			Assert.Equal("00:00", display.lifeTimerText.text);
+			Assert.Equal("Lives full! Continue playing", display.getLives_NextLifeText.text);
+
+			LifeSystem.getInstance().consumeLife(1);
+			h.Wait(1);
+			Assert.Equal(4, LifeSystem.getInstance().getCurrentLifeCount());
+			Assert.Matches("^(30:00|29:5.)$", display.lifeTimerText.text);
+			Assert.Empty(h.Exceptions);
+		}
 	}
 
 	[Fact]
@@ -359,16 +378,20 @@ public class EconomyTests
 	}
 
 	// Today's bonus shows on the map (the days claimed, today's, those to come) and is given once; the progress it
-	// saves (DataSaver.setData) comes back at the next start after the prefs are cleared, and the bonus stays taken.
+	// saves (DataSaver.setData: levels, gold, lives and their clock) comes back at the next start after the prefs
+	// are cleared, and the bonus stays taken.
 	[Fact]
 	public void DailyBonusGivesTodaysRewardOnceAndSavedProgressIsRestoredAfterThePrefsAreCleared()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		string fuelTime = DateTime.Now.AddMinutes(-10).ToString();
 		try
 		{
 			using (var h = new GameHarness(dir, setPrefs: () =>
 			{
 				OnLevel(7, 40)();
+				PlayerPrefs.SetInt("TotalFuel", 3);
+				PlayerPrefs.SetString("LastFuelTime", fuelTime);
 				PlayerPrefs.SetString("dailyRewardDate", DateTime.Today.AddDays(-1).ToString());
 				PlayerPrefs.SetInt("DailyRewardDays", 2);
 				PlayerPrefs.SetInt("Level3_Star1_Achieved", 1);
@@ -398,6 +421,8 @@ public class EconomyTests
 				Assert.Equal(1, PlayerPrefs.GetInt("Level3_Star2_Achieved"));
 				Assert.Equal(0, PlayerPrefs.GetInt("Level3_Star3_Achieved"));
 				Assert.Equal(44, StartScript.GetGoldCoins());
+				Assert.Equal(3, LifeSystem.getInstance().getCurrentLifeCount());
+				Assert.Equal(fuelTime, PlayerPrefs.GetString("LastFuelTime"));
 				// cleared prefs are a new install: the story plays; skipped, the map shows no bonus today
 				h.Run("wait 2", "click StoryBoard.skipStory", "wait 4");
 				Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);

@@ -1,9 +1,11 @@
+using System;
 using UnityEngine;
 
-// The player's lives ("fuel"): at most maxLives, one more every refillTime seconds of play (unscaled
-// game time; the clock stands still while the game is closed) until full.
-// Kept in the prefs: TotalFuel (lives), LastFuelTime (whole seconds played towards the next life),
-// tempMaxLife (lives bought above maxLives, which raise the maximum while they last).
+// The player's lives ("fuel"): at most maxLives, one more every refillTime seconds on the clock (also while
+// the game is closed) until full.
+// Kept in the prefs: TotalFuel (lives), LastFuelTime (the time the next life is counted from, as a
+// DateTime string like UnlimitedLifeTime; empty while full), tempMaxLife (lives bought above maxLives,
+// which raise the maximum while they last).
 public class LifeSystem : MonoBehaviour {
 
 	private static LifeSystem instance = null;
@@ -11,8 +13,6 @@ public class LifeSystem : MonoBehaviour {
 	public int maxLives = 5;
 
 	public int refillTime = 1800;
-
-	float secondPart = 0.0f;
 
 	void Awake () {
 		instance = this;
@@ -23,26 +23,25 @@ public class LifeSystem : MonoBehaviour {
 	}
 
 	void Update () {
+		giveLivesDue ();
+	}
+
+	// Gives the lives that have come due since LastFuelTime, up to maxLives, and moves LastFuelTime on by them.
+	// The count starts when a life is first missing.
+	void giveLivesDue () {
 		int lives = getCurrentLifeCount ();
 		if (lives >= maxLives) {
-			secondPart = 0.0f;
 			return;
 		}
-
-		// the prefs count whole seconds, so they are written once a second
-		secondPart += Time.unscaledDeltaTime;
-		if (secondPart < 1.0f) {
+		DateTime last;
+		if (!DateTime.TryParse (PlayerPrefs.GetString ("LastFuelTime"), out last)) {
+			PlayerPrefs.SetString ("LastFuelTime", DateTime.Now.ToString ());
 			return;
 		}
-		int seconds = (int)secondPart;
-		secondPart -= seconds;
-
-		int passed = PlayerPrefs.GetInt ("LastFuelTime") + seconds;
-		if (passed >= refillTime) {
-			PlayerPrefs.SetInt ("LastFuelTime", passed - refillTime);
-			setLifeCount (lives + 1);
-		} else {
-			PlayerPrefs.SetInt ("LastFuelTime", passed);
+		int due = Mathf.Min ((int)(DateTime.Now.Subtract (last).TotalSeconds / refillTime), maxLives - lives);
+		if (due > 0) {
+			PlayerPrefs.SetString ("LastFuelTime", last.AddSeconds (due * refillTime).ToString ());
+			setLifeCount (lives + due);
 		}
 	}
 
@@ -62,7 +61,7 @@ public class LifeSystem : MonoBehaviour {
 		PlayerPrefs.SetInt ("TotalFuel", lives);
 		PlayerPrefs.SetInt ("tempMaxLife", Mathf.Max (0, lives - maxLives));
 		if (lives >= maxLives) {
-			PlayerPrefs.SetInt ("LastFuelTime", 0);
+			PlayerPrefs.SetString ("LastFuelTime", "");
 		}
 		PlayerPrefs.Save ();
 	}
@@ -87,10 +86,11 @@ public class LifeSystem : MonoBehaviour {
 
 	// "mm:ss" until the next life comes back; "00:00" when full.
 	public string getTimeLeft () {
+		giveLivesDue ();
 		if (getIsLifeFullStatus ()) {
 			return "00:00";
 		}
-		int seconds = refillTime - PlayerPrefs.GetInt ("LastFuelTime");
+		int seconds = refillTime - (int)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("LastFuelTime"))).TotalSeconds;
 		return (seconds / 60).ToString ("00") + ":" + (seconds % 60).ToString ("00");
 	}
 }

@@ -60,7 +60,7 @@ public class DataSaver : MonoBehaviour
         data.boostersInfo.Shuffler = PlayerPrefs.GetInt("Shuffler");
 
         data.energyInfoObj = new EnergyInfo();
-        data.energyInfoObj.LastFuelTime = PlayerPrefs.GetInt("LastFuelTime").ToString();
+        data.energyInfoObj.LastFuelTime = PlayerPrefs.GetString("LastFuelTime");
         data.energyInfoObj.TotalFuel = LifeSystem.getInstance().getCurrentLifeCount();
         data.energyInfoObj.tempMaxLife = PlayerPrefs.GetInt("tempMaxLife");
         data.energyInfoObj.UnlimitedLifeTime = PlayerPrefs.GetString("UnlimitedLifeTime");
@@ -155,7 +155,7 @@ public class DataSaver : MonoBehaviour
         PlayerPrefs.SetInt("MagicBall", data.boostersInfo.MagicBall);
         PlayerPrefs.SetInt("Shuffler", data.boostersInfo.Shuffler);
 
-        PlayerPrefs.SetInt("LastFuelTime", int.Parse(data.energyInfoObj.LastFuelTime));
+        PlayerPrefs.SetString("LastFuelTime", data.energyInfoObj.LastFuelTime);
         PlayerPrefs.SetInt("TotalFuel", data.energyInfoObj.TotalFuel);
         PlayerPrefs.SetInt("tempMaxLife", data.energyInfoObj.tempMaxLife);
         PlayerPrefs.SetString("UnlimitedLifeTime", data.energyInfoObj.UnlimitedLifeTime);
