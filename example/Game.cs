@@ -203,6 +203,23 @@ namespace Example
 			Frame();
 		}
 
+		// Presses an object where it shows on screen: the mouse goes down and up at its screen point, through the
+		// camera of its scene (a level button on the map, Mr Zipsack in a level).
+		public void Press(string name)
+		{
+			GameObject go = GameObject.Find(name) ?? throw new ArgumentException("no object shown named " + name);
+			Camera cam = null;
+			foreach (Camera c in Object.FindObjectsOfType<Camera>())
+				if (c.enabled && c.gameObject.scene == go.scene) { cam = c; break; }
+			if (cam == null) throw new InvalidOperationException("no camera shows " + name);
+			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+			if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Width || p.y > Height) throw new InvalidOperationException(name + " is not on screen");
+			UnityHost.SetMouse(new Vector3(p.x, p.y, 0f), true);
+			Frame();
+			UnityHost.SetMouse(new Vector3(p.x, p.y, 0f), false);
+			Frame();
+		}
+
 		// What a UI button's onClick does: calls Type.method on the scene's object of that type.
 		public object Click(string typeAndMethod, params string[] args)
 		{
@@ -260,7 +277,7 @@ namespace Example
 
 		// ---- commands ----
 
-		// One input line: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click [Name/]Type.method [args]
+		// One input line: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | press NAME | click [Name/]Type.method [args]
 		public void Run(string line)
 		{
 			string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -273,6 +290,10 @@ namespace Example
 				case "tap": Tap(F(p, 1), F(p, 2)); break;
 				case "swipe": Swipe(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
 				case "drag": Drag(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
+				case "press":
+					if (p.Length < 2) throw new ArgumentException("press wants an object name");
+					Press(p[1]);
+					break;
 				case "click":
 					if (p.Length < 2) throw new ArgumentException("click wants Type.method");
 					Click(p[1], p[2..]);

@@ -108,6 +108,8 @@ namespace Example
 		public static GameObject LevelButton()
 		{
 			GameObject p = Kit.Prefab("LevelButton", typeof(buttonScript), typeof(BoxCollider), typeof(threedButtonScriptv2));
+			// its collider: a box half a unit across on the map
+			p.transform.localScale = Vector3.one * 0.5f;
 			GameObject label = Kit.Child(p, "StarsAndLabel", false, typeof(buttonInfoScript));
 			p.GetComponent<buttonScript>().starsAndLabelObj = label;
 			var info = label.GetComponent<buttonInfoScript>();

@@ -27,7 +27,7 @@ public static class Program
 				case "-h":
 				case "--help":
 					Console.WriteLine("usage: dotnet run --project example [-- --data DIR] [--seed N] [--screen WxH] < commands");
-					Console.WriteLine("commands: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | click Type.method [args]");
+					Console.WriteLine("commands: wait S | key K | hold K S | tap X Y | swipe X1 Y1 X2 Y2 | drag X1 Y1 X2 Y2 | press NAME | click Type.method [args]");
 					return 0;
 				default:
 					Console.Error.WriteLine("unknown option " + a);

@@ -198,6 +198,9 @@ namespace Example
 			// The map's camera is not Camera.main: over the map, the level's camera is (GameScene lies on top).
 			MainCamera(k, null, "MapCamera", false);
 			GameObject menu = k.Obj("_MenuManager", typeof(MenuManager));
+			// the boss intro's camera (allCams[2]) is not the map's: the menu turns it off until a boss shows
+			menu.GetComponent<MenuManager>().allCams = new Camera[3];
+			menu.GetComponent<MenuManager>().allCams[2] = k.Obj("BossCamera", typeof(Camera)).GetComponent<Camera>();
 			// the booster intros on the level start modal (levels 5 and 8): one overlay each
 			menu.GetComponent<MenuManager>().level4EndTutorialObj = IntroTutorial(k, "level4EndTutorial");
 			menu.GetComponent<MenuManager>().level7EndTutorialObj = IntroTutorial(k, "level7EndTutorial");
@@ -208,7 +211,11 @@ namespace Example
 			GameObject map = k.Obj("LevelMap", typeof(newlevelmapScript));
 			var mapScript = map.GetComponent<newlevelmapScript>();
 			mapScript.buttonList = k.Obj("buttonList", map);
-			for (int i = 0; i < 80; i++) k.Obj("buttonPlace" + (i + 1), mapScript.buttonList);
+			// each level's button where the map shows it, facing the camera, when scrolled to that level; five lanes
+			// across, so that neighbours do not overlap
+			for (int i = 0; i < 80; i++)
+				k.Obj("buttonPlace" + (i + 1), mapScript.buttonList).transform.localPosition =
+					Quaternion.Inverse(Quaternion.Euler(mapScript.getScrollAngles(i), 180f, 0f)) * new Vector3((i % 5 - 2) * 0.6f, -0.5f, -5f);
 			mapScript.buttonPrefab = Prefabs.LevelButton();
 
 			k.Ui("ZipsackMenu", typeof(ZipsackMenu));
@@ -282,7 +289,11 @@ namespace Example
 			// Start runs in this order: JammingTime, ZipsackInGame and the HUD are ready before the GameManager starts,
 			// and the GameManager before the InputManager.
 			k.Obj("JammingTime", typeof(JammingTime));
-			k.Obj("ZipsackInGame", typeof(ZipsackInGame), typeof(BoxCollider2D));
+			// a tap on Mr Zipsack finds his collider by the object's name; on a tall phone his place in play is the
+			// editor's (Start sets it for the wider screens only): here the nearest screen's
+			var zipsack = (ZipsackInGame)k.Obj("MrZipsackInGame", typeof(ZipsackInGame), typeof(BoxCollider2D)).GetComponent(typeof(ZipsackInGame));
+			zipsack.activePosition = new Vector3(-15f, 15.3f, 0f);
+			zipsack.activeScale = new Vector3(0.7f, 0.7f, 0.7f);
 			GameObject hud = k.Ui("Canvas - HUDS", typeof(Canvas), typeof(HUDS));
 			foreach (string d in new[] { "Score", "Moves", "Time", "Objective" })
 				k.Ui(d + "Text", k.Ui(d + "Display", hud), typeof(Text));

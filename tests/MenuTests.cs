@@ -47,7 +47,8 @@ public class MenuTests
 	}
 
 	// Issue 12 job 2 and issue 9: the mouse scrolls the map within its limits; levels past PlayerOnLevel are locked,
-	// played ones show their stars; a level button opens the start modal of its level with the level's objective.
+	// played ones show their stars; an open level's button, pressed, opens the start modal of its level with the level's
+	// objective, a locked one's nothing.
 	[Fact]
 	public void Map_ScrollsWithinLimits_LocksAndStars_LevelButtonOpensItsObjective()
 	{
@@ -75,9 +76,11 @@ public class MenuTests
 		int Stars(int levelNo) => LevelButton(levelNo).GetComponentInChildren<buttonInfoScript>().stars.Count(s => s.activeSelf);
 		Assert.Equal(new[] { 3, 1, 0 }, new[] { Stars(1), Stars(2), Stars(3) });
 
-		LevelButton(3).GetComponent<threedButtonScriptv2>().onInteraction.Invoke();
-		h.Wait(1f);
+		// pressed where it shows: the locked level 4's button opens nothing, the open level 3's opens its modal
 		LevelStartModal ls = LevelStartModal.getInstance();
+		h.Run("press newbutton3", "wait 1");
+		Assert.NotEqual(StartScript.menuStates.levelObjective, StartScript.getInstance().curMenuState);
+		h.Run("press newbutton2", "wait 1");
 		Assert.Equal(3, LevelData.levelNo);
 		Assert.True(ls.levelStartModal.activeSelf);
 		Assert.Equal("Level 3", ls.titleText.text);

@@ -167,6 +167,20 @@ public class PlayTests
 		Assert.Empty(h.Exceptions);
 	}
 
+	// Mr Zipsack falls asleep after ten seconds without a shot; pressed, he wakes into one of his idle states.
+	[Fact]
+	public void PressedSleepingMrZipsackPlaysAnIdleState()
+	{
+		using var h = StartLevel(3);
+		ZipsackInGame zipsack = ZipsackInGame.getInstance();
+		Until(h, () => !zipsack.notSleeping, 12f);
+		Assert.True(zipsack.animStates[2].activeSelf);
+		h.Run("press MrZipsackInGame");
+		Assert.True(zipsack.notSleeping);
+		Assert.Contains(Array.FindIndex(zipsack.animStates, s => s.activeSelf), new[] { 0, 1, 9, 10, 11 });
+		Assert.Empty(h.Exceptions);
+	}
+
 	[Fact]
 	public void MetTargetGoesThroughJammingTimeToVictoryWithItsStars()
 	{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity's engine API): plain-state components and assets (camera, animator, audio, particles, renderers, physics, GUI, Android).
+// Stand-in for UnityEngine (Unity's engine API): plain-state components and assets (camera, animator, audio, particles, renderers, physics as box hit tests, GUI, Android).
 using System;
 
 namespace UnityEngine
@@ -170,14 +170,58 @@ namespace UnityEngine
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
-    // No physics here: raycasts hit nothing.
+    // A plain hit test against the active, enabled colliders of the loaded scenes: each is its transform's box
+    // (a unit cube placed, turned and scaled as the transform is); a 2-D collider is that box's x-y face.
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        // The nearest collider the ray enters within maxDistance (not one it starts inside).
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            float nearest = maxDistance;
+            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            {
+                var c = (Collider)o;
+                float d = Enter(c.transform, ray.origin, ray.direction, 3);
+                if (c.enabled && d >= 0 && d <= nearest) { nearest = d; hitInfo.collider = c; }
+            }
+            return hitInfo.collider != null;
+        }
+
+        // How far along the direction the line from origin enters the transform's box, over its first `axes` axes:
+        // negative when origin is inside, infinity when the box is missed or lies behind.
+        internal static float Enter(Transform t, Vector3 origin, Vector3 direction, int axes)
+        {
+            Vector3 scale = t.lossyScale;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int i = 0; i < axes; i++)
+            {
+                Vector3 axis = t.rotation * (i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward);
+                float half = Math.Abs(i == 0 ? scale.x : i == 1 ? scale.y : scale.z) / 2;
+                float o = Vector3.Dot(origin - t.position, axis), d = Vector3.Dot(direction, axis);
+                if (half == 0 || (d == 0 && Math.Abs(o) > half)) return float.PositiveInfinity;
+                if (d == 0) continue;
+                near = Math.Max(near, Math.Min((-half - o) / d, (half - o) / d));
+                far = Math.Min(far, Math.Max((-half - o) / d, (half - o) / d));
+            }
+            return near <= far && far >= 0 ? near : float.PositiveInfinity;
+        }
     }
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default;
+        // The collider that holds origin, else the first one the ray meets.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            var hit = new RaycastHit2D();
+            float nearest = float.PositiveInfinity;
+            foreach (Object o in Engine.FindObjects(typeof(Collider2D)))
+            {
+                var c = (Collider2D)o;
+                float d = Math.Max(Physics.Enter(c.transform, origin, direction, 2), 0);
+                if (c.enabled && d < nearest) { nearest = d; hit.collider = c; }
+            }
+            return hit;
+        }
     }
 
     public static class GUI
