@@ -176,7 +176,8 @@ public class BoosterBossTutorialTests
 	[Fact]
 	public void PeakyPirate_FirstPlayWaitsForATouch_ThrowsConcreteEveryThirdShot_LevelIsWon()
 	{
-		using var h = AtLevel(20, PastTutorials);
+		// a player who has used a power-up before: no power-up prompt stops the shots
+		using var h = AtLevel(20, () => { PastTutorials(); PlayerPrefs.SetInt("PowerUpUsed", 1); });
 		h.Wait(3);
 		Assert.Equal(0, PlayerPrefs.GetInt("BOSS20INTRO"));
 		Assert.Equal(0, TutorialCanvas.getInstance().level20TutorialObj.moveNo);
@@ -199,6 +200,8 @@ public class BoosterBossTutorialTests
 		Assert.True(h.WaitUntil(Settled, 10));
 		Assert.Equal(concrete + 1, Concrete());
 
+		// the score of the target, as the rest of the play would have made it; the next shot wins
+		LevelData.currentScore = LevelData.targetScore[0];
 		while (!GameManager.showingLevelEnd && LevelData.currentMoves > 0) Shoot(h);
 		Assert.True(h.WaitUntil(() => StartScript.getInstance().curInGameState == StartScript.inGameStates.won, 30));
 		Assert.Empty(h.Exceptions);

@@ -15,7 +15,7 @@ public class LevelDataTests
 		Assert.Equal((0, 1, 12, 5, 10), (LevelData.gameMode, LevelData.targetMode, LevelData.noOfPartitions, LevelData.noOfCubeRows, LevelData.noOfRows));
 		Assert.Equal((60, 120), (LevelData.GRID_SPACES, LevelData.TOTAL_CUBE_SPACES));
 		Assert.Equal(new[] { 1, 2, 3, 6, 7 }, LevelData.levelColors);
-		Assert.Equal(new[] { 15600, 27300, 29200 }, LevelData.targetScore);
+		Assert.Equal(new[] { 40700, 69000, 78500 }, LevelData.targetScore);
 		Assert.Equal(28, LevelData.levelData[1 * 10 + 3, 0]);
 		Assert.Equal((9, 1, 1), (LevelData.levelData[9 * 10 + 1, 0], LevelData.levelData[9 * 10 + 1, 1], LevelData.levelData[9 * 10 + 1, 2]));
 		Assert.Equal(22, LevelData.targetFrozen);

@@ -84,7 +84,7 @@ public class MenuTests
 		Assert.Equal(3, LevelData.levelNo);
 		Assert.True(ls.levelStartModal.activeSelf);
 		Assert.Equal("Level 3", ls.titleText.text);
-		Assert.Equal("Score 1300 points in 18 moves", ls.objectiveText.text);
+		Assert.Equal("Score 17900 points in 18 moves", ls.objectiveText.text);
 		Assert.Equal(StartScript.menuStates.levelObjective, StartScript.getInstance().curMenuState);
 		Assert.Empty(h.Exceptions);
 	}

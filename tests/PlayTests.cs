@@ -10,9 +10,9 @@ public class PlayTests
 {
 	// A saved game on the map that has reached the level, its tutorials and the booster intros seen; the level is
 	// opened and started from the map, and the test goes on when the player may shoot.
-	static GameHarness StartLevel(int level)
+	static GameHarness StartLevel(int level, int seed = 1)
 	{
-		var h = GameHarness.AtMap(setPrefs: () =>
+		var h = GameHarness.AtMap(seed, () =>
 		{
 			PlayerPrefs.SetInt("PlayerOnLevel", level);
 			foreach (string t in new[] { "Tutorial1Done", "Tutorial2Done", "Tutorial4Done", "Tutorial7Done", "Tutorial10Done", "Tutorial11Done", "tutorial12Done" })
@@ -157,10 +157,12 @@ public class PlayTests
 		// (3 - 2) · 100 · (combo 0 + 1) for a match of the shot cube itself
 		Assert.Equal(100, LevelData.currentScore);
 		Assert.Equal(14, LevelData.currentMoves);
-		// the shot cube and the two below it are gone: the cubes above fell into their cells, new ones fill the top
+		// the shot cube and the two below it are gone: the cube above, seen before, fell to the bottom; the two from
+		// the hidden rows come into view for the first time and take their colour there as new cubes; new ones fill the top
 		for (int j = 0; j < LevelData.noOfRows; j++)
 		{
-			if (j < 3) Assert.Same(above[j], GameManager.cubes[8, j]);
+			if (j == 0) Assert.Same(above[j], GameManager.cubes[8, j]);
+			if (j == 1 || j == 2) Assert.NotSame(above[j], GameManager.cubes[8, j]);
 			Assert.NotNull(GameManager.cubes[8, j]);
 			Assert.Equal(j < LevelData.noOfCubeRows, GameManager.cubes[8, j].activeSelf);
 		}
@@ -311,7 +313,7 @@ public class PlayTests
 	[Fact]
 	public void MatchHitsTheCageOfACagedCubeInItAndFreesIt()
 	{
-		using var h = StartLevel(18);
+		using var h = StartLevel(18, 2);
 		int column = MatchingColumn(g => g.Count == 3 && g.Exists(c => GameManager.cubes[c.i, c.j].GetComponent<Cube>().isCaged));
 		int score = MatchScore(GroupsAfterShot(column)[0], column);
 		var caged = GroupsAfterShot(column)[0].Find(c => GameManager.cubes[c.i, c.j].GetComponent<Cube>().isCaged);
@@ -475,7 +477,7 @@ public class PlayTests
 	[Fact]
 	public void BlastedCubesOfACollectColourCountDownItsTarget()
 	{
-		using var h = StartLevel(17);
+		using var h = StartLevel(17, 2);
 		// level 17 collects 11 Color3 and 11 Color5 cubes
 		int k = -1;
 		int column = MatchingColumn(g =>

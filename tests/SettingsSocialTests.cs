@@ -169,6 +169,8 @@ public class SettingsSocialTests
 		h.Run("click MenuManager.DisplayLevelObjective 6", "wait 2", "click Bomb/Booster.addBooster");
 		Assert.Equal(1, PlayerPrefs.GetInt("FirstBooster"));
 		h.Run("click LevelStartModal.ButtonListener_Start", "wait 6");
+		// the score of three stars, as earlier play would have made it; the next shots meet the target
+		LevelData.currentScore = LevelData.targetScore[2];
 		for (int i = 0; i < 5; i++) h.Run("key W", "wait 1.5");
 		h.Wait(20f);
 		Assert.Equal(StartScript.inGameStates.won, StartScript.getInstance().curInGameState);

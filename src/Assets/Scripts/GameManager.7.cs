@@ -5,6 +5,9 @@ public partial class GameManager : MonoBehaviour
 {
     // BED elements brought down to the bottom of their column so far.
     int BEDCollected;
+    // The cubes the player has had in view. A plain cube that falls into view for the first time takes its colour
+    // there, as a new cube does: in the hidden rows, where it was made, no match is ever checked.
+    HashSet<GameObject> seen = new HashSet<GameObject>();
 
     // Gravity after destroyCubes: in every column the cubes fall into the emptied cells, passing the cells
     // that stay in place (caged, concrete, invisible); a BED element that reaches the bottom is collected and
@@ -12,6 +15,15 @@ public partial class GameManager : MonoBehaviour
     // colours, picked as generateRandomColor picks them, and every cube is tweened into its cell.
     public void doTheShifting()
     {
+        for (int i = 0; i < LevelData.noOfPartitions; i++)
+        {
+            for (int j = 0; j < LevelData.noOfCubeRows; j++)
+            {
+                seen.Add(cubes[i, j]);
+            }
+        }
+        // the cube the last shot pushed out of view
+        seen.Add(cubes[InputManager.shootedColumn, LevelData.noOfCubeRows]);
         for (int i = 0; i < LevelData.noOfPartitions; i++)
         {
             fall(i);
@@ -27,6 +39,19 @@ public partial class GameManager : MonoBehaviour
                     fall(i);
                 }
                 break;
+            }
+            for (int j = 0; j < LevelData.noOfCubeRows; j++)
+            {
+                if (cubes[i, j] != null && !seen.Contains(cubes[i, j]) && cubes[i, j].GetComponent<Cube>().cubeType <= Cube.Type.Color8)
+                {
+                    GameObject hidden = cubes[i, j];
+                    cubes[i, j] = null;
+                    cubes[i, j] = newCube(i, j);
+                    cubes[i, j].transform.parent = columns[i].transform;
+                    cubes[i, j].transform.localPosition = hidden.transform.localPosition;
+                    cubes[i, j].transform.localScale = hidden.transform.localScale;
+                    nullifyCube(hidden);
+                }
             }
         }
         for (int i = 0; i < LevelData.noOfPartitions; i++)
@@ -71,9 +96,30 @@ public partial class GameManager : MonoBehaviour
         }
     }
 
-    // A new cube for cell (i, j), waiting above the column's hidden rows: a level colour that makes
-    // no match with the cubes around the cell, as generateRandomColor picks one.
+    // A new cube for cell (i, j), waiting above the column's hidden rows.
     GameObject newCubeOnTop(int i, int j)
+    {
+        GameObject cube = newCube(i, j);
+        seen.Remove(cube);
+
+        int top = LevelData.noOfRows - 1;
+        float position = defaultPositionY + top * incrPositionY;
+        float scale = defaultScale;
+        if (LevelData.gameMode == 0)
+        {
+            position = defaultPosition + top * incrPosition + getIncrementPos(top);
+            scale = defaultScale + top * incrementScale;
+        }
+        cube.transform.parent = columns[i].transform;
+        cube.transform.localPosition = new Vector3(0, position + 3, 0);
+        cube.transform.localScale = new Vector3(scale, scale, scale);
+        cube.transform.localRotation = Quaternion.identity;
+        return cube;
+    }
+
+    // A cube for cell (i, j) of a level colour that makes no match with the cubes around the cell, as
+    // generateRandomColor picks one.
+    GameObject newCube(int i, int j)
     {
         List<int> colors = new List<int>();
         for (int zz = 0; zz < LevelData.maxColors; zz++)
@@ -90,19 +136,6 @@ public partial class GameManager : MonoBehaviour
         GameObject cube = makeNewCube(colors[UnityEngine.Random.Range(0, colors.Count)]);
         cube.GetComponent<Cube>().x = i;
         cube.GetComponent<Cube>().y = j;
-
-        int top = LevelData.noOfRows - 1;
-        float position = defaultPositionY + top * incrPositionY;
-        float scale = defaultScale;
-        if (LevelData.gameMode == 0)
-        {
-            position = defaultPosition + top * incrPosition + getIncrementPos(top);
-            scale = defaultScale + top * incrementScale;
-        }
-        cube.transform.parent = columns[i].transform;
-        cube.transform.localPosition = new Vector3(0, position + 3, 0);
-        cube.transform.localScale = new Vector3(scale, scale, scale);
-        cube.transform.localRotation = Quaternion.identity;
         return cube;
     }
 
