@@ -202,7 +202,16 @@ namespace Example
 			// the booster intros on the level start modal (levels 5 and 8): one overlay each
 			menu.GetComponent<MenuManager>().level4EndTutorialObj = IntroTutorial(k, "level4EndTutorial");
 			menu.GetComponent<MenuManager>().level7EndTutorialObj = IntroTutorial(k, "level7EndTutorial");
-			k.Obj("FogOfMap", typeof(FogOfMap)).GetComponent<FogOfMap>().menuManagerObj = menu;
+			var fog = k.Obj("FogOfMap", typeof(FogOfMap)).GetComponent<FogOfMap>();
+			fog.menuManagerObj = menu;
+			// the fog over levels 20, 40, 60, 80 and 100: two clouds each, which move off when it lifts
+			var fogImgs = new GameObject[5];
+			for (int i = 0; i < 5; i++)
+			{
+				fogImgs[i] = k.Ui("FogImg" + (i + 1), fog.gameObject);
+				for (int c = 1; c <= 2; c++) k.Ui("FogImg" + (i + 1) + "Clouds" + c, fogImgs[i], typeof(UITransformHandler));
+			}
+			fog.FogImg1 = fogImgs[0]; fog.FogImg2 = fogImgs[1]; fog.FogImg3 = fogImgs[2]; fog.FogImg4 = fogImgs[3]; fog.FogImg5 = fogImgs[4];
 			k.Obj("ZipsackOnMap", typeof(zipsackOnMapScript));
 			k.Ui("SpecialOffer", typeof(specialOfferScript));
 

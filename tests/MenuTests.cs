@@ -89,6 +89,25 @@ public class MenuTests
 		Assert.Empty(h.Exceptions);
 	}
 
+	// A fog lift asked for when the player reaches boss level 20: the first fog's clouds move off and it hides.
+	[Fact]
+	public void Map_FogLiftOnReachingLevel20_HidesTheFirstFog()
+	{
+		using var h = new GameHarness(setPrefs: () =>
+		{
+			PlayerPrefs.SetInt("PlayedStory", 1);
+			BonusTaken();
+			PlayerPrefs.SetInt("PlayerOnLevel", 20);
+		});
+		FogOfMap.shouldAnimateFog = true;
+		h.Wait(5f);
+		FogOfMap fog = h.Find<FogOfMap>();
+		Assert.False(fog.FogImg1.activeSelf);
+		Assert.True(fog.FogImg2.activeSelf);
+		Assert.False(FogOfMap.shouldAnimateFog);
+		Assert.Empty(h.Exceptions);
+	}
+
 	// Issue 11 and issue 12 job 3: from the map, level 1's start button (lives left) shows the loading screen and
 	// loads GameScene with level 1's grid; no life is spent to start.
 	[Fact]

@@ -74,25 +74,25 @@ public class FogOfMap : MonoBehaviour {
 		GameObject FogObj=null;
 		GameObject clouds1Obj=null;
 		GameObject clouds2Obj=null;
-		if (playerCurrentLevel >20 && playerCurrentLevel <40) {
+		if (playerCurrentLevel >=20 && playerCurrentLevel <40) {
 			FogObj=FogImg1;
 		}
-		else if (playerCurrentLevel >40 && playerCurrentLevel <60) {
+		else if (playerCurrentLevel >=40 && playerCurrentLevel <60) {
 			FogImg1.SetActive(false);
 			FogObj=FogImg2;
 		}
-		else if (playerCurrentLevel >60 && playerCurrentLevel <80) {
+		else if (playerCurrentLevel >=60 && playerCurrentLevel <80) {
 			FogImg1.SetActive(false);
 			FogImg2.SetActive(false);
 			FogObj=FogImg3;
 		}
-		else if (playerCurrentLevel >80 && playerCurrentLevel <100) {
+		else if (playerCurrentLevel >=80 && playerCurrentLevel <100) {
 			FogImg1.SetActive(false);
 			FogImg2.SetActive(false);
 			FogImg3.SetActive(false);
 			FogObj=FogImg4;
 		}
-		else if (playerCurrentLevel >100) {
+		else if (playerCurrentLevel >=100) {
 			FogImg1.SetActive(false);
 			FogImg2.SetActive(false);
 			FogImg3.SetActive(false);
