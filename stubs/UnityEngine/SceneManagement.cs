@@ -22,6 +22,8 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName) { Engine.QueueUnload(GetSceneByName(sceneName).data); return new AsyncOperation(); }
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
         public static Scene GetSceneByName(string name) => new Scene(Engine.scenes.Find(s => s.name == name && s != Engine.keepScene));
+        public static int sceneCount => Engine.scenes.FindAll(s => s != Engine.keepScene).Count;
+        public static Scene GetSceneAt(int index) => new Scene(Engine.scenes.FindAll(s => s != Engine.keepScene)[index]);
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;

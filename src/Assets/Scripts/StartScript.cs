@@ -174,7 +174,8 @@ public class StartScript : MonoBehaviour {
 			}
 			SceneManager.LoadScene ("GameScene", LoadSceneMode.Additive);
 			yield return null;
-			SceneManager.SetActiveScene (SceneManager.GetSceneByName ("GameScene"));
+			// the copy just loaded is the last scene; the one before may still be unloading under the same name
+			SceneManager.SetActiveScene (SceneManager.GetSceneAt (SceneManager.sceneCount - 1));
 		} else {
 			SceneManager.LoadScene (levelName);
 			yield return null;
