@@ -21,7 +21,12 @@ public class DetectTV : MonoBehaviour {
 	}
 
 	public static void checkForTV() {
-		checkForAndroidTV ();
+		try {
+			checkForAndroidTV ();
+		} catch (System.Exception) {
+			// not Android (editor, iOS...): no Java classes to ask, so not an Android TV
+			isAndroidTV = false;
+		}
 		hasInit = true;
 	}
 
