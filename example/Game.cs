@@ -296,7 +296,7 @@ namespace Example
 				case "drag": Drag(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
 				case "press":
 					if (p.Length < 2) throw new ArgumentException("press wants an object name");
-					Press(p[1]);
+					Press(string.Join(" ", p[1..]));
 					break;
 				case "click":
 					if (p.Length < 2) throw new ArgumentException("click wants Type.method");
