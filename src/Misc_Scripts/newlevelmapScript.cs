@@ -425,7 +425,7 @@ public class newlevelmapScript : MonoBehaviour {
                if (offset < 0f)
                { offset = 0f; }
 
-               mainCam.transform.GetComponent<BlurOptimized>().blurSize -= offset;
+               mainCam.transform.GetComponent<BlurOptimized>().blurSize = offset;
             }
 
             if (camRotateSpeed >= 1f)
@@ -725,10 +725,10 @@ public class newlevelmapScript : MonoBehaviour {
 
    public void setMarkerRot(int _no)
    {
-      peObj.transform.rotation = Quaternion.Euler(buttonList.transform.GetChild(_no).gameObject.transform.rotation.x + 100
-                                                            , buttonList.transform.GetChild(_no).gameObject.transform.rotation.y
-                                                            , buttonList.transform.GetChild(_no).gameObject.transform.rotation.z);
-      circleGloveObj.transform.rotation = Quaternion.Euler(circleGloveObj.transform.rotation.x, buttonScriptObjs[_no].baseObj.gameObject.transform.rotation.y, buttonScriptObjs[_no].baseObj.gameObject.transform.rotation.z);
+      peObj.transform.rotation = Quaternion.Euler(buttonList.transform.GetChild(_no).gameObject.transform.rotation.eulerAngles.x + 100
+                                                            , buttonList.transform.GetChild(_no).gameObject.transform.rotation.eulerAngles.y
+                                                            , buttonList.transform.GetChild(_no).gameObject.transform.rotation.eulerAngles.z);
+      circleGloveObj.transform.rotation = Quaternion.Euler(circleGloveObj.transform.rotation.eulerAngles.x, buttonScriptObjs[_no].baseObj.gameObject.transform.rotation.eulerAngles.y, buttonScriptObjs[_no].baseObj.gameObject.transform.rotation.eulerAngles.z);
    }
 
    public void setActiveMarker(bool _active)
