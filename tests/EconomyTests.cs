@@ -338,8 +338,9 @@ public class EconomyTests
 
 	// ---- job 5: free gift, daily bonus ----
 
-	// The gift is due; the first was given before, and with no ad to watch it is given anyway: lives or gold as drawn.
-	// Then its timer counts down the next wait, and a claim before it ends gives nothing.
+	// The gift is due; the first was given before, and with no ad to watch it is given anyway: lives or gold as drawn;
+	// Mr Zipsack stays on the Default layer while it shows, then goes back to the map's. Then its timer counts down
+	// the next wait, and a claim before it ends gives nothing.
 	[Fact]
 	public void FreeGiftGivesTheDrawnLivesOrGoldThenCountsDownToTheNext()
 	{
@@ -353,8 +354,13 @@ public class EconomyTests
 		h.Wait(3);
 		FreeGiftDisplay gift = h.Find<MenuManager>().freeGiftObj;
 		Assert.Equal("Watch an ad for a free gift", gift.timerText.GetComponent<Text>().text);
+		GameObject zipsack = ZipsackMenu.getInstance().gameObject;
+		int mapLayer = zipsack.layer;
 		h.Click("FreeGiftDisplay.claimGift");
-		h.Wait(5);
+		h.Wait(1);
+		Assert.Equal(0, zipsack.layer);
+		h.Wait(4);
+		Assert.Equal(mapLayer, zipsack.layer);
 		int lives = LifeSystem.getInstance().getCurrentLifeCount(), gold = StartScript.GetGoldCoins();
 		if (gold > 0)
 		{

@@ -15,6 +15,8 @@ public class ZipsackMenu : MonoBehaviour {
 
     public GameObject menuCharacter;
 
+    bool showingFreeGift = false;
+
     public static ZipsackMenu getInstance()
 	{
 		return instance;
@@ -772,6 +774,7 @@ public class ZipsackMenu : MonoBehaviour {
 
     public void zipsack_MapToFreeGift()
     {
+        showingFreeGift = true;
         Transform[] children = GetComponentsInChildren<Transform>();
         foreach (Transform child in children)
         {
@@ -781,6 +784,7 @@ public class ZipsackMenu : MonoBehaviour {
 
     public void zipsack_FreeGiftToMap()
     {
+        showingFreeGift = false;
         Transform[] children = GetComponentsInChildren<Transform>();
         foreach (Transform child in children)
         {
@@ -885,6 +889,9 @@ public class ZipsackMenu : MonoBehaviour {
     // Update is called once per frame
     void  Update () 
 	{
+        if (showingFreeGift)
+            return;
+
         if (transform.parent == null)
         {
             if (transform.gameObject.layer != LayerMask.NameToLayer("Particles"))
