@@ -123,8 +123,8 @@ public class EvilSillySpool : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel(gameObject);
-		Vector3 _localPosition = GameManager.isZoomedOutMode ? modalPosition : modalPositionZoomedOut;
-		Vector3 _localScale = GameManager.isZoomedOutMode ? modalScale : modalScaleZoomedOut;
+		Vector3 _localPosition = GameManager.isZoomedOutMode ? modalPositionZoomedOut : modalPosition;
+		Vector3 _localScale = GameManager.isZoomedOutMode ? modalScaleZoomedOut : modalScale;
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
@@ -134,8 +134,8 @@ public class EvilSillySpool : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel(gameObject);
-		Vector3 _localPosition = GameManager.isZoomedOutMode ? activePosition : activeZoomedOutPosition;
-		Vector3 _localScale = GameManager.isZoomedOutMode ? activeScale : activeZoomedOutScale;
+		Vector3 _localPosition = GameManager.isZoomedOutMode ? activeZoomedOutPosition : activePosition;
+		Vector3 _localScale = GameManager.isZoomedOutMode ? activeZoomedOutScale : activeScale;
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}

@@ -134,8 +134,8 @@ public class EvilFrownClown : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel (gameObject);
-		Vector3 currentModalPosition = GameManager.isZoomedOutMode ? modalPosition : modalPositionZoomedOut;
-		Vector3 currentModalScale = GameManager.isZoomedOutMode ? modalScale : modalScaleZoomedOut;
+		Vector3 currentModalPosition = GameManager.isZoomedOutMode ? modalPositionZoomedOut : modalPosition;
+		Vector3 currentModalScale = GameManager.isZoomedOutMode ? modalScaleZoomedOut : modalScale;
 		LeanTween.moveLocal (gameObject, currentModalPosition, 1f).setEase (LeanTweenType.easeInOutQuad);
 		LeanTween.scale (gameObject, currentModalScale, 1f).setEase (LeanTweenType.easeInOutQuad);
 	}
@@ -145,8 +145,8 @@ public class EvilFrownClown : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel (gameObject);
-		Vector3 currentActivePosition = GameManager.isZoomedOutMode ? activePosition : activeZoomedOutPosition;
-		Vector3 currentActiveScale = GameManager.isZoomedOutMode ? activeScale : activeZoomedOutScale;
+		Vector3 currentActivePosition = GameManager.isZoomedOutMode ? activeZoomedOutPosition : activePosition;
+		Vector3 currentActiveScale = GameManager.isZoomedOutMode ? activeZoomedOutScale : activeScale;
 		LeanTween.moveLocal (gameObject, currentActivePosition, 1f).setEase (LeanTweenType.easeInOutQuad);
 		LeanTween.scale (gameObject, currentActiveScale, 1f).setEase (LeanTweenType.easeInOutQuad);
 	}
