@@ -207,7 +207,7 @@ public class ZipsackInGame : MonoBehaviour
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null && animStates [i].activeSelf == true) {
 
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -247,7 +247,7 @@ public class ZipsackInGame : MonoBehaviour
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
 				
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -289,7 +289,7 @@ public class ZipsackInGame : MonoBehaviour
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
 				
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -372,7 +372,7 @@ public class ZipsackInGame : MonoBehaviour
 		playAnimation = true;
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -405,7 +405,7 @@ public class ZipsackInGame : MonoBehaviour
 		playAnimation = true;
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -437,7 +437,7 @@ public class ZipsackInGame : MonoBehaviour
 		playAnimation = true;
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -469,7 +469,7 @@ public class ZipsackInGame : MonoBehaviour
 		playAnimation = true;
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
@@ -501,7 +501,7 @@ public class ZipsackInGame : MonoBehaviour
 		playAnimation = true;
 		for (int i = 0; i < animStates.Length; i++) {
 			if (animStates [i] != null) {
-				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime) {
+				if (animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length <= animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).normalizedTime * animStates [i].GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length) {
 					playAnimation = false;
 					animStates [i].SetActive (false);
 				} else {
