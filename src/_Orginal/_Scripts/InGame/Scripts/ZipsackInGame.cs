@@ -228,7 +228,7 @@ public class ZipsackInGame : MonoBehaviour
 			if (endStarted) {
 				
 				LeanTween.delayedCall (1f, () => {
-					int randomint = UnityEngine.Random.Range (0, 1);
+					int randomint = UnityEngine.Random.Range (0, 2);
 					if (randomint == 0) {
 						danceState ();
 					} else {
@@ -268,7 +268,7 @@ public class ZipsackInGame : MonoBehaviour
 			if (endStarted) {
 				
 				LeanTween.delayedCall (1f, () => {
-					int randomint = UnityEngine.Random.Range (0, 1);
+					int randomint = UnityEngine.Random.Range (0, 2);
 					if (randomint == 0) {
 						hopState ();
 					} else {
@@ -309,7 +309,7 @@ public class ZipsackInGame : MonoBehaviour
 			if (endStarted) {
 
 				LeanTween.delayedCall (1f, () => {
-					int randomint = UnityEngine.Random.Range (0, 1);
+					int randomint = UnityEngine.Random.Range (0, 2);
 					if (randomint == 0) {
 						danceState ();
 					} else {
@@ -606,7 +606,7 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.moveLocal (gameObject, kPath, 1f).setEase (LeanTweenType.easeOutQuad);
 		LeanTween.rotate (gameObject, new Vector3 (0f, 0f, 0f), 1f).setEase (LeanTweenType.easeOutQuad);
 
-		LeanTween.scale (gameObject, activeScale, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.scale (gameObject, isBossLevel ? activeScaleBoss : activeScale, 1f).setEase (LeanTweenType.easeInOutQuad);
 	}  
 
 
@@ -668,7 +668,7 @@ public class ZipsackInGame : MonoBehaviour
 		Vector3 k1 = transform.localPosition;
 		Vector3 k2 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
 		Vector3 k3 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
-		Vector3 k4 = activePosition;
+		Vector3 k4 = LevelData.gameMode == 0 ? activeZoomedOutPosition : activePosition;
 
 		Vector3[] kPath = {k1, k2, k3, k4};
 
@@ -697,7 +697,7 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.moveLocal (gameObject, activeZoomedOutPositionBoss, 1f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
 			startAnimFinished = true;
 		});
-		LeanTween.scale (gameObject, activeZoomedOutScale, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.scale (gameObject, activeZoomedOutScaleBoss, 1f).setEase (LeanTweenType.easeInOutQuad);
 	}
 
 	public void comeNearModal ()
@@ -921,11 +921,11 @@ public class ZipsackInGame : MonoBehaviour
 		Vector3 currentActiveScale;
 		if (isBossLevel) {
 			
-			currentActiveScale = GameManager.isZoomedOutMode ? activeScaleBoss : activeZoomedOutScaleBoss;
+			currentActiveScale = GameManager.isZoomedOutMode ? activeZoomedOutScaleBoss : activeScaleBoss;
 
 		} else {
 			
-			currentActiveScale = GameManager.isZoomedOutMode ? activeScale : activeZoomedOutScale;
+			currentActiveScale = GameManager.isZoomedOutMode ? activeZoomedOutScale : activeScale;
 
 		}
 
