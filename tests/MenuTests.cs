@@ -90,15 +90,18 @@ public class MenuTests
 	}
 
 	// Issue 11 and issue 12 job 3: from the map, level 1's start button (lives left) shows the loading screen and
-	// loads GameScene with level 1's grid; no life is spent to start.
+	// loads GameScene with level 1's grid; no life is spent to start. A second tap while the modal goes starts nothing more.
 	[Fact]
 	public void StartButton_WithLives_ShowsLoadingAndLoadsLevel1Grid()
 	{
 		using var h = GameHarness.AtMap(setPrefs: BonusTaken);
-		h.Run("click MenuManager.DisplayLevelObjective 1", "wait 1", "click LevelStartModal.ButtonListener_Start", "wait 0.7");
+		h.Run("click MenuManager.DisplayLevelObjective 1", "wait 1", "click LevelStartModal.ButtonListener_Start", "wait 0.2",
+			"click LevelStartModal.ButtonListener_Start", "wait 0.5");
 		Assert.True(StartScript.getInstance().loadingObj.gameObject.activeSelf);
 		h.Wait(3f);
 		Assert.Equal("GameScene", h.Scenes.Last());
+		Assert.Equal(1, h.Scenes.Count(s => s == "GameScene"));
+		Assert.Single(h.Logs, "Event: LevelStarted 1");
 		Assert.False(LevelStartModal.getInstance().levelStartModal.activeSelf);
 		Assert.Equal(1, LevelData.levelNo);
 		Assert.Equal(9, GameManager.cubes.GetLength(0));

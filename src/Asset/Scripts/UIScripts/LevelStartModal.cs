@@ -186,13 +186,13 @@ public void ButtonListener_Start(){
 					StartScript.getInstance ().loadingObj.gameObject.SetActive (true);
 					StartScript.loadLevel ("GameScene");
 					StartScript.FTUE_LOG (Plugin.LEVEL_POP_UP_ACCEPT);
+					levelStarted=false;
 				});
 
 
 
 				string currentLevelPlayAnalyticName = 			"LevelStarted " + LevelData.levelNo; 
 				Plugin.logEvent (currentLevelPlayAnalyticName);
-				levelStarted=false;
 				LeanTween.moveLocal (levelStartModal, inActivePosition, 0.5f).setEase (LeanTweenType.easeInBack).setOnComplete (() => {
 					levelStartModal.gameObject.SetActive (false);
 				});
@@ -214,7 +214,7 @@ public void ButtonListener_Start(){
 				}
 				PlayerPrefs.SetInt ("ViewingRetry", 0);
 				LeanTween.cancel (levelLeaderboard);
-				LeanTween.moveLocal(levelLeaderboard, inActivePosition, 0.5f).setEase(LeanTweenType.easeInBack);
+				LeanTween.moveLocal(levelLeaderboard, LBInactivePos, 0.5f).setEase(LeanTweenType.easeInBack);
 		
 				LeanTween.cancel (backLay.gameObject);
 				LeanTween.alpha (backLay, 0f, 0.5f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
@@ -248,7 +248,7 @@ public void closeLevelObjectiveForBooster(){
 
 		});
 		LeanTween.cancel (levelLeaderboard);
-		LeanTween.moveLocal(levelLeaderboard, inActivePosition, 0.5f).setEase(LeanTweenType.easeInBack);
+		LeanTween.moveLocal(levelLeaderboard, LBInactivePos, 0.5f).setEase(LeanTweenType.easeInBack);
 		
 		LeanTween.cancel (backLay.gameObject);
 		LeanTween.alpha (backLay, 0f, 0.5f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
@@ -311,7 +311,7 @@ public void CloseLevelObjective(){
 		ZipsackMenu.instance.animateHideBEDNotifier ();
 		LeanTween.cancel (levelLeaderboard);
 
-		LeanTween.moveLocal(levelLeaderboard, inActivePosition, 0.5f).setEase(LeanTweenType.easeInBack);
+		LeanTween.moveLocal(levelLeaderboard, LBInactivePos, 0.5f).setEase(LeanTweenType.easeInBack);
 		
 		LeanTween.cancel (backLay.gameObject);
 		LeanTween.alpha (backLay, 0f, 0.5f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
