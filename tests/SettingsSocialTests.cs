@@ -63,7 +63,8 @@ public class SettingsSocialTests
 		finally { Directory.Delete(dir, true); }
 	}
 
-	// In a level: Settings pauses play and hints go off and on; Back resumes; Home before a shot goes back to the map.
+	// In a level: Settings pauses play and hints go off and on; Back resumes; Home before a shot goes back to the map
+	// (and play is no longer paused).
 	[Fact]
 	public void InGameSettingsPauseHintsAndHomeBeforeAShot()
 	{
@@ -84,11 +85,15 @@ public class SettingsSocialTests
 		Assert.Equal(0, PlayerPrefs.GetInt("HintsOff"));
 
 		h.Run("click Settings.BackButton", "wait 1");
+		Assert.False(ZipsackInGame.gamePaused);
 		Assert.True(InputManager.canShoot);
 		Assert.False(settings.gameSettingsModal.activeSelf);
 		Assert.Equal(StartScript.inGameStates.gamePlay, StartScript.getInstance().curInGameState);
 
-		h.Run("click Settings.SettingsButton", "wait 1", "click Settings.homeButton", "wait 3");
+		h.Run("click Settings.SettingsButton", "wait 1");
+		Assert.True(ZipsackInGame.gamePaused);
+		h.Run("click Settings.homeButton", "wait 3");
+		Assert.False(ZipsackInGame.gamePaused);
 		Assert.Equal(SceneManager.GetSceneByName("MenuScene"), SceneManager.GetActiveScene());
 		Assert.Equal(3, LevelData.levelNo);
 		Assert.Equal(LevelData.targetMoves, LevelData.currentMoves);
@@ -124,7 +129,8 @@ public class SettingsSocialTests
 		Assert.Empty(h.Exceptions);
 	}
 
-	// The inbox lists the messages it is given and takes one away; send lives and invite close it and open their modal.
+	// The inbox lists the messages it is given and takes one away (a new one takes the freed place); send lives and
+	// invite close it and open their modal.
 	[Fact]
 	public void InboxListsAndRemovesMessagesSendLivesAndInviteClose()
 	{
@@ -141,6 +147,10 @@ public class SettingsSocialTests
 		Assert.False(inbox.messageInboxList[0].gameObject.activeSelf);
 		Assert.True(inbox.messageInboxList[1].gameObject.activeSelf);
 		Assert.Equal("1", inbox.HUDNotifText.text);
+		h.Run("click InboxModal.AddMessage 0 fb3 Cara p3");
+		Assert.Equal("Cara", inbox.messageInboxList[0].playerNameText.text);
+		Assert.Equal("Ben", inbox.messageInboxList[1].playerNameText.text);
+		Assert.True(inbox.messageInboxList[0].gameObject.activeSelf);
 
 		var menu = h.Find<MenuManager>();
 		h.Run("click InboxModal.sendLives", "wait 1");

@@ -194,7 +194,7 @@ public class Settings : MonoBehaviour {
 				});
 			} else if(settingsType == Type.Game)
 			{
-				ZipsackInGame.gamePaused = !ZipsackInGame.gamePaused;
+				ZipsackInGame.gamePaused = true;
 				GameManager.buttonClicked= true;
 				InputManager.canShoot= false;
 				InputManager.canRotateLeft= false;
@@ -244,6 +244,7 @@ public class Settings : MonoBehaviour {
 			}
 			else if(settingsType==Type.Game)
 			{
+                ZipsackInGame.gamePaused = false;
                 InputManager.canShoot = true;
                 InputManager.canRotateLeft = true;
                 InputManager.canRotateRight = true;
@@ -327,6 +328,7 @@ public class Settings : MonoBehaviour {
 
 		if(!InputManager.hasShooted && !LevelData.isTimeLevel){
 			LeanTween.cancelAll(true);
+			ZipsackInGame.gamePaused = false;
 			ZipsackInGame.getInstance().goBackToActive();
 			GameManager.buttonClicked= true;
 			AudioManager.PlayUIClick1 ();  

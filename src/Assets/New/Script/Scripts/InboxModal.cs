@@ -42,20 +42,23 @@ public class InboxModal : MonoBehaviour {
 	{
 		if (totalActiveMessages < messageInboxList.Length)
 		{
+			int slot = 0;
+			while (slot < totalActiveMessages && messageInboxList[slot].gameObject.activeSelf)
+				slot++;
 			totalActiveMessages += 1;
 			messageListObj.gameObject.SetActive (true);
 			notifIcon.gameObject.SetActive (true);
 			notifIconText.text = totalActiveMessages + "";
       noMessageBox.gameObject.SetActive(false);
-      messageInboxList[totalActiveMessages - 1].gameObject.SetActive(true);
+      messageInboxList[slot].gameObject.SetActive(true);
 
 			if (msgType == 0)
 			{
-				messageInboxList[totalActiveMessages - 1].init (MessageInbox.TypeOfMessage.Gift, FB_ID, playerName, totalActiveMessages - 1, FB_PlayerID);
+				messageInboxList[slot].init (MessageInbox.TypeOfMessage.Gift, FB_ID, playerName, slot, FB_PlayerID);
 			}
 			else
 			{
-				messageInboxList[totalActiveMessages - 1].init (MessageInbox.TypeOfMessage.Request, FB_ID, playerName, totalActiveMessages - 1, FB_PlayerID);
+				messageInboxList[slot].init (MessageInbox.TypeOfMessage.Request, FB_ID, playerName, slot, FB_PlayerID);
 			}
 			
 			SocialModalObj.updateMessageCounter (HUDNotifText);
@@ -66,11 +69,11 @@ public class InboxModal : MonoBehaviour {
 		if (totalActiveMessages >= 0)
 		{
 			totalActiveMessages -= 1;
+			notifIconText.text = totalActiveMessages + "";
 			if (totalActiveMessages <= 0)	
 			{
 				messageListObj.gameObject.SetActive (false);
 				notifIcon.gameObject.SetActive (false);
-				notifIconText.text = totalActiveMessages + "";
         noMessageBox.gameObject.SetActive(true);
 			}
 			messageInboxList[messageNumber].gameObject.SetActive (false);
