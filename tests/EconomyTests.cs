@@ -174,8 +174,8 @@ public class EconomyTests
 		Assert.Empty(h.Exceptions);
 	}
 
-	// Retry after a defeat with no lives left: the in-game get-lives modal (no ad to watch; lives for gold), then
-	// Retry opens the level's start modal again.
+	// Retry after a defeat with no lives left: the in-game get-lives modal (no ad to watch; lives for gold, the ones
+	// above the maximum kept as such), then Retry opens the level's start modal again.
 	[Fact]
 	public void DefeatRetryWithNoLivesOpensTheGetLivesModalWhoseLivesForGoldLetItReplay()
 	{
@@ -197,6 +197,10 @@ public class EconomyTests
 		h.Click("GetLivesInGameModal.buyLivesForGold", "5");
 		Assert.Equal(0, StartScript.GetGoldCoins());
 		Assert.Equal(5, LifeSystem.getInstance().getCurrentLifeCount());
+		StartScript.SetGoldCoins(20);
+		h.Click("GetLivesInGameModal.buyLivesForGold", "5");
+		Assert.Equal(10, LifeSystem.getInstance().getCurrentLifeCount());
+		Assert.Equal(5, PlayerPrefs.GetInt("tempMaxLife"));
 
 		h.Click("LevelEndDefeat.RetryLevel");
 		Assert.True(h.WaitUntil(() => StartScript.getInstance().curMenuState == StartScript.menuStates.levelObjective, 5));
@@ -377,7 +381,8 @@ public class EconomyTests
 		Assert.Empty(h.Exceptions);
 	}
 
-	// Today's bonus shows on the map (the days claimed, today's, those to come) and is given once; the progress it
+	// Today's bonus shows on the map (the days claimed, today's, those to come) and is given once, also to a second
+	// tap while the window goes; the progress it
 	// saves (DataSaver.setData: levels, gold, lives and their clock) comes back at the next start after the prefs
 	// are cleared, and the bonus stays taken.
 	[Fact]
@@ -407,7 +412,7 @@ public class EconomyTests
 				Assert.Equal(menu.GoldActive, menu.dailyBonusElements[2].curBtn.sprite);
 				Assert.Equal(menu.HeartNotAchived, menu.dailyBonusElements[3].curBtn.sprite);
 
-				h.Run("click MenuManager.claimDailyBonus", "wait 2");
+				h.Run("click MenuManager.claimDailyBonus", "wait 0.3", "click MenuManager.claimDailyBonus", "wait 2");
 				Assert.Equal(44, StartScript.GetGoldCoins());
 				Assert.Equal(3, PlayerPrefs.GetInt("DailyRewardDays"));
 				Assert.False(menu.dailyBonusObj.activeSelf);

@@ -177,8 +177,8 @@ public class GetLivesModal : MonoBehaviour
             if (increaseMaxLife)
             {
                 int diff = 0;
-                diff = finalLife - lifeLeft;
-                PlayerPrefs.SetInt("tempMaxLife", PlayerPrefs.GetInt("tempMaxLife") + diff);
+                diff = finalLife - LifeSystem.getInstance().maxLives;
+                PlayerPrefs.SetInt("tempMaxLife", diff);
             }
 
             animatePurchasedHeart(0, finalLife);
@@ -208,7 +208,7 @@ public class GetLivesModal : MonoBehaviour
         }
 
         Plugin.logEvent("L3INTENT");
-        int price = 50;
+        int price = life3price;
 
 
 

@@ -516,6 +516,10 @@ public class MenuManager : MonoBehaviour {
     // The daily bonus's claim button: today's reward, then the day after in the row (after the last, the first again).
     public void claimDailyBonus()
     {
+        if (PlayerPrefs.GetString("dailyRewardDate") == DateTime.Today.ToString())
+        {
+            return;
+        }
         int day = PlayerPrefs.GetInt("DailyRewardDays") % dailyBonusAmounts.Length;
         if (dailyBonusTypes[day] == 0)
         {

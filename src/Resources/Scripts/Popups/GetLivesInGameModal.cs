@@ -187,14 +187,14 @@ public class GetLivesInGameModal : MonoBehaviour
             else
             {
                 lifeLeft = finalLife;
-                LifeSystem.getInstance().addLifeCount(lifeLeft);
+                LifeSystem.getInstance().addLifeCount(a);
                 increaseMaxLife = false;
             }
 
             if (increaseMaxLife)
             {
-                int diff = finalLife - lifeLeft;
-                PlayerPrefs.SetInt("tempMaxLife", PlayerPrefs.GetInt("tempMaxLife") + diff);
+                int diff = finalLife - LifeSystem.getInstance().maxLives;
+                PlayerPrefs.SetInt("tempMaxLife", diff);
                 
             }
 
@@ -240,7 +240,7 @@ public class GetLivesInGameModal : MonoBehaviour
         }
 
         Plugin.logEvent("L3INTENT");
-        int price = 50;
+        int price = life3price;
         if (StartScript.GetGoldCoins() >= price)
         {
             setUnlimitedTimer();
