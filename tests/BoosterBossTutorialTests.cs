@@ -53,8 +53,8 @@ public class BoosterBossTutorialTests
 
 	// ---- job 4: in-game boosters ----
 
-	// The HUD's Pick opens the booster modal; No closes it; Buy costs 5 gold for one more; Yes uses one, and the
-	// next tap takes the cube under it for 1000 points.
+	// The HUD's Pick opens the booster modal; No closes it; opened with none left it offers only Buy; Buy costs 5 gold
+	// for one more; Yes uses one, and the next tap takes the cube under it for 1000 points.
 	[Fact]
 	public void Pick_NoCloses_BuyCostsFiveGold_YesTakesTheTappedCube()
 	{
@@ -67,6 +67,11 @@ public class BoosterBossTutorialTests
 		h.Run("click ModalBooster.NoButton", "wait 1");
 		Assert.False(GameManager.showingObjective);
 		Assert.Equal(1, PlayerPrefs.GetInt("Pick"));
+		ModalBooster modal = h.Find<ModalBooster>();
+		h.Run("click ModalBooster.showModalBoosterWindow 1 0", "wait 1");
+		Assert.False(modal.useBoosterObj.activeSelf);
+		Assert.True(modal.buyBoosterObj.activeSelf);
+		h.Run("click ModalBooster.NoButton", "wait 1");
 
 		h.Run("click PickButtonBooster/Booster.addBooster", "wait 1", "click ModalBooster.BuyBooster", "wait 1");
 		Assert.Equal(5, StartScript.GetGoldCoins());

@@ -116,6 +116,7 @@ public class ModalBooster : MonoBehaviour {
 			} else if (boosterNo == 6) {
 				questionBuy.text = "Out of Scrambler";
 			}
+			useBoosterObj.SetActive (false);
 			buyBoosterObj.SetActive (true);
 		}
 
@@ -387,9 +388,9 @@ public class ModalBooster : MonoBehaviour {
 
 			PlayerPrefs.SetInt ("PowerUpUsed", 1);
 			for (int y = LevelData.noOfPartitions-1; y >= 0; y--) {
-				int randCol = UnityEngine.Random.Range (0, y);
+				int randCol = UnityEngine.Random.Range (0, y + 1);
 				for (int x = LevelData.noOfCubeRows-1 ; x >= 0; x--) {
-					int randCube = UnityEngine.Random.Range (0, x);
+					int randCube = UnityEngine.Random.Range (0, x + 1);
 					GameObject temp = GameManager.cubes [y, x];
 					if(GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Invisible ||
 						GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker ||
