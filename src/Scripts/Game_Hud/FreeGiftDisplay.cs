@@ -73,6 +73,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 		}
 		else{
 			giftActive = false;
+			triggerGiftOnce = true;
 		}
 		if(giftActive && triggerGiftOnce){
 			triggerGiftOnce=false;
@@ -100,7 +101,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 			adStatusActive=false;
 		}
 		else if (getTimeLeftInMinutes () < freeGiftRefillTime/2) {
-			giftActive = true;
+			giftActive = false;
 			adStatusActive=true;
 		}
 		if(giftActive && triggerGiftOnce){
@@ -162,7 +163,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 	int getTimeLeftInMinutes(){
 		TimeSpan _keepLifeDiffTime = maxDateTime.Subtract (_diffTime);
 
-		return (_keepLifeDiffTime.Hours*60)+_keepLifeDiffTime.Minutes;
+		return (int)Math.Ceiling (_keepLifeDiffTime.TotalMinutes);
 	}
 
 	void resetGift(){

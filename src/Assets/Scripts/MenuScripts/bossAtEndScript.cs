@@ -35,6 +35,7 @@ public class bossAtEndScript : MonoBehaviour {
         if (!doneAnimSlider)
             return;
 
+        LeanTween.cancel(mainObj.gameObject);
         LeanTween.moveLocal(mainObj.gameObject, inActivePosition, 0.5f).setEase(LeanTweenType.easeInBack).setOnComplete(
                   () =>
                   {
@@ -42,7 +43,6 @@ public class bossAtEndScript : MonoBehaviour {
                   }
                   );
 
-        LeanTween.cancel(mainObj.gameObject);
         LeanTween.alpha(vignetteTranspanelObj.gameObject, 0.0f, 0.5f).setEase(LeanTweenType.easeInOutQuad);
         LeanTween.alpha(transpanelObj.gameObject, 0.0f, 0.5f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(
               () =>

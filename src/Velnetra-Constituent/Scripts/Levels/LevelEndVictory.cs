@@ -480,7 +480,7 @@ public class LevelEndVictory : MonoBehaviour {
             nextButton.gameObject.SetActive(false);
             Vector3 MidPointOFRePlayAndHome = (nextButton.transform.position - retryButton.transform.position) / 2;
             float pos = retryButton.transform.position.x + (MidPointOFRePlayAndHome.x / 2);
-            retryButton.transform.localPosition = new Vector3(pos, retryButton.transform.localPosition.y, retryButton.transform.localPosition.z);            
+            retryButton.transform.position = new Vector3(pos, retryButton.transform.position.y, retryButton.transform.position.z);            
             StartScript.shouldShowGameComplete = true;
         }
         if (canShowBossPrompt())
