@@ -26,7 +26,11 @@ public class FBLoginModal : MonoBehaviour {
 	}
 	
 	public void FBLoginInGame() {
+		bool inGame = StartScript.getInstance().curGameState == StartScript.gameStates.inGameState;
 		CloseLevelObjective();
-		LevelEndVictoryObj.DisplayLevelObjective(StartScript.nextLevelToLoad);
+		// in game, closing has shown the objective already
+		if(!inGame) {
+			LevelEndVictoryObj.DisplayLevelObjective(StartScript.nextLevelToLoad);
+		}
 	}
 }
