@@ -190,6 +190,10 @@ public class PlayTests
 		// the score of three stars, as earlier play would have made it; the first shot's match meets the target
 		LevelData.currentScore = LevelData.targetScore[2];
 		h.Run("key D", "wait 0.3", "key W");
+		// the match's one score update passes all three star scores: the strip gives all three stars at once
+		StarStrip strip = GameManager.getInstance().starStrip;
+		Until(h, () => strip.starAchieved[0], 3f);
+		Assert.Equal(new[] { true, true, true }, strip.starAchieved);
 		// the moves left turn into bonus score
 		Until(h, () => JammingTime.getInstance().itsJammingTime, 30f);
 		int moves = LevelData.currentMoves, score = LevelData.currentScore;

@@ -53,12 +53,12 @@ public class StarStrip : MonoBehaviour {
 					MenuManager.scaleElementUp(starLevelObj[0],starLevelObj[0].transform.localScale,1.2f,1f,0f);
 					starAchieved[0] = true;
 				}
-				else if(slider.value >= starLevelScores[2] && !starAchieved[1])
+				if(slider.value >= starLevelScores[2] && !starAchieved[1])
 				{
 					MenuManager.scaleElementUp(starLevelObj[1],starLevelObj[1].transform.localScale,1.2f,1f,0f);
 					starAchieved[1] = true;
 				}
-				else if(slider.value >= starLevelScores[3] && !starAchieved[2])
+				if(slider.value >= starLevelScores[3] && !starAchieved[2])
 				{
 					MenuManager.scaleElementUp(starLevelObj[2],starLevelObj[2].transform.localScale,1.2f,1f,0f);
 					starAchieved[2] = true;
