@@ -2119,7 +2119,11 @@ public class EffectManager : MonoBehaviour
                 {
                     particleEffect.transform.position = position;
                     particleEffect.GetComponent<ParticleSystem>().Play();
-                    particleEffect.SetActive(false);
+                    LeanTween.delayedCall(particleEffect.GetComponent<ParticleSystem>().duration, () =>
+                    {
+                        if (particleEffect != null)
+                            particleEffect.SetActive(false);
+                    });
                 }
             });
         }

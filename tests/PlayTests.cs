@@ -209,6 +209,10 @@ public class PlayTests
 		Assert.Equal(2, PlayerPrefs.GetInt("PlayerOnLevel"));
 		for (int star = 1; star <= 3; star++) Assert.Equal(1, PlayerPrefs.GetInt("Level1_Star" + star + "_Achieved"));
 		Assert.Equal(LevelData.currentScore, PlayerPrefs.GetInt("LevelNo1MaxScore"));
+		// the victory screen's background effects show as they play
+		var backgrounds = Array.FindAll(h.Find<EffectManager>().GetComponentsInChildren<ParticleSystem>(true), p => p.name.StartsWith("VictoryScreenBG"));
+		Until(h, () => Array.Exists(backgrounds, p => p.isPlaying), 10f);
+		Assert.Contains(backgrounds, p => p.isPlaying && p.gameObject.activeInHierarchy);
 		Assert.Empty(h.Exceptions);
 	}
 
