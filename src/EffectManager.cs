@@ -1826,7 +1826,6 @@ public class EffectManager : MonoBehaviour
                         if (GameManager.cubes[i, j].GetComponent<Cube>().toBeDestroyed)
                         {
                             GameManager.cubes[i, j].SetActive(false);
-                            LevelData.currentScore += 100;
                         }
                     }
                 }
@@ -1988,7 +1987,6 @@ public class EffectManager : MonoBehaviour
                     if (GameManager.cubes[i, j].GetComponent<Cube>().toBeDestroyed)
                     {
                         GameManager.cubes[i, j].SetActive(false);
-                        LevelData.currentScore += 100;
                     }
                 }
             }

@@ -423,6 +423,16 @@ public class PlayTests
 			h.Run("key W");
 			Until(h, () => LevelData.currentScore > 0, 3f);
 			Assert.Equal(Cube.Type.Magic_Ball, GameManager.shooterCube.GetComponent<Cube>().cubeType);
+			// shot into the same column, the magic ball blasts every cube of the colour it hits: 500, and 100 a cube
+			Until(h, CanShoot, 10f);
+			int colour = Colour(5, 0), cubes = 0, score = LevelData.currentScore;
+			for (int i = 0; i < LevelData.noOfPartitions; i++)
+				for (int j = 0; j < LevelData.noOfCubeRows; j++)
+					if (Colour(i, j) == colour) cubes++;
+			h.Run("key W");
+			Until(h, () => LevelData.currentScore >= score + 500 + 100 * cubes, 5f);
+			h.Wait(0.5f);
+			Assert.Equal(score + 500 + 100 * cubes, LevelData.currentScore);
 			Assert.Empty(h.Exceptions);
 		}
 	}
