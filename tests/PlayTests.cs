@@ -204,7 +204,7 @@ public class PlayTests
 
 		Assert.Equal(0, LevelData.currentMoves);
 		// 500 for each move past the four that fly to the grid as rockets, 1000 for each cube they hit
-		Assert.True(LevelData.currentScore >= score + (moves - 4 + 1) * 500 + 4 * 1000);
+		Assert.True(LevelData.currentScore >= score + (moves - 4) * 500 + 4 * 1000);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(2, PlayerPrefs.GetInt("PlayerOnLevel"));
 		for (int star = 1; star <= 3; star++) Assert.Equal(1, PlayerPrefs.GetInt("Level1_Star" + star + "_Achieved"));

@@ -510,7 +510,7 @@ typeOfSpecial = 0;
           int movesLeftOver = 0;
           if(LevelData.currentMoves > 4){
             movesLeftOver = LevelData.currentMoves - 4;
-            for (int i = 0; i <= movesLeftOver;i++){
+            for (int i = 0; i < movesLeftOver;i++){
                 // Add Score.
                 addFakeScore(500);
 
@@ -739,7 +739,7 @@ typeOfSpecial = 0;
                 {
                     timeLeftOver = totalTimeLeft - 4;
 
-                    for (int i = 0; i <= timeLeftOver; i++)
+                    for (int i = 0; i < timeLeftOver; i++)
                     {
                         // Add Score.
                         addFakeScore(500);
