@@ -174,7 +174,7 @@ public class HUDS: MonoBehaviour
         LeanTween.alpha(bgOverlay, 0f, 0.7f).setOnComplete(() => 
         {
              GameManager.instance.greenHighlight.SetActive(true);
-             bgOverlay.gameObject.SetActive(true);
+             bgOverlay.gameObject.SetActive(false);
              if (LevelData.levelNo != 1)
              {
                  GameManager.showingObjective = false;
