@@ -272,6 +272,8 @@ public class AudioManager : MonoBehaviour
         if (menuBg.GetComponent<AudioSource>())
         {
 			StopMenuBGMusic ();
+            LeanTween.cancel(inGameBg.gameObject);
+            inGameBg.volume = 1;
             inGameBg.pitch = 1;
             inGameBg.Play();
         }
@@ -348,7 +350,7 @@ public class AudioManager : MonoBehaviour
         if (zipsackAnimationSound.GetComponent<AudioSource>()) {
             zipsackAnimationSound.Stop();
             zipsackAnimationSound.volume = 0.3f;
-            zipsackAnimationSound.clip = zipsackAnimClips[Random.Range(0, 2)];
+            zipsackAnimationSound.clip = zipsackAnimClips[Random.Range(0, 3)];
             zipsackAnimationSound.Play();
         }
     }
@@ -380,7 +382,7 @@ public class AudioManager : MonoBehaviour
         {
             bossAnimationSound.Stop();
             bossAnimationSound.volume = 0.6f;
-            bossAnimationSound.clip = bossAnimClips[Random.Range(1, 4)];
+            bossAnimationSound.clip = bossAnimClips[Random.Range(1, 5)];
             bossAnimationSound.Play();
         }
     }
@@ -457,7 +459,7 @@ public class AudioManager : MonoBehaviour
 
     public static void PlayGiftSFX()
     {
-        if (freeGift.GetComponent<AudioSource>()) {
+        if (freeGift.GetComponent<AudioSource>() && PlayerPrefs.GetInt("MuteSFXSetting") == 0) {
             freeGift.Play();
         }
     }
@@ -752,7 +754,7 @@ public class AudioManager : MonoBehaviour
         if (bossLaugh.GetComponent<AudioSource>())
         {
             bossLaugh.Stop();
-            bossLaugh.clip = bossLaughClips[Random.Range(0, 2)];
+            bossLaugh.clip = bossLaughClips[Random.Range(0, 3)];
             bossLaugh.Play();
         }
     }
