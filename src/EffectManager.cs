@@ -121,6 +121,8 @@ public class EffectManager : MonoBehaviour
 
         particleEffect.transform.position = position;
 
+        particleEffect.SetActive(true);
+
         particleEffect.GetComponent<ParticleSystem>().Play();
 
         LeanTween.delayedCall(2f, () =>
@@ -655,7 +657,7 @@ public class EffectManager : MonoBehaviour
 
         LeanTween.delayedCall(particleEffect.GetComponent<ParticleSystem>().duration, () =>
         {
-            if (instance.gameObject != null && particleEffect.transform.parent != null && particleEffect != null)
+            if (instance.gameObject != null && particleEffect != null && particleEffect.transform.parent != null)
             {
                 particleEffect.transform.parent = instance.gameObject.transform;
                 particleEffect.SetActive(false);
@@ -754,7 +756,7 @@ public class EffectManager : MonoBehaviour
 
         LeanTween.delayedCall(2f, () =>
         {
-            if (instance.gameObject != null && particleEffect.transform.parent != null && particleEffect.transform != null)
+            if (instance.gameObject != null && particleEffect != null && particleEffect.transform.parent != null)
             {
                 particleEffect.transform.parent = instance.gameObject.transform;
                 particleEffect.SetActive(false);
@@ -2087,12 +2089,13 @@ public class EffectManager : MonoBehaviour
             LeanTween.delayedCall(delayBetweenEffects * i, () =>
             {
                 float posX, posY;
-                if (UnityEngine.Random.Range(0, 3) == 0)
+                int region = UnityEngine.Random.Range(0, 3);
+                if (region == 0)
                 {
                     posX = UnityEngine.Random.Range(Screen.width * 0.1f, Screen.width * 0.2f);
                     posY = UnityEngine.Random.Range(Screen.height * 0.1f, Screen.height * 0.9f);
                 }
-                else if (UnityEngine.Random.Range(0, 3) == 1)
+                else if (region == 1)
                 {
                     posX = UnityEngine.Random.Range(Screen.width * 0.3f, Screen.width * 0.7f);
 
@@ -2211,8 +2214,8 @@ public class EffectManager : MonoBehaviour
                 LevelData.targetElementsBED[bedNo]--;
                 MenuManager.scaleElementUp(gameManager.objectivesDisplay.BEDObjective[bedNo].gameObject, gameManager.objectivesDisplay.BEDObjective[bedNo].transform.localScale, 1.2f, 1f, 0f);
                 gameManager.objectivesDisplay.BEDObjectiveText[bedNo].GetComponent<Text>().text = LevelData.targetElementsBED[bedNo] + string.Empty;
-                GameManager.nullifyCube(newCube);
             }
+            GameManager.nullifyCube(newCube);
             if (LevelData.targetElementsBED[bedNo] == 0)
             {
                 gameManager.objectivesDisplay.BEDObjectiveText[bedNo].gameObject.SetActive(false);
