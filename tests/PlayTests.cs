@@ -190,6 +190,10 @@ public class PlayTests
 		// the score of three stars, as earlier play would have made it; the first shot's match meets the target
 		LevelData.currentScore = LevelData.targetScore[2];
 		h.Run("key D", "wait 0.3", "key W");
+		// the match's one score update passes all three star scores: the strip gives all three stars at once
+		StarStrip strip = GameManager.getInstance().starStrip;
+		Until(h, () => strip.starAchieved[0], 3f);
+		Assert.Equal(new[] { true, true, true }, strip.starAchieved);
 		// the moves left turn into bonus score
 		Until(h, () => JammingTime.getInstance().itsJammingTime, 30f);
 		int moves = LevelData.currentMoves, score = LevelData.currentScore;
@@ -200,11 +204,15 @@ public class PlayTests
 
 		Assert.Equal(0, LevelData.currentMoves);
 		// 500 for each move past the four that fly to the grid as rockets, 1000 for each cube they hit
-		Assert.True(LevelData.currentScore >= score + (moves - 4 + 1) * 500 + 4 * 1000);
+		Assert.True(LevelData.currentScore >= score + (moves - 4) * 500 + 4 * 1000);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(2, PlayerPrefs.GetInt("PlayerOnLevel"));
 		for (int star = 1; star <= 3; star++) Assert.Equal(1, PlayerPrefs.GetInt("Level1_Star" + star + "_Achieved"));
 		Assert.Equal(LevelData.currentScore, PlayerPrefs.GetInt("LevelNo1MaxScore"));
+		// the victory screen's background effects show as they play
+		var backgrounds = Array.FindAll(h.Find<EffectManager>().GetComponentsInChildren<ParticleSystem>(true), p => p.name.StartsWith("VictoryScreenBG"));
+		Until(h, () => Array.Exists(backgrounds, p => p.isPlaying), 10f);
+		Assert.Contains(backgrounds, p => p.isPlaying && p.gameObject.activeInHierarchy);
 		Assert.Empty(h.Exceptions);
 	}
 
@@ -415,6 +423,16 @@ public class PlayTests
 			h.Run("key W");
 			Until(h, () => LevelData.currentScore > 0, 3f);
 			Assert.Equal(Cube.Type.Magic_Ball, GameManager.shooterCube.GetComponent<Cube>().cubeType);
+			// shot into the same column, the magic ball blasts every cube of the colour it hits: 500, and 100 a cube
+			Until(h, CanShoot, 10f);
+			int colour = Colour(5, 0), cubes = 0, score = LevelData.currentScore;
+			for (int i = 0; i < LevelData.noOfPartitions; i++)
+				for (int j = 0; j < LevelData.noOfCubeRows; j++)
+					if (Colour(i, j) == colour) cubes++;
+			h.Run("key W");
+			Until(h, () => LevelData.currentScore >= score + 500 + 100 * cubes, 5f);
+			h.Wait(0.5f);
+			Assert.Equal(score + 500 + 100 * cubes, LevelData.currentScore);
 			Assert.Empty(h.Exceptions);
 		}
 	}
