@@ -395,6 +395,24 @@ public class PlayTests
 		Assert.Empty(h.Exceptions);
 	}
 
+	// Set-up gives each concrete and ice cell of the grid its own column and row, on the wheel and flat.
+	[Fact]
+	public void ConcreteAndIceCellsKnowTheirColumnAndRow()
+	{
+		foreach (int level in new[] { 15, 49 })
+		{
+			using var h = StartLevel(level);
+			for (int i = 0; i < LevelData.noOfPartitions; i++)
+				for (int j = 0; j < LevelData.noOfCubeRows; j++)
+				{
+					Concrete c = GameManager.concrete[i, j].GetComponent<Concrete>();
+					Frozen f = GameManager.frozen[i, j].GetComponent<Frozen>();
+					Assert.Equal((i, j, i, j), (c.x, c.y, f.x, f.y));
+				}
+			Assert.Empty(h.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void FourMatchLeavesABombAndSixMatchMakesTheShooterAMagicBall()
 	{

@@ -66,8 +66,8 @@ public partial class GameManager : MonoBehaviour{
 					{
 						concreteRef = Resources.Load<GameObject>("Prefabs/Concrete/Concrete_" + LevelData.noOfPartitions + "x" + LevelData.noOfCubeRows + "_" + row);
 						concrete[column, row] = (GameObject)Instantiate(concreteRef, Vector3.zero, Quaternion.identity);
-						concreteRef.GetComponent<Concrete>().x = column;
-						concreteRef.GetComponent<Concrete>().y = row;
+						concrete[column, row].GetComponent<Concrete>().x = column;
+						concrete[column, row].GetComponent<Concrete>().y = row;
 						concrete[column, row].GetComponent<Concrete>().concreteLevel = 0;
 						concrete[column, row].SetActive(false);
 						concrete[column, row].transform.parent = columns[column].transform;
@@ -274,8 +274,8 @@ public partial class GameManager : MonoBehaviour{
 						{
 							frozenRef = Resources.Load<GameObject>("Prefabs/Frozen/Frozen_" + LevelData.noOfPartitions + "x" + LevelData.noOfCubeRows + "_" + row);
 							frozen[column, row] = (GameObject)Instantiate(frozenRef, Vector3.zero, Quaternion.identity);
-							frozenRef.GetComponent<Frozen>().x = column;
-							frozenRef.GetComponent<Frozen>().y = row;
+							frozen[column, row].GetComponent<Frozen>().x = column;
+							frozen[column, row].GetComponent<Frozen>().y = row;
 							frozen[column, row].GetComponent<Frozen>().freezeLevel = LevelData.levelData[dataIndex, 2];
 							frozen[column, row].transform.parent = columns[column].transform;
 							frozen[column, row].transform.localPosition = new Vector3(0f, position + 15f, 1f);
@@ -375,8 +375,8 @@ public partial class GameManager : MonoBehaviour{
 					{
 						concreteRef = Resources.Load<GameObject>("Prefabs/Concrete/Concrete_Square");
 						concrete[column, row] = (GameObject)Instantiate(concreteRef, Vector3.zero, Quaternion.identity);
-						concreteRef.GetComponent<Concrete>().x = column;
-						concreteRef.GetComponent<Concrete>().y = row;
+						concrete[column, row].GetComponent<Concrete>().x = column;
+						concrete[column, row].GetComponent<Concrete>().y = row;
 						concrete[column, row].GetComponent<Concrete>().concreteLevel = 0;
 						concrete[column, row].SetActive(false);
 						concrete[column, row].transform.parent = columns[column].transform;
