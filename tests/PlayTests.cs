@@ -392,6 +392,10 @@ public class PlayTests
 		Assert.Same(hole, GameManager.cubes[5, 0]);
 		Assert.Equal(MatchScore(group, 5), LevelData.currentScore);
 		Assert.Equal(1, CountOnGrid(Cube.Type.Color3_H));
+		// the cubes that flew into the stripe are gone: none is left on the wheel outside its columns
+		h.Wait(2f);
+		Transform wheel = GameManager.theGameWheel.transform;
+		for (int k = 0; k < wheel.childCount; k++) Assert.Null(wheel.GetChild(k).GetComponent<Cube>());
 		Assert.Empty(h.Exceptions);
 	}
 

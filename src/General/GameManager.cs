@@ -984,6 +984,7 @@ public partial class GameManager : MonoBehaviour
 
                                 if (mindx1 == InputManager.shootedColumn && !bombFormation) {
                                     bombFormation = true;
+                                    nullifyCube(tempCubes[k]);
                                     continue;
                                 }
 
