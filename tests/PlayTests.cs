@@ -399,6 +399,25 @@ public class PlayTests
 		Assert.Empty(h.Exceptions);
 	}
 
+	[Fact]
+	public void ShotPushesTheCubesPastABlockerEachIntoItsNewCell()
+	{
+		using var h = StartLevel(24);
+		// level 24: a blocker at row 2 of column 4; the shot pushes the cube of row 1 past it to row 3
+		Assert.Equal(Cube.Type.Invisible_Blocker, GameManager.cubes[4, 2].GetComponent<Cube>().cubeType);
+		TurnTo(h, 4);
+		GameObject pushed = GameManager.cubes[4, 1];
+		h.Run("key W");
+		Assert.Same(pushed, GameManager.cubes[4, 3]);
+		for (int j = 0; j < LevelData.noOfRows - 1; j++)
+		{
+			Cube c = GameManager.cubes[4, j].GetComponent<Cube>();
+			Assert.Equal((4, j), (c.x, c.y));
+			Assert.Same(GameManager.columns[4].transform, c.transform.parent);
+		}
+		Assert.Empty(h.Exceptions);
+	}
+
 	// Set-up gives each concrete and ice cell of the grid its own column and row, on the wheel and flat.
 	[Fact]
 	public void ConcreteAndIceCellsKnowTheirColumnAndRow()

@@ -2422,9 +2422,9 @@ public class InputManager : MonoBehaviour
 						}
 
 						GameManager.cubes[path[actualIndex], pathJ[actualIndex]] = GameManager.cubes[path[i], pathJ[i]];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().x = path[i + 1];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().y = pathJ[i + 1];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].transform.parent = GameManager.columns[path[i + 1]].transform;
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().x = path[actualIndex];
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().y = pathJ[actualIndex];
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].transform.parent = GameManager.columns[path[actualIndex]].transform;
 
 
 						if (tempUpdate >= LevelData.noOfCubeRows)
