@@ -185,7 +185,7 @@ namespace Example
 		{
 			var t = new Touch { fingerId = 0, position = new Vector2(x, y), deltaPosition = delta, phase = phase, tapCount = 1 };
 			UnityHost.SetTouches(new[] { t });
-			// as on a device, the pointer follows the finger (the flat columns slide by Input.mousePosition)
+			// as on a device, the pointer follows the finger
 			UnityHost.SetMouse(new Vector3(x, y, 0f), false);
 			Frame();
 		}

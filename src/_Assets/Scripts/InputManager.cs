@@ -1223,7 +1223,7 @@ public class InputManager : MonoBehaviour
 						else if (LevelData.gameMode == 1)
 						{
 							changeInAngle = 50.0f;
-							currentPosition = Input.mousePosition;
+							currentPosition = touch.position;
 							
 							if (Mathf.Abs(startDist.x - currentPosition.x) > Screen.width * 0.01f || Mathf.Abs(startDist.y - currentPosition.y) > Screen.height * 0.02f)
 							{
