@@ -89,7 +89,7 @@ public partial class GameManager : MonoBehaviour
 				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
 				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
 					int t2 = 1;
-					for (int k = 1; k < LevelData.noOfRows; k++) {
+					for (int k = 1; j + k < LevelData.noOfRows; k++) {
 						if (cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
 						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
 						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {

@@ -2398,7 +2398,7 @@ public class InputManager : MonoBehaviour
 					if (GameManager.cubes[path[i], pathJ[i]] != null && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator)
 					{
 						int actualIndex = 1;
-						for (int j = 1; j < LevelData.noOfRows; j++)
+						for (int j = 1; i + j < LevelData.noOfRows; j++)
 						{
 							if (GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible && GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker && GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator)
 							{
