@@ -183,6 +183,9 @@ public partial class GameManager : MonoBehaviour {
         cubes[x, y] = null;
       }
     }
+    if (colors.Count == 0) {
+      colors.AddRange(LevelData.levelColors);
+    }
     index = colors[UnityEngine.Random.Range(0, colors.Count)];
     if (LevelData.levelData[levelDataIndex, 0] == 9) {
       cubes[x, y] = makeNewCube(index);
