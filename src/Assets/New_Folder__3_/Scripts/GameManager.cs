@@ -301,7 +301,7 @@ public partial class GameManager : MonoBehaviour {
 				   cubes[i,0].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Blocker||
 				   cubes[i,0].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Seperator)
 				{
-					for(int j=-1;cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible || cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Blocker||cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Seperator;j++)
+					for(int j=-1;j+1<LevelData.noOfCubeRows && (cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible || cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Blocker||cubes[i,j+1].GetComponent<Cube>().cubeType==Cube.Type.Invisible_Seperator);j++)
 					{
 						flatBGCubes[i,j+1].SetActive(true);
 						flatBGCubes[i,j+1].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite=defGray4x;
@@ -458,7 +458,7 @@ public partial class GameManager : MonoBehaviour {
 			flatPatternBase.SetActive(true);
                 
                 Vector3 FlatBase1Pos = FlatBase1.transform.localPosition;
-                Vector3 FlatBase2Pos = FlatBase1.transform.localPosition;
+                Vector3 FlatBase2Pos = FlatBase2.transform.localPosition;
 
                 Vector3 FlatBase1Scl = FlatBase1.transform.localScale;
                 Vector3 FlatBase2Scl = FlatBase2.transform.localScale;
