@@ -692,13 +692,13 @@ public partial class GameManager : MonoBehaviour{
 			{
 				firstIndex = LevelData.noOfPartitions - (LevelData.noOfPartitions / 2 - middleColumn);
 			}
-			if (middleColumn + LevelData.noOfPartitions / 2 < LevelData.noOfPartitions)
+			if (middleColumn + (LevelData.noOfPartitions - 1) / 2 < LevelData.noOfPartitions)
 			{
-				lastIndex = middleColumn + LevelData.noOfPartitions / 2;
+				lastIndex = middleColumn + (LevelData.noOfPartitions - 1) / 2;
 			}
 			else
 			{
-				lastIndex = LevelData.noOfPartitions / 2 + middleColumn - LevelData.noOfPartitions;
+				lastIndex = (LevelData.noOfPartitions - 1) / 2 + middleColumn - LevelData.noOfPartitions;
 			}
 			columnOnTop = middleColumn;
 			int currentColumn = firstIndex;
