@@ -86,7 +86,7 @@ public partial class GameManager : MonoBehaviour
 					}
 					delay += startDelay;
 					if (l < LevelData.noOfCubeRows) {
-						LeanTween.scale (cubes [k, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
+						LeanTween.scale (cubes [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
 						if (LevelData.targetMode == 1 && frozen [column, l] != null) {
 							LeanTween.scale (frozen [column, l], new Vector3 (0f, 0f, 0f), scaleTime).setDelay (delay).setEase (this.buttonBounceCurve);
 						}
@@ -607,6 +607,7 @@ public partial class GameManager : MonoBehaviour
 					tooMuchConcrete = true;
 				}
 				if (tooMuchConcrete) {
+					this.updateCubePositions ();
 					return;
 				}
 				this.lastCageAddCounter = 0;
