@@ -194,6 +194,10 @@ public partial class GameManager : MonoBehaviour
                 {
                     i = UnityEngine.Random.Range(0, LevelData.noOfPartitions);
                     j = UnityEngine.Random.Range(0, LevelData.noOfCubeRows);
+                    right = i == LevelData.noOfPartitions - 1 ? 0 : i + 1;
+                    left = i == 0 ? LevelData.noOfPartitions - 1 : i - 1;
+                    up = j == LevelData.noOfCubeRows - 1 ? j : j + 1;
+                    down = j == 0 ? j : j - 1;
                 }
                 Vector3 localScale = cubes[i, j].transform.localScale;
                 int cubeColor = checkCubeType(cubes[i, j].GetComponent<Cube>().cubeType);
@@ -708,6 +712,7 @@ public partial class GameManager : MonoBehaviour
                         bool curZoomOutMode = false;
                         LeanTween.delayedCall(0.5f, delegate
                         {
+                            curZoomOutMode = isZoomedOutMode;
                             audioManagerObj.GetComponent<AudioManager>().playWoodyBossLockSound();
                             zoomCamera(false);
                             EvilWickedWoody.getInstance().magicState();
