@@ -222,7 +222,7 @@ public partial class GameManager : MonoBehaviour
                     EffectManager.PlayBombFormation(randomI, randomJ, checkCubeType(cubes[randomI, randomJ].GetComponent<Cube>().cubeType));
                     //cage first cube 
                     cubes[randomI, randomJ].GetComponent<Cube>().setActiveCaged(true);
-                    cubes[randomI, randomJ].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = UnityEngine.Random.Range(1, 2);
+                    cubes[randomI, randomJ].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = UnityEngine.Random.Range(1, 3);
                     cageBossThrowTrail.SetActive(false);
 
                     AudioManager.PlayBossLaugh();
