@@ -50,6 +50,7 @@ public partial class GameManager : MonoBehaviour
 			int[] temp2 = new int[LevelData.noOfRows];
 			
 			int r = pickFromCol;
+			bool blocked = false;
 			
 			for (int j = 0; j < LevelData.noOfRows; j++) {
 				if (cubes[r,j].GetComponent<Cube>().isCaged || cubes[r,j].GetComponent<Cube>().cubeType == Cube.Type.Concrete) {
@@ -75,14 +76,18 @@ public partial class GameManager : MonoBehaviour
 					} else {
 						//Both left and right E is concrete or caged.
 						//So, no matches and shooter cube will never reach last row.
-						//return as no hints are possible.
-						return;
+						//skip this column as no hints are possible from it.
+						blocked = true;
+						break;
 					}
 				}
 				
 				temp [j] = r;
 				temp2 [j] = j;			
 			}
+			
+			if (blocked)
+				continue;
 			
 			for (int j = LevelData.noOfRows - 2; j >= t1; j--) {
 				if (cubes[pickFromCol, j] != null && cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
@@ -181,10 +186,10 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 			
+			matches.Clear();
 			if(hintFound)
 			{
 				showColumnHint(hintShootAtIndex, false);
-				matches.Clear();
 				break;
 			}
 		}
