@@ -400,7 +400,48 @@ public class PlayTests
 		Assert.Same(hole, GameManager.cubes[5, 0]);
 		Assert.Equal(MatchScore(group, 5), LevelData.currentScore);
 		Assert.Equal(1, CountOnGrid(Cube.Type.Color3_H));
+		// the cubes that flew into the stripe are gone: none is left on the wheel outside its columns
+		h.Wait(2f);
+		Transform wheel = GameManager.theGameWheel.transform;
+		for (int k = 0; k < wheel.childCount; k++) Assert.Null(wheel.GetChild(k).GetComponent<Cube>());
 		Assert.Empty(h.Exceptions);
+	}
+
+	[Fact]
+	public void ShotPushesTheCubesPastABlockerEachIntoItsNewCell()
+	{
+		using var h = StartLevel(24);
+		// level 24: a blocker at row 2 of column 4; the shot pushes the cube of row 1 past it to row 3
+		Assert.Equal(Cube.Type.Invisible_Blocker, GameManager.cubes[4, 2].GetComponent<Cube>().cubeType);
+		TurnTo(h, 4);
+		GameObject pushed = GameManager.cubes[4, 1];
+		h.Run("key W");
+		Assert.Same(pushed, GameManager.cubes[4, 3]);
+		for (int j = 0; j < LevelData.noOfRows - 1; j++)
+		{
+			Cube c = GameManager.cubes[4, j].GetComponent<Cube>();
+			Assert.Equal((4, j), (c.x, c.y));
+			Assert.Same(GameManager.columns[4].transform, c.transform.parent);
+		}
+		Assert.Empty(h.Exceptions);
+	}
+
+	// Set-up gives each concrete and ice cell of the grid its own column and row, on the wheel and flat.
+	[Fact]
+	public void ConcreteAndIceCellsKnowTheirColumnAndRow()
+	{
+		foreach (int level in new[] { 15, 49 })
+		{
+			using var h = StartLevel(level);
+			for (int i = 0; i < LevelData.noOfPartitions; i++)
+				for (int j = 0; j < LevelData.noOfCubeRows; j++)
+				{
+					Concrete c = GameManager.concrete[i, j].GetComponent<Concrete>();
+					Frozen f = GameManager.frozen[i, j].GetComponent<Frozen>();
+					Assert.Equal((i, j, i, j), (c.x, c.y, f.x, f.y));
+				}
+			Assert.Empty(h.Exceptions);
+		}
 	}
 
 	[Fact]

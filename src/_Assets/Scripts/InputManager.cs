@@ -1223,7 +1223,7 @@ public class InputManager : MonoBehaviour
 						else if (LevelData.gameMode == 1)
 						{
 							changeInAngle = 50.0f;
-							currentPosition = Input.mousePosition;
+							currentPosition = touch.position;
 							
 							if (Mathf.Abs(startDist.x - currentPosition.x) > Screen.width * 0.01f || Mathf.Abs(startDist.y - currentPosition.y) > Screen.height * 0.02f)
 							{
@@ -2398,7 +2398,7 @@ public class InputManager : MonoBehaviour
 					if (GameManager.cubes[path[i], pathJ[i]] != null && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker && GameManager.cubes[path[i], pathJ[i]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator)
 					{
 						int actualIndex = 1;
-						for (int j = 1; j < LevelData.noOfRows; j++)
+						for (int j = 1; i + j < LevelData.noOfRows; j++)
 						{
 							if (GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible && GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker && GameManager.cubes[path[i + j], pathJ[i + j]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator)
 							{
@@ -2422,9 +2422,9 @@ public class InputManager : MonoBehaviour
 						}
 
 						GameManager.cubes[path[actualIndex], pathJ[actualIndex]] = GameManager.cubes[path[i], pathJ[i]];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().x = path[i + 1];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().y = pathJ[i + 1];
-						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].transform.parent = GameManager.columns[path[i + 1]].transform;
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().x = path[actualIndex];
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].GetComponent<Cube>().y = pathJ[actualIndex];
+						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].transform.parent = GameManager.columns[path[actualIndex]].transform;
 
 
 						if (tempUpdate >= LevelData.noOfCubeRows)
