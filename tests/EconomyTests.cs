@@ -388,9 +388,8 @@ public class EconomyTests
 	}
 
 	// Today's bonus shows on the map (the days claimed, today's, those to come) and is given once, also to a second
-	// tap while the window goes; the progress it
-	// saves (DataSaver.setData: levels, gold, lives and their clock) comes back at the next start after the prefs
-	// are cleared, and the bonus stays taken.
+	// tap while the window goes; the progress it saves (DataSaver.setData: levels, gold, lives and their clock) comes
+	// back at the next start after the prefs are cleared, and the bonus stays taken.
 	[Fact]
 	public void DailyBonusGivesTodaysRewardOnceAndSavedProgressIsRestoredAfterThePrefsAreCleared()
 	{

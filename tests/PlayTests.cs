@@ -407,6 +407,7 @@ public class PlayTests
 		Assert.Empty(h.Exceptions);
 	}
 
+	// A shot pushes the cubes up the column past a blocker: each takes the column, row and parent of its new cell.
 	[Fact]
 	public void ShotPushesTheCubesPastABlockerEachIntoItsNewCell()
 	{
