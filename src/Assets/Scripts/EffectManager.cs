@@ -162,7 +162,7 @@ public class EffectManager : MonoBehaviour
         instantiatePoint = new Vector3(-10000, -10000, -10000);
         MAX_EFFECT_POOL_INDEX = new int[NO_OF_EFFECTS];
 
-        MAX_EFFECT_POOL_INDEX[MATCH_EXPLOSION] = (LevelData.GRID_SPACES + NET_OPENING);
+        MAX_EFFECT_POOL_INDEX[MATCH_EXPLOSION] = (LevelData.GRID_SPACES + 10);
         MAX_EFFECT_POOL_INDEX[BOMB_FORMATION] = Mathf.FloorToInt(LevelData.GRID_SPACES * 0.75f);
         MAX_EFFECT_POOL_INDEX[BOMB_EXPLOSION] = Mathf.FloorToInt(LevelData.GRID_SPACES * 0.75f);
         MAX_EFFECT_POOL_INDEX[STRIPE_FORMATION] = Mathf.FloorToInt(LevelData.GRID_SPACES * 0.75f);
@@ -190,7 +190,7 @@ public class EffectManager : MonoBehaviour
         MAX_EFFECT_POOL_INDEX[STAR_STRIP] = 3;
         MAX_EFFECT_POOL_INDEX[JAMMING_TIME] = LevelData.targetMoves;
         MAX_EFFECT_POOL_INDEX[VICTORY_SCREEN_BG] = 70;
-        MAX_EFFECT_POOL_INDEX[STAR_ACHIEVEMENT] = NET_OPENING;
+        MAX_EFFECT_POOL_INDEX[STAR_ACHIEVEMENT] = 10;
         MAX_EFFECT_POOL_INDEX[SCORE_EFFECT] = LevelData.TOTAL_CUBE_SPACES;
         
         if(LevelData.targetMode == 2)
@@ -624,17 +624,16 @@ public class EffectManager : MonoBehaviour
         if (particleEffect == null)
             return;
 
-        float newY = (float)y;
         float defaultPosition = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + newY * GameManager.incrPosition + GameManager.getIncrementPos((int)newY);
+            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
 
         }
 
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + newY * GameManager.incrPositionY;
+            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
 
         if(JammingTime.getInstance().itsJammingTime)
@@ -1001,15 +1000,14 @@ public class EffectManager : MonoBehaviour
 
         particleEffect.transform.parent = GameManager.columns[x].transform;
         particleEffect.SetActive(true);
-        float newY = (float)y;
         float defaultPosition = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + newY * GameManager.incrPosition + GameManager.getIncrementPos((int)newY);
+            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
         }
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + newY * GameManager.incrPositionY;
+            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
         particleEffect.transform.localPosition = new Vector3(0, defaultPosition, 0);
 
@@ -1097,16 +1095,14 @@ public class EffectManager : MonoBehaviour
         particleEffectCW.transform.parent = GameManager.columns[x].transform;
         particleEffectCCW.transform.parent = GameManager.columns[x].transform;
 
-        float newY = (float)y;
-
         float defaultPosition = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + newY * GameManager.incrPosition + GameManager.getIncrementPos((int)newY);
+            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
         }
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + newY * GameManager.incrPositionY;
+            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
         particleEffectCW.transform.localPosition = new Vector3(0, defaultPosition, 0);
 
@@ -1234,8 +1230,8 @@ public class EffectManager : MonoBehaviour
         GameManager.blasting = true;
         GameManager.blastingInViewZone = false;
 
-        int colorSwapParticleCount0 = 0;
-        int colorSwapParticleCount1 = 0;
+        int colorSwapParticleCount = 0;
+        int nextColorSwapParticle = 0;
 
         for (int i = 0; i < LevelData.noOfPartitions; i++)
         {
@@ -1246,19 +1242,19 @@ public class EffectManager : MonoBehaviour
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == colorSwapRecieverType)
                 {
 
-                    colorSwapParticleCount0++;
+                    colorSwapParticleCount++;
                 }
             }
         }
 
-        if (colorSwapParticleCount0 <= 5)
+        if (colorSwapParticleCount <= 5)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
                 AudioManager.PlayCSExplosion(0);
             });
         }
-        else if (colorSwapParticleCount0 <= 10)
+        else if (colorSwapParticleCount <= 10)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
@@ -1273,7 +1269,7 @@ public class EffectManager : MonoBehaviour
             });
         }
 
-        GameObject[] colorSwapParticles = new GameObject[colorSwapParticleCount0];
+        GameObject[] colorSwapParticles = new GameObject[colorSwapParticleCount];
 
         int iter = 0;
         for (var i = 0; i < MAX_EFFECT_POOL_INDEX[COLOR_SWAP_EXPLOSION]; i++)
@@ -1282,11 +1278,11 @@ public class EffectManager : MonoBehaviour
                 continue;
 
             colorSwapParticles[iter++] = effectPools[COLOR_SWAP_EXPLOSION, i];
-            if (iter >= colorSwapParticleCount0)
+            if (iter >= colorSwapParticleCount)
                 break;
         }
 
-        for (int i = 0; i < colorSwapParticleCount0; i++)
+        for (int i = 0; i < colorSwapParticleCount; i++)
         {
             if (colorSwapParticles[i] == null)
                 return;
@@ -1296,8 +1292,8 @@ public class EffectManager : MonoBehaviour
             colorSwapParticles[i].transform.localPosition = GameManager.cubes[x, y].transform.localPosition;
         }
 
-        int[] iIndex = new int[colorSwapParticleCount0];
-        int[] jIndex = new int[colorSwapParticleCount0];
+        int[] iIndex = new int[colorSwapParticleCount];
+        int[] jIndex = new int[colorSwapParticleCount];
         int iCounter = 0;
         int jCounter = 0;
 
@@ -1308,7 +1304,7 @@ public class EffectManager : MonoBehaviour
             {
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == colorSwapRecieverType)
                 {
-                    colorSwapParticles[colorSwapParticleCount1].SetActive(true);
+                    colorSwapParticles[nextColorSwapParticle].SetActive(true);
                     iIndex[iCounter++] = i;
                     jIndex[jCounter++] = j;
                     Vector3 start = GameManager.cubes[x, y].transform.position;
@@ -1326,11 +1322,11 @@ public class EffectManager : MonoBehaviour
 
                     LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end});
 
-                    int particleNo = colorSwapParticleCount1;
+                    int particleNo = nextColorSwapParticle;
 
-                    colorSwapParticles[colorSwapParticleCount1].SetActive(true);
-                    colorSwapParticles[colorSwapParticleCount1].GetComponent<ParticleSystem>().Play();
-                    LeanTween.move(colorSwapParticles[colorSwapParticleCount1].gameObject, path.pts, 1.0f).setOrientToPath(true).setEase(LeanTweenType.easeInQuad).setDelay(0.3f * colorSwapParticleCount1 - 0.2f * colorSwapParticleCount1++).setOnComplete(() =>
+                    colorSwapParticles[nextColorSwapParticle].SetActive(true);
+                    colorSwapParticles[nextColorSwapParticle].GetComponent<ParticleSystem>().Play();
+                    LeanTween.move(colorSwapParticles[nextColorSwapParticle].gameObject, path.pts, 1.0f).setOrientToPath(true).setEase(LeanTweenType.easeInQuad).setDelay(0.3f * nextColorSwapParticle - 0.2f * nextColorSwapParticle++).setOnComplete(() =>
                     {
                            bool isCaged = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().isCaged;
                             int cageLevel = 0;
@@ -1379,12 +1375,12 @@ public class EffectManager : MonoBehaviour
                                 GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().setActiveCaged(isCaged);
                                 GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = cageLevel;
                             }
-                            float newJ = (float)jIndex[jCounter];
+                            int newJ = jIndex[jCounter];
         float incrScale = 0;
         float defaultPosition = 0;
         if (LevelData.gameMode == 0)
         {
-                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos((int)newJ);
+                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
                 incrScale = GameManager.defaultScale + newJ * GameManager.incrementScale;
         }
         if (LevelData.gameMode == 1)
@@ -1412,7 +1408,7 @@ public class EffectManager : MonoBehaviour
         jCounter = 0;
 
         gameManager.waitForDestruction = 0;
-        LeanTween.delayedCall(1.3f + 0.3f * colorSwapParticleCount0 - 0.2f * colorSwapParticleCount0, () =>
+        LeanTween.delayedCall(1.3f + 0.3f * colorSwapParticleCount - 0.2f * colorSwapParticleCount, () =>
         {
             gameManager.checkForMatches();
             foreach (var particle in colorSwapParticles)
@@ -1429,8 +1425,8 @@ public class EffectManager : MonoBehaviour
         GameManager.blasting = true;
         GameManager.blastingInViewZone = false;
 
-        int colorSwapParticleCount0 = 0;
-        int colorSwapParticleCount1 = 0;
+        int colorSwapParticleCount = 0;
+        int nextColorSwapParticle = 0;
 
         for (int i = 0; i < LevelData.noOfPartitions; i++)
         {
@@ -1441,19 +1437,19 @@ public class EffectManager : MonoBehaviour
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == colorSwapRecieverType)
                 {
 
-                    colorSwapParticleCount0++;
+                    colorSwapParticleCount++;
                 }
             }
         }
 
-        if (colorSwapParticleCount0 <= 5)
+        if (colorSwapParticleCount <= 5)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
                 AudioManager.PlayCSExplosion(0);
             });
         }
-        else if (colorSwapParticleCount0 <= 10)
+        else if (colorSwapParticleCount <= 10)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
@@ -1468,7 +1464,7 @@ public class EffectManager : MonoBehaviour
             });
         }
 
-         GameObject[] colorSwapParticles = new GameObject[colorSwapParticleCount0];
+         GameObject[] colorSwapParticles = new GameObject[colorSwapParticleCount];
 
         int iter = 0;
         for (var i = 0; i < MAX_EFFECT_POOL_INDEX[COLOR_SWAP_EXPLOSION]; i++)
@@ -1477,11 +1473,11 @@ public class EffectManager : MonoBehaviour
                 continue;
 
             colorSwapParticles[iter++] = effectPools[COLOR_SWAP_EXPLOSION, i];
-            if (iter >= colorSwapParticleCount0)
+            if (iter >= colorSwapParticleCount)
                 break;
         }
 
-        for (int i = 0; i < colorSwapParticleCount0; i++)
+        for (int i = 0; i < colorSwapParticleCount; i++)
         {
             if (colorSwapParticles[i] == null)
                 return;
@@ -1491,8 +1487,8 @@ public class EffectManager : MonoBehaviour
             colorSwapParticles[i].transform.localPosition = GameManager.cubes[x, y].transform.localPosition;
         }
 
-        int[] iIndex = new int[colorSwapParticleCount0];
-        int[] jIndex = new int[colorSwapParticleCount0];
+        int[] iIndex = new int[colorSwapParticleCount];
+        int[] jIndex = new int[colorSwapParticleCount];
         int iCounter = 0;
         int jCounter = 0;
 
@@ -1503,7 +1499,7 @@ public class EffectManager : MonoBehaviour
             {
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == colorSwapRecieverType)
                 {
-                    colorSwapParticles[colorSwapParticleCount1].SetActive(true);
+                    colorSwapParticles[nextColorSwapParticle].SetActive(true);
                     iIndex[iCounter++] = i;
                     jIndex[jCounter++] = j;
                     Vector3 start = GameManager.cubes[x, y].transform.position;
@@ -1520,11 +1516,11 @@ public class EffectManager : MonoBehaviour
 
                     LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end });
 
-                    int particleNo = colorSwapParticleCount1;
+                    int particleNo = nextColorSwapParticle;
 
-                    colorSwapParticles[colorSwapParticleCount1].SetActive(true);
-                    colorSwapParticles[colorSwapParticleCount1].GetComponent<ParticleSystem>().Play();
-                    LeanTween.move(colorSwapParticles[colorSwapParticleCount1].gameObject, path.pts, 1.0f).setOrientToPath(true).setEase(LeanTweenType.easeInQuad).setDelay(0.3f * colorSwapParticleCount1 - 0.2f * colorSwapParticleCount1++).setOnComplete(() =>
+                    colorSwapParticles[nextColorSwapParticle].SetActive(true);
+                    colorSwapParticles[nextColorSwapParticle].GetComponent<ParticleSystem>().Play();
+                    LeanTween.move(colorSwapParticles[nextColorSwapParticle].gameObject, path.pts, 1.0f).setOrientToPath(true).setEase(LeanTweenType.easeInQuad).setDelay(0.3f * nextColorSwapParticle - 0.2f * nextColorSwapParticle++).setOnComplete(() =>
                     {
                         if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] == null)
                             return;
@@ -1577,12 +1573,12 @@ public class EffectManager : MonoBehaviour
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().setActiveCaged(isCaged);
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = cageLevel;
                         }
-                        float newJ = (float)jIndex[jCounter];
+                        int newJ = jIndex[jCounter];
         float incrScale = 0;
         float defaultPosition = 0;
         if (LevelData.gameMode == 0)
         {
-                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos((int)newJ);
+                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
                 incrScale = GameManager.defaultScale + newJ * GameManager.incrementScale;
                 
         }
@@ -1611,7 +1607,7 @@ public class EffectManager : MonoBehaviour
         jCounter = 0;
        
         gameManager.waitForDestruction = 0;
-        LeanTween.delayedCall(1.3f + 0.3f * colorSwapParticleCount0 - 0.2f * colorSwapParticleCount0, () =>
+        LeanTween.delayedCall(1.3f + 0.3f * colorSwapParticleCount - 0.2f * colorSwapParticleCount, () =>
         {
             gameManager.checkForMatches();
             foreach (var particle in colorSwapParticles)
@@ -1690,8 +1686,8 @@ public class EffectManager : MonoBehaviour
         GameManager.blasting = true;
         GameManager.blastingInViewZone = false;
 
-        int magicCubeParticleCount0 = 0;
-        int magicCubeParticleCount1 = 0;
+        int magicCubeParticleCount = 0;
+        int nextMagicCubeParticle = 0;
 
         for (int i = 0; i < LevelData.noOfPartitions; i++)
         {
@@ -1700,19 +1696,19 @@ public class EffectManager : MonoBehaviour
 
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == cubeTpye)
                 {
-                    magicCubeParticleCount0++;
+                    magicCubeParticleCount++;
                 }
             }
         }
 
-        if (magicCubeParticleCount0 <= 5)
+        if (magicCubeParticleCount <= 5)
         {
             LeanTween.delayedCall(0.1f, () =>
            {
                AudioManager.PlayMBExplosion(0);
            });
         }
-        else if (magicCubeParticleCount0 <= 10)
+        else if (magicCubeParticleCount <= 10)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
@@ -1727,7 +1723,7 @@ public class EffectManager : MonoBehaviour
             });
         }
 
-        GameObject[] magicCubeParticles = new GameObject[magicCubeParticleCount0];
+        GameObject[] magicCubeParticles = new GameObject[magicCubeParticleCount];
 
         int iter = 0;
         for (var i = 0; i < MAX_EFFECT_POOL_INDEX[MAGIC_BALL_EXPLOSION]; i++)
@@ -1736,11 +1732,11 @@ public class EffectManager : MonoBehaviour
                 continue;
 
             magicCubeParticles[iter++] = effectPools[MAGIC_BALL_EXPLOSION, i];
-            if (iter >= magicCubeParticleCount0)
+            if (iter >= magicCubeParticleCount)
                 break;
         }
 
-        for (int i = 0; i < magicCubeParticleCount0; i++)
+        for (int i = 0; i < magicCubeParticleCount; i++)
         {
             if (magicCubeParticles[i] == null)
                 return;
@@ -1749,8 +1745,8 @@ public class EffectManager : MonoBehaviour
             magicCubeParticles[i].transform.position = GameManager.cubes[x, y].transform.position;
         }
 
-        int[] iIndex = new int[magicCubeParticleCount0];
-        int[] jIndex = new int[magicCubeParticleCount0];
+        int[] iIndex = new int[magicCubeParticleCount];
+        int[] jIndex = new int[magicCubeParticleCount];
         int iCounter = 0;
         int jCounter = 0;
 
@@ -1763,7 +1759,7 @@ public class EffectManager : MonoBehaviour
             {
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == cubeTpye)
                 {
-                    magicCubeParticles[magicCubeParticleCount1].SetActive(true);
+                    magicCubeParticles[nextMagicCubeParticle].SetActive(true);
                     iIndex[iCounter++] = i;
                     jIndex[jCounter++] = j;
                     Vector3 start = GameManager.cubes[x, y].transform.position;
@@ -1773,7 +1769,7 @@ public class EffectManager : MonoBehaviour
 
                     LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end });
 
-                    LeanTween.move(magicCubeParticles[magicCubeParticleCount1++].gameObject, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
+                    LeanTween.move(magicCubeParticles[nextMagicCubeParticle++].gameObject, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
                     {
                         if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().isCaged)
                         {
@@ -1855,8 +1851,8 @@ public class EffectManager : MonoBehaviour
         GameManager.blasting = true;
         GameManager.blastingInViewZone = false;
 
-        int magicCubeParticleCount0 = 0;
-        int magicCubeParticleCount1 = 0;
+        int magicCubeParticleCount = 0;
+        int nextMagicCubeParticle = 0;
 
         for (int i = 0; i < LevelData.noOfPartitions; i++)
         {
@@ -1865,19 +1861,19 @@ public class EffectManager : MonoBehaviour
 
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == cubeTpye)
                 {
-                    magicCubeParticleCount0++;
+                    magicCubeParticleCount++;
                 }
             }
         }
 
-        if (magicCubeParticleCount0 <= 5)
+        if (magicCubeParticleCount <= 5)
         {
             LeanTween.delayedCall(0.1f, () =>
            {
                AudioManager.PlayMBExplosion(0);
            });
         }
-        else if (magicCubeParticleCount0 <= 10)
+        else if (magicCubeParticleCount <= 10)
         {
             LeanTween.delayedCall(0.1f, () =>
             {
@@ -1892,7 +1888,7 @@ public class EffectManager : MonoBehaviour
             });
         }
 
-        GameObject[] magicCubeParticles = new GameObject[magicCubeParticleCount0];
+        GameObject[] magicCubeParticles = new GameObject[magicCubeParticleCount];
 
         int iter = 0;
         for (var i = 0; i < MAX_EFFECT_POOL_INDEX[MAGIC_BALL_EXPLOSION]; i++)
@@ -1901,11 +1897,11 @@ public class EffectManager : MonoBehaviour
                 continue;
 
             magicCubeParticles[iter++] = effectPools[MAGIC_BALL_EXPLOSION, i];
-            if (iter >= magicCubeParticleCount0)
+            if (iter >= magicCubeParticleCount)
                 break;
         }
 
-        for (int i = 0; i < magicCubeParticleCount0; i++)
+        for (int i = 0; i < magicCubeParticleCount; i++)
         {
             if (magicCubeParticles[i] == null)
                 return;
@@ -1914,8 +1910,8 @@ public class EffectManager : MonoBehaviour
             magicCubeParticles[i].transform.position = GameManager.cubes[x, y].transform.position;
         }
 
-        int[] iIndex = new int[magicCubeParticleCount0];
-        int[] jIndex = new int[magicCubeParticleCount0];
+        int[] iIndex = new int[magicCubeParticleCount];
+        int[] jIndex = new int[magicCubeParticleCount];
         int iCounter = 0;
         int jCounter = 0;
 
@@ -1925,7 +1921,7 @@ public class EffectManager : MonoBehaviour
             {
                 if (GameManager.checkCubeType(GameManager.cubes[i, j].GetComponent<Cube>().cubeType) == cubeTpye)
                 {
-                    magicCubeParticles[magicCubeParticleCount1].SetActive(true);
+                    magicCubeParticles[nextMagicCubeParticle].SetActive(true);
                     iIndex[iCounter++] = i;
                     jIndex[jCounter++] = j;
                     Vector3 start = GameManager.cubes[x, y].transform.position;
@@ -1935,7 +1931,7 @@ public class EffectManager : MonoBehaviour
 
                     LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end });
 
-                    LeanTween.move(magicCubeParticles[magicCubeParticleCount1++].gameObject, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
+                    LeanTween.move(magicCubeParticles[nextMagicCubeParticle++].gameObject, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
                     {
                         if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().isCaged)
                         {
