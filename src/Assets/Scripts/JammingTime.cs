@@ -45,7 +45,7 @@ public class JammingTime : MonoBehaviour
     public bool canShowLastMove = true;
     public static void addFakeScore(int score)
     {
-        LevelData.currentScore += System.Convert.ToInt32(score);
+        LevelData.currentScore += score;
         HUDS.UpdateScoreDisplay();
     }
 
@@ -90,8 +90,8 @@ public class JammingTime : MonoBehaviour
 
         // Make the rockets appear and shake
 
-        rocketLeft.gameObject.gameObject.SetActive(true);
-        rocketRight.gameObject.gameObject.SetActive(true);
+        rocketLeft.gameObject.SetActive(true);
+        rocketRight.gameObject.SetActive(true);
         // Make it Dance!
         ZipsackInGame.getInstance().danceState();
 
@@ -163,11 +163,8 @@ public class JammingTime : MonoBehaviour
 
     public void BurstAllSpecialsOnShooter(){
 
-        int randomI = 0;
         curJammingState = JammingStates.Shooter;
         if(GameManager.shooterCube.GetComponent<Cube>().cubeType == Cube.Type.Magic_Ball){
-            int randomJ = 0;
-
             int shootedJIndex = 0;
 
             int shootedColumn = GameManager.columnOnTop;
@@ -181,8 +178,7 @@ public class JammingTime : MonoBehaviour
                 }
                 else
                 {
-                    randomJ = i;
-                    shootedJIndex = randomJ;
+                    shootedJIndex = i;
                     break;
                 }
             }
@@ -197,21 +193,19 @@ public class JammingTime : MonoBehaviour
             gameManager.waitForDestruction = 1;
             // Target place in y axis
 
-            float fRandomJ = randomJ;
-
             float targetPlace = 0f;
             float targetScale = 0f;
             // For Pc version
             if (LevelData.gameMode == 0)
             {
-                targetPlace = GameManager.defaultPosition + (fRandomJ * GameManager.incrPosition) + GameManager.getIncrementPos((int)fRandomJ);
-                targetScale = GameManager.defaultScale + (fRandomJ * GameManager.incrementScale);
+                targetPlace = GameManager.defaultPosition + (shootedJIndex * GameManager.incrPosition) + GameManager.getIncrementPos(shootedJIndex);
+                targetScale = GameManager.defaultScale + (shootedJIndex * GameManager.incrementScale);
 
             }
             else if (LevelData.gameMode == 1)
             {
                 targetScale = GameManager.defaultScale;
-                targetPlace = GameManager.defaultPositionY + (fRandomJ * GameManager.incrPositionY);
+                targetPlace = GameManager.defaultPositionY + (shootedJIndex * GameManager.incrPositionY);
             }
 
             GameManager.shooterCube.transform.parent = GameManager.columns[shootedColumn].transform;
@@ -246,8 +240,6 @@ public class JammingTime : MonoBehaviour
             });
         }
         else if(GameManager.shooterCube.GetComponent<Cube>().isColorSwap){
-            int randomJ = 0;
-
             int shootedJIndex = 0;
 
             int shootedColumn = GameManager.columnOnTop;
@@ -261,8 +253,7 @@ public class JammingTime : MonoBehaviour
                 }
                 else
                 {
-                    randomJ = i;
-                    shootedJIndex = randomJ;
+                    shootedJIndex = i;
                     break;
                 }
             }
@@ -274,21 +265,19 @@ public class JammingTime : MonoBehaviour
                 gameManager.waitForDestruction = 1;
                 // Target place in y axis
 
-                float fRandomJ = randomJ;
-
                 float targetPlace = 0f;
                 float targetScale = 0f;
                 // For Pc version
                 if (LevelData.gameMode == 0)
                 {
-                    targetPlace = GameManager.defaultPosition + (fRandomJ * GameManager.incrPosition) + GameManager.getIncrementPos((int)fRandomJ);
-                    targetScale = GameManager.defaultScale + (fRandomJ * GameManager.incrementScale);
+                    targetPlace = GameManager.defaultPosition + (shootedJIndex * GameManager.incrPosition) + GameManager.getIncrementPos(shootedJIndex);
+                    targetScale = GameManager.defaultScale + (shootedJIndex * GameManager.incrementScale);
 
                 }
                 else if (LevelData.gameMode == 1)
                 {
                     targetScale = GameManager.defaultScale;
-                    targetPlace = GameManager.defaultPositionY + (fRandomJ * GameManager.incrPositionY);
+                    targetPlace = GameManager.defaultPositionY + (shootedJIndex * GameManager.incrPositionY);
                 }
 
                 GameManager.shooterCube.transform.parent = GameManager.columns[shootedColumn].transform;
@@ -324,7 +313,7 @@ public class JammingTime : MonoBehaviour
                 });
         }
         // Do the destroy and shifting of cubes. This will be executed every time.
-        LeanTween.delayedCall(0.5f * randomI + 0.5f, () => {
+        LeanTween.delayedCall(0.5f, () => {
             gameManager.destroyCubes();
             gameManager.doTheShifting();
             // Destruction and shifting always takes 1 second to complete.
@@ -468,19 +457,17 @@ public void AssignSpecialForMoves(){
 
 
 typeOfSpecial = 0;
-                 float fRandomJ = randomJ;
-
                  float targetPlace = 0f;
 
                  // For Pc version
 
                  if (LevelData.gameMode == 0)
                  {
-                    targetPlace = GameManager.defaultPosition + (fRandomJ * GameManager.incrPosition) + GameManager.getIncrementPos((int)fRandomJ);
+                    targetPlace = GameManager.defaultPosition + (randomJ * GameManager.incrPosition) + GameManager.getIncrementPos(randomJ);
                 }
                 else if (LevelData.gameMode == 1)
                 {
-                    targetPlace = GameManager.defaultPositionY + (fRandomJ * GameManager.incrPositionY);
+                    targetPlace = GameManager.defaultPositionY + (randomJ * GameManager.incrPositionY);
                 }
 
                 if (GameManager.cubes[randomI, randomJ] != null)
@@ -684,19 +671,17 @@ typeOfSpecial = 0;
 
         typeOfSpecial = 0;
 
-                     float fRandomJ = randomJ;
-
                      float targetPlace = 0f;
 
                      // For Pc version
 
                      if (LevelData.gameMode == 0)
                      {
-                        targetPlace = GameManager.defaultPosition + (fRandomJ * GameManager.incrPosition) + GameManager.getIncrementPos((int)fRandomJ);
+                        targetPlace = GameManager.defaultPosition + (randomJ * GameManager.incrPosition) + GameManager.getIncrementPos(randomJ);
                     }
                     else if (LevelData.gameMode == 1)
                     {
-                        targetPlace = GameManager.defaultPositionY + (fRandomJ * GameManager.incrPositionY);
+                        targetPlace = GameManager.defaultPositionY + (randomJ * GameManager.incrPositionY);
                     }
 
                 // Make it seem like it started from the tool bar's position
