@@ -104,9 +104,9 @@ public class ZipsackInGame : MonoBehaviour
 
 			if (hit.collider != null && hit.collider.name == "MrZipsackInGame" && !notSleeping) {
 				
-				int randomintz = UnityEngine.Random.Range (0, 5);
+				int randomIdle = UnityEngine.Random.Range (0, 5);
 
-				string state = randomintz == 0 ? "idleState" : (randomintz == 1 ? "idle2State" : (randomintz == 2 ? "idle3State" : (randomintz == 3 ? "idle4State" : (randomintz == 4 ? "idle5State" : "idleState"))));
+				string state = randomIdle == 0 ? "idleState" : (randomIdle == 1 ? "idle2State" : (randomIdle == 2 ? "idle3State" : (randomIdle == 3 ? "idle4State" : (randomIdle == 4 ? "idle5State" : "idleState"))));
 
 				SendMessage (state);
 				InputManager.LastShootTime = InputManager.TotalGameTime;
@@ -548,12 +548,12 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.cancel (gameObject);
 		AudioManager.PlayCloudSwoosh ();
 
-		Vector3 k1 = transform.localPosition;
-		Vector3 k2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k3 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k4 = screenCenterPosition;
+		Vector3 pathStart = transform.localPosition;
+		Vector3 pathControl1 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathControl2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathEnd = screenCenterPosition;
 
-		Vector3[] kPath = {k1, k2, k3, k4};
+		Vector3[] path = {pathStart, pathControl1, pathControl2, pathEnd};
 
 		LeanTween.delayedCall (0.7f, () => {
 			if (UnityEngine.Random.Range (0, 3) < 1) {
@@ -566,7 +566,7 @@ public class ZipsackInGame : MonoBehaviour
 		Vector3 parentPos = bubbleParticles.transform.parent.localPosition;
 		parentPos.z = 5;
 		bubbleParticles.transform.parent.localPosition = parentPos;
-		LeanTween.moveLocal (gameObject, kPath, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.moveLocal (gameObject, path, 1f).setEase (LeanTweenType.easeInOutQuad);
 		LeanTween.rotate (gameObject, new Vector3 (0, 0, 0), 1f).setEase (LeanTweenType.easeOutQuad);
 
 		LeanTween.scale (gameObject, screenCenterScale, 1f).setEase (LeanTweenType.easeInOutQuad);
@@ -596,14 +596,14 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.cancel (gameObject);
 		bubbleParticles.transform.parent.gameObject.SetActive (true);
 
-		Vector3 k1 = transform.localPosition;
-		Vector3 k2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k3 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k4 = isBossLevel ? activePositionBoss : activePosition;
+		Vector3 pathStart = transform.localPosition;
+		Vector3 pathControl1 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathControl2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathEnd = isBossLevel ? activePositionBoss : activePosition;
 
-		Vector3[] kPath = {k1, k2, k3, k4};
+		Vector3[] path = {pathStart, pathControl1, pathControl2, pathEnd};
 
-		LeanTween.moveLocal (gameObject, kPath, 1f).setEase (LeanTweenType.easeOutQuad);
+		LeanTween.moveLocal (gameObject, path, 1f).setEase (LeanTweenType.easeOutQuad);
 		LeanTween.rotate (gameObject, new Vector3 (0f, 0f, 0f), 1f).setEase (LeanTweenType.easeOutQuad);
 
 		LeanTween.scale (gameObject, isBossLevel ? activeScaleBoss : activeScale, 1f).setEase (LeanTweenType.easeInOutQuad);
@@ -641,13 +641,12 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.cancel (gameObject);
 		transform.localPosition = new Vector3 (activePosition.x - 30, activePosition.y, activePosition.z);
 
-		Vector3 k1 = activePosition;
-		LeanTween.moveLocal (gameObject, k1, 1f).setDelay (4).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {});
+		LeanTween.moveLocal (gameObject, activePosition, 1f).setDelay (4).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {});
 		LeanTween.delayedCall (1f, () => {
 			startAnimFinished = true;
 		});
 
-		if (LevelData.gameMode == 0)
+		if (LevelData.gameMode == GameMode.Vertical)
 		{
 			
 		}
@@ -665,18 +664,18 @@ public class ZipsackInGame : MonoBehaviour
 	{
 		LeanTween.cancel (gameObject);
 
-		Vector3 k1 = transform.localPosition;
-		Vector3 k2 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
-		Vector3 k3 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
-		Vector3 k4 = LevelData.gameMode == 0 ? activeZoomedOutPosition : activePosition;
+		Vector3 pathStart = transform.localPosition;
+		Vector3 pathControl1 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
+		Vector3 pathControl2 = new Vector3 (transform.localPosition.x + 50, transform.localPosition.y + 20, transform.localPosition.z);
+		Vector3 pathEnd = LevelData.gameMode == GameMode.Vertical ? activeZoomedOutPosition : activePosition;
 
-		Vector3[] kPath = {k1, k2, k3, k4};
+		Vector3[] path = {pathStart, pathControl1, pathControl2, pathEnd};
 
-		LeanTween.moveLocal (gameObject, kPath, 1f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
+		LeanTween.moveLocal (gameObject, path, 1f).setEase (LeanTweenType.easeInOutQuad).setOnComplete (() => {
 			startAnimFinished = true;
 		});
 
-		if (LevelData.gameMode == 0)
+		if (LevelData.gameMode == GameMode.Vertical)
 		{
 			LeanTween.scale (gameObject, activeZoomedOutScale, 1f).setEase (LeanTweenType.easeInOutQuad);
 		}
@@ -843,7 +842,6 @@ public class ZipsackInGame : MonoBehaviour
 
 		if (GameManager.isZoomedOutMode) {
 			scaleOffset = 0.2f;
-			positionOffset = positionOffset;
 		} else {
 			scaleOffset = 0;
 			positionOffset = Vector3.zero;
@@ -863,12 +861,12 @@ public class ZipsackInGame : MonoBehaviour
 		LeanTween.cancel (gameObject);
 		AudioManager.PlayCloudSwoosh ();
 
-		Vector3 k1 = transform.localPosition;
-		Vector3 k2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k3 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
-		Vector3 k4 = screenCenterPositionUsed;
+		Vector3 pathStart = transform.localPosition;
+		Vector3 pathControl1 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathControl2 = new Vector3 (transform.localPosition.x - 20, transform.localPosition.y - 20, transform.localPosition.z);
+		Vector3 pathEnd = screenCenterPositionUsed;
 
-		Vector3[] kPath = {k1, k2, k3, k4};
+		Vector3[] path = {pathStart, pathControl1, pathControl2, pathEnd};
 
 		LeanTween.delayedCall (0.7f, () => {
 			if (UnityEngine.Random.Range (0, 3) < 1) {
@@ -881,7 +879,7 @@ public class ZipsackInGame : MonoBehaviour
 		Vector3 parentPos = bubbleParticles.transform.parent.localPosition;
 		parentPos.z = 5;
 		bubbleParticles.transform.parent.localPosition = parentPos;
-		LeanTween.moveLocal (gameObject, kPath, 1f).setEase (LeanTweenType.easeInOutQuad);
+		LeanTween.moveLocal (gameObject, path, 1f).setEase (LeanTweenType.easeInOutQuad);
 		LeanTween.rotate (gameObject, new Vector3 (0, 0, 0), 1f).setEase (LeanTweenType.easeOutQuad);
 
 		LeanTween.scale (gameObject, new Vector3 (screenCenterScale.x - scaleOffset, screenCenterScale.y - scaleOffset, screenCenterScale.z - scaleOffset), 1f).setEase (LeanTweenType.easeInOutQuad);
