@@ -80,11 +80,6 @@ public class EvilFrownClown : MonoBehaviour {
 		AudioManager.PlayCloudSwoosh();
 		
 		happyState();
-		Vector3 startPos = transform.localPosition;
-		Vector3 r1 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
-		Vector3 r2 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
-		Vector3 gotoPos = screenCenterPosition;
-		Vector3[] p = {startPos, r1, r2, gotoPos};
 		
 		LeanTween.delayedCall(0.7f, ()=> {
 			AudioManager.PlayEvilBlockHeadHappy();

@@ -117,13 +117,11 @@ public class EvilPeakyPirate : MonoBehaviour {
 
 		this.happyState();
 
-		Vector3 p4 = this.screenCenterPosition;
-
 		LeanTween.delayedCall(0.7f, ()=>{
 			AudioManager.PlayEvilBlockHeadHappy();
 		});
 
-		instance.gameObject.transform.position = p4;
+		instance.gameObject.transform.position = screenCenterPosition;
 		instance.gameObject.transform.localScale = screenCenterScale;
 	}
 

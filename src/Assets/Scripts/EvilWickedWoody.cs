@@ -80,14 +80,12 @@ public class EvilWickedWoody : MonoBehaviour {
 		
 		this.happyState();
 
-		Vector3 p4 = this.screenCenterPosition;
-		
 		LeanTween.delayedCall(0.7f, ()=>{
 			AudioManager.PlayEvilBlockHeadHappy();
 		});
 		
 		Debug.Log("IBC 1");
-		instance.gameObject.transform.position = p4;
+		instance.gameObject.transform.position = screenCenterPosition;
 		instance.gameObject.transform.localScale = screenCenterScale;
 		Debug.Log("IBC 2");
 	}
