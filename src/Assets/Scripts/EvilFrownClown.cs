@@ -1,11 +1,10 @@
 using UnityEngine;
 
-public class EvilKingPin : MonoBehaviour {
+public class EvilFrownClown : MonoBehaviour {
 	
 	public GameObject cloud;
 	public GameObject[] animStates;
-
-	public Vector3 promptPosition;
+	
 	public Vector3 activePosition;
 	public Vector3 activeScale;
 	public Vector3 activeZoomedOutPosition;
@@ -23,7 +22,7 @@ public class EvilKingPin : MonoBehaviour {
 	public ParticleSystem bubbleParticles;
 	public GameObject upDownAnimObj;
 	
-	public static EvilKingPin instance;
+	public static EvilFrownClown instance;
 	
 	public bool startAnimFinished = false;
 	
@@ -32,7 +31,7 @@ public class EvilKingPin : MonoBehaviour {
 		instance = this;
 		transform.localPosition = inactivePosition;
 		transform.localScale = inactiveScale;
-
+		
 		if(StartScript.aspectRatio >= 1f && StartScript.aspectRatio < 1.4f) 
 		{
 			activePosition = new Vector3(-15.7f,13.9f,0f);
@@ -45,13 +44,8 @@ public class EvilKingPin : MonoBehaviour {
 		}
 	}
 	
-	public static EvilKingPin getInstance() {
+	public static EvilFrownClown getInstance() {
 		return instance;
-	}
-
-	public void goOutOfScreen() {
-		LeanTween.cancel(gameObject);
-		LeanTween.scale(gameObject, Vector3.zero, 0.3f);
 	}
 	
 	public void idleState() {
@@ -59,65 +53,33 @@ public class EvilKingPin : MonoBehaviour {
 		animStates[1].SetActive (false);
 		animStates[2].SetActive (false);
 		animStates[3].SetActive (false);
-		animStates[4].SetActive (false);
-		animStates[5].SetActive (false);
 	}
-	
-	public void happyState() {
+
+	public void gulpState() {
 		animStates[0].SetActive (false);
 		animStates[1].SetActive (true);
 		animStates[2].SetActive (false);
 		animStates[3].SetActive (false);
-		animStates[4].SetActive (false);
-		animStates[5].SetActive (false);
+	}
+
+	public void happyState() {
+		animStates[0].SetActive (false);
+		animStates[1].SetActive (false);
+		animStates[2].SetActive (true);
+		animStates[3].SetActive (false);
 	}
 	
 	public void hurtState() {
 		animStates[0].SetActive (false);
 		animStates[1].SetActive (false);
-		animStates[2].SetActive (true);
-		animStates[3].SetActive (false);
-		animStates[4].SetActive (false);
-		animStates[5].SetActive (false);
-	}
-	
-	public void magicState() {
-		animStates[0].SetActive (false);
-		animStates[1].SetActive (false);
 		animStates[2].SetActive (false);
 		animStates[3].SetActive (true);
-		animStates[4].SetActive (false);
-		animStates[5].SetActive (false);
 	}
-
-	public void wheelSpinPerspState() {
-		animStates[0].SetActive (false);
-		animStates[1].SetActive (false);
-		animStates[2].SetActive (false);
-		animStates[3].SetActive (false);
-		animStates[4].SetActive (true);
-		animStates[5].SetActive (false);
-	}
-
-	public void wheelSpinSideState() {
-		animStates[0].SetActive (false);
-		animStates[1].SetActive (false);
-		animStates[2].SetActive (false);
-		animStates[3].SetActive (false);
-		animStates[4].SetActive (false);
-		animStates[5].SetActive (true);
-	}
-
 	public void bringToCenter(){
 		LeanTween.cancel(gameObject);
 		AudioManager.PlayCloudSwoosh();
 		
 		happyState();
-		Vector3 startPos = transform.localPosition;
-		Vector3 r1 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
-		Vector3 r2 = new Vector3(transform.localPosition.x-20, transform.localPosition.y-20, transform.localPosition.z);
-		Vector3 gotoPos = screenCenterPosition;
-		Vector3[] p = {startPos, r1, r2, gotoPos};
 		
 		LeanTween.delayedCall(0.7f, ()=> {
 			AudioManager.PlayEvilBlockHeadHappy();
@@ -163,7 +125,7 @@ public class EvilKingPin : MonoBehaviour {
 	}
 	
 	public void comeNearModal() {
-		if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL) {
+		if (LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel (gameObject);
@@ -174,7 +136,7 @@ public class EvilKingPin : MonoBehaviour {
 	}
 	
 	public void goBackToActive() {
-		if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL) {
+		if (LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel (gameObject);
@@ -193,21 +155,6 @@ public class EvilKingPin : MonoBehaviour {
 				animateEvilBlockHead();
 			});
 		});
-	}
-
-	public void hideMe(){
-		transform.localScale = Vector3.zero;
-		this.bubbleParticles.gameObject.SetActive(false);
-	}
-	
-	public void showMe(){
-		this.bubbleParticles.gameObject.SetActive(false);
-		takeToPromptPosition();
-	}
-	public void takeToPromptPosition() {
-		LeanTween.cancel(gameObject);
-		LeanTween.moveLocal(gameObject, promptPosition, 1f).setEase(LeanTweenType.easeOutQuad);
-		LeanTween.scale(gameObject, screenCenterScale, 1f).setEase(LeanTweenType.easeInOutQuad);
 	}
 	
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EvilSillySpool : MonoBehaviour {
+public class EvilWickedWoody : MonoBehaviour {
 	public GameObject cloud;
 	public GameObject[] animStates;
 	public Vector3 promptPosition;
@@ -18,7 +18,7 @@ public class EvilSillySpool : MonoBehaviour {
 	public Vector3 modalScaleZoomedOut;
 	public ParticleSystem bubbleParticles;
 	public GameObject upDownAnimObj;
-	public static EvilSillySpool instance;
+	public static EvilWickedWoody instance;
 	public bool startAnimFinished;
 	
 	public void Start() {
@@ -35,7 +35,7 @@ public class EvilSillySpool : MonoBehaviour {
 		}
 	}
 	
-	public static EvilSillySpool getInstance() {
+	public static EvilWickedWoody getInstance() {
 		return instance;
 	}
 	
@@ -57,15 +57,15 @@ public class EvilSillySpool : MonoBehaviour {
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(false);
 	}
-	
-	public void magicState() {
+
+	public void hurtState() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(true);
 		animStates[3].SetActive(false);
 	}
-
-	public void hurtState() {
+	
+	public void magicState() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(false);
@@ -73,29 +73,29 @@ public class EvilSillySpool : MonoBehaviour {
 	}
 	
 	public void bringToCenter() {
-
+		
 		LeanTween.cancel(gameObject);
-
+		
 		AudioManager.PlayCloudSwoosh();
-
+		
 		this.happyState();
-
-		Vector3 p4 = this.screenCenterPosition;
 
 		LeanTween.delayedCall(0.7f, ()=>{
 			AudioManager.PlayEvilBlockHeadHappy();
 		});
-
-		instance.gameObject.transform.position = p4;
+		
+		Debug.Log("IBC 1");
+		instance.gameObject.transform.position = screenCenterPosition;
 		instance.gameObject.transform.localScale = screenCenterScale;
+		Debug.Log("IBC 2");
 	}
-	
+
 	public void takeToActivePosition() {
 		LeanTween.cancel(gameObject);
 		LeanTween.moveLocal(gameObject, activePosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
 		LeanTween.scale(gameObject, activeScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-	
+
 	public void toggleZoomPosition(bool isZoomingIn) {
 		if(startAnimFinished) {
 			if(isZoomingIn) {
@@ -111,15 +111,15 @@ public class EvilSillySpool : MonoBehaviour {
 			}
 		}
 	}
-	
+
 	public void takeToActiveZoomedOutPosition() {
 		LeanTween.cancel(gameObject);
 		LeanTween.moveLocal(gameObject, activeZoomedOutPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{startAnimFinished = true;});
 		LeanTween.scale(gameObject, activeZoomedOutScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-	
+
 	public void comeNearModal() {
-		if(LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -128,9 +128,9 @@ public class EvilSillySpool : MonoBehaviour {
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-	
+
 	public void goBackToActive() {
-		if(LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -139,7 +139,7 @@ public class EvilSillySpool : MonoBehaviour {
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-	
+
 	public void animateEvilBlockHead() {
 		Vector3 currentPosition = upDownAnimObj.transform.localPosition;
 		currentPosition.y -= 0.5f;

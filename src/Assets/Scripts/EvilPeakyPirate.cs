@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EvilWickedWoody : MonoBehaviour {
+public class EvilPeakyPirate : MonoBehaviour {
 	public GameObject cloud;
 	public GameObject[] animStates;
 	public Vector3 promptPosition;
@@ -18,9 +18,9 @@ public class EvilWickedWoody : MonoBehaviour {
 	public Vector3 modalScaleZoomedOut;
 	public ParticleSystem bubbleParticles;
 	public GameObject upDownAnimObj;
-	public static EvilWickedWoody instance;
+	public static EvilPeakyPirate instance;
 	public bool startAnimFinished;
-	
+
 	public void Start() {
 		instance = this;
 		this.transform.localPosition = inactivePosition;
@@ -34,14 +34,25 @@ public class EvilWickedWoody : MonoBehaviour {
 			activeZoomedOutPosition = new Vector3(-22.8f, 9.5f, 0);
 		}
 	}
-	
-	public static EvilWickedWoody getInstance() {
+
+	public static EvilPeakyPirate getInstance() {
 		return instance;
 	}
-	
-	public void goOutOfScreen() {
+
+	public void hideMe() {
+		bubbleParticles.gameObject.SetActive(false);
+		this.transform.localScale = Vector3.zero;
+	}
+
+	public void showMe() {
+		bubbleParticles.gameObject.SetActive(false);
+		takeToPromptPosition();
+	}
+
+	public void takeToPromptPosition() {
 		LeanTween.cancel(gameObject);
-		LeanTween.scale(gameObject, Vector3.zero, 0.3f);
+		LeanTween.moveLocal(gameObject, promptPosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.scale(gameObject, screenCenterScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);		
 	}
 
 	public void idleState() {
@@ -49,47 +60,69 @@ public class EvilWickedWoody : MonoBehaviour {
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(false);
-	}
-	
-	public void happyState() {
-		animStates[0].SetActive(false);
-		animStates[1].SetActive(true);
-		animStates[2].SetActive(false);
-		animStates[3].SetActive(false);
+		animStates[4].SetActive(false);
+		animStates[5].SetActive(false);
 	}
 
 	public void hurtState() {
 		animStates[0].SetActive(false);
+		animStates[1].SetActive(true);
+		animStates[2].SetActive(false);
+		animStates[3].SetActive(false);
+		animStates[4].SetActive(false);
+		animStates[5].SetActive(false);
+	}
+
+	public void happyState() {
+		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(true);
 		animStates[3].SetActive(false);
+		animStates[4].SetActive(false);
+		animStates[5].SetActive(false);
 	}
-	
-	public void magicState() {
+
+	public void magic1State() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(true);
+		animStates[4].SetActive(false);
+		animStates[5].SetActive(false);
 	}
-	
+
+	public void magic2State() {
+		animStates[0].SetActive(false);
+		animStates[1].SetActive(false);
+		animStates[2].SetActive(false);
+		animStates[3].SetActive(false);
+		animStates[4].SetActive(true);
+		animStates[5].SetActive(false);
+	}
+
+	public void magic3State() {
+		animStates[0].SetActive(false);
+		animStates[1].SetActive(false);
+		animStates[2].SetActive(false);
+		animStates[3].SetActive(false);
+		animStates[4].SetActive(false);
+		animStates[5].SetActive(true);
+	}
+
 	public void bringToCenter() {
-		
+
 		LeanTween.cancel(gameObject);
-		
+
 		AudioManager.PlayCloudSwoosh();
-		
+
 		this.happyState();
 
-		Vector3 p4 = this.screenCenterPosition;
-		
 		LeanTween.delayedCall(0.7f, ()=>{
 			AudioManager.PlayEvilBlockHeadHappy();
 		});
-		
-		Debug.Log("IBC 1");
-		instance.gameObject.transform.position = p4;
+
+		instance.gameObject.transform.position = screenCenterPosition;
 		instance.gameObject.transform.localScale = screenCenterScale;
-		Debug.Log("IBC 2");
 	}
 
 	public void takeToActivePosition() {
@@ -119,9 +152,14 @@ public class EvilWickedWoody : MonoBehaviour {
 		LeanTween.moveLocal(gameObject, activeZoomedOutPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{startAnimFinished = true;});
 		LeanTween.scale(gameObject, activeZoomedOutScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
+	
+	public void goOutOfScreen() {
+		LeanTween.cancel(gameObject);
+		LeanTween.scale(gameObject, Vector3.zero, 0.3f);
+	}
 
 	public void comeNearModal() {
-		if(LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -132,7 +170,7 @@ public class EvilWickedWoody : MonoBehaviour {
 	}
 
 	public void goBackToActive() {
-		if(LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -151,21 +189,5 @@ public class EvilWickedWoody : MonoBehaviour {
 				animateEvilBlockHead();
 			});
 		});
-	}
-
-	public void hideMe() {
-		this.transform.localScale = Vector3.zero;
-		bubbleParticles.gameObject.SetActive(false);
-	}
-	
-	public void showMe() {
-		bubbleParticles.gameObject.SetActive(false);
-		takeToPromptPosition();
-	}
-
-	public void takeToPromptPosition() {
-		LeanTween.cancel(gameObject);
-		LeanTween.moveLocal(gameObject, promptPosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
-		LeanTween.scale(gameObject, screenCenterScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);		
 	}
 }

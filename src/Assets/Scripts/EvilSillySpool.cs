@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EvilPeakyPirate : MonoBehaviour {
+public class EvilSillySpool : MonoBehaviour {
 	public GameObject cloud;
 	public GameObject[] animStates;
 	public Vector3 promptPosition;
@@ -18,9 +18,9 @@ public class EvilPeakyPirate : MonoBehaviour {
 	public Vector3 modalScaleZoomedOut;
 	public ParticleSystem bubbleParticles;
 	public GameObject upDownAnimObj;
-	public static EvilPeakyPirate instance;
+	public static EvilSillySpool instance;
 	public bool startAnimFinished;
-
+	
 	public void Start() {
 		instance = this;
 		this.transform.localPosition = inactivePosition;
@@ -34,25 +34,14 @@ public class EvilPeakyPirate : MonoBehaviour {
 			activeZoomedOutPosition = new Vector3(-22.8f, 9.5f, 0);
 		}
 	}
-
-	public static EvilPeakyPirate getInstance() {
+	
+	public static EvilSillySpool getInstance() {
 		return instance;
 	}
-
-	public void hideMe() {
-		bubbleParticles.gameObject.SetActive(false);
-		this.transform.localScale = Vector3.zero;
-	}
-
-	public void showMe() {
-		bubbleParticles.gameObject.SetActive(false);
-		takeToPromptPosition();
-	}
-
-	public void takeToPromptPosition() {
+	
+	public void goOutOfScreen() {
 		LeanTween.cancel(gameObject);
-		LeanTween.moveLocal(gameObject, promptPosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
-		LeanTween.scale(gameObject, screenCenterScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);		
+		LeanTween.scale(gameObject, Vector3.zero, 0.3f);
 	}
 
 	public void idleState() {
@@ -60,55 +49,29 @@ public class EvilPeakyPirate : MonoBehaviour {
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(false);
-		animStates[4].SetActive(false);
-		animStates[5].SetActive(false);
 	}
-
-	public void hurtState() {
+	
+	public void happyState() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(true);
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(false);
-		animStates[4].SetActive(false);
-		animStates[5].SetActive(false);
 	}
-
-	public void happyState() {
+	
+	public void magicState() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(true);
 		animStates[3].SetActive(false);
-		animStates[4].SetActive(false);
-		animStates[5].SetActive(false);
 	}
 
-	public void magic1State() {
+	public void hurtState() {
 		animStates[0].SetActive(false);
 		animStates[1].SetActive(false);
 		animStates[2].SetActive(false);
 		animStates[3].SetActive(true);
-		animStates[4].SetActive(false);
-		animStates[5].SetActive(false);
 	}
-
-	public void magic2State() {
-		animStates[0].SetActive(false);
-		animStates[1].SetActive(false);
-		animStates[2].SetActive(false);
-		animStates[3].SetActive(false);
-		animStates[4].SetActive(true);
-		animStates[5].SetActive(false);
-	}
-
-	public void magic3State() {
-		animStates[0].SetActive(false);
-		animStates[1].SetActive(false);
-		animStates[2].SetActive(false);
-		animStates[3].SetActive(false);
-		animStates[4].SetActive(false);
-		animStates[5].SetActive(true);
-	}
-
+	
 	public void bringToCenter() {
 
 		LeanTween.cancel(gameObject);
@@ -117,22 +80,20 @@ public class EvilPeakyPirate : MonoBehaviour {
 
 		this.happyState();
 
-		Vector3 p4 = this.screenCenterPosition;
-
 		LeanTween.delayedCall(0.7f, ()=>{
 			AudioManager.PlayEvilBlockHeadHappy();
 		});
 
-		instance.gameObject.transform.position = p4;
+		instance.gameObject.transform.position = screenCenterPosition;
 		instance.gameObject.transform.localScale = screenCenterScale;
 	}
-
+	
 	public void takeToActivePosition() {
 		LeanTween.cancel(gameObject);
 		LeanTween.moveLocal(gameObject, activePosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
 		LeanTween.scale(gameObject, activeScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-
+	
 	public void toggleZoomPosition(bool isZoomingIn) {
 		if(startAnimFinished) {
 			if(isZoomingIn) {
@@ -148,20 +109,15 @@ public class EvilPeakyPirate : MonoBehaviour {
 			}
 		}
 	}
-
+	
 	public void takeToActiveZoomedOutPosition() {
 		LeanTween.cancel(gameObject);
 		LeanTween.moveLocal(gameObject, activeZoomedOutPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{startAnimFinished = true;});
 		LeanTween.scale(gameObject, activeZoomedOutScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
 	
-	public void goOutOfScreen() {
-		LeanTween.cancel(gameObject);
-		LeanTween.scale(gameObject, Vector3.zero, 0.3f);
-	}
-
 	public void comeNearModal() {
-		if(LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -170,9 +126,9 @@ public class EvilPeakyPirate : MonoBehaviour {
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-
+	
 	public void goBackToActive() {
-		if(LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL) {
+		if(LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL) {
 			return;
 		}
 		LeanTween.cancel(gameObject);
@@ -181,7 +137,7 @@ public class EvilPeakyPirate : MonoBehaviour {
 		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
-
+	
 	public void animateEvilBlockHead() {
 		Vector3 currentPosition = upDownAnimObj.transform.localPosition;
 		currentPosition.y -= 0.5f;
@@ -191,5 +147,21 @@ public class EvilPeakyPirate : MonoBehaviour {
 				animateEvilBlockHead();
 			});
 		});
+	}
+
+	public void hideMe() {
+		this.transform.localScale = Vector3.zero;
+		bubbleParticles.gameObject.SetActive(false);
+	}
+	
+	public void showMe() {
+		bubbleParticles.gameObject.SetActive(false);
+		takeToPromptPosition();
+	}
+
+	public void takeToPromptPosition() {
+		LeanTween.cancel(gameObject);
+		LeanTween.moveLocal(gameObject, promptPosition, 1.0f).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.scale(gameObject, screenCenterScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);		
 	}
 }
