@@ -128,16 +128,16 @@ public class LevelEndDefeat : MonoBehaviour {
         ///ANIMATE.
         float scale = 1f;
         MenuManager.scaleElement(levelEndScreen.gameObject, Vector3.zero, new Vector3(scale, scale, scale), 1.0f, 0.3f);
-        float yieldTime = 1.0f;
+        float delay = 1.0f;
         foreach (Transform child in levelEndScreen.gameObject.GetComponentsInChildren<Transform>())
         {
             if(child.tag != "DontScale")
             {
-                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, yieldTime);
-                yieldTime += 0.03f;
+                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, delay);
+                delay += 0.03f;
             }
         }
-        yieldTime = 0;
+        delay = 0;
         //END
         StartScript.getInstance().setInGameState(StartScript.inGameStates.defeat);
     }
@@ -150,54 +150,54 @@ public class LevelEndDefeat : MonoBehaviour {
         keepPlayingPressed = true;
         AudioManager.PlayUIClick2();
         ZipsackInGame.getInstance().GetComponent<BoxCollider2D>().enabled = true;
-        int yieldData = 0;
+        int costs = 0;
         switch (keepPlayingCounter) {
             case 0:
-                yieldData = 9;
+                costs = 9;
                 break;
             case 1:
-                yieldData = 14;
+                costs = 14;
                 break;
             case 2:
-                yieldData = 25;
+                costs = 25;
                 break;
             case 3:
-                yieldData = 39;
+                costs = 39;
                 break;
             case 4:
-                yieldData = 55;
+                costs = 55;
                 break;
             case 5:
-                yieldData = 69;
+                costs = 69;
                 break;
             case 6:
-                yieldData = 92;
+                costs = 92;
                 break;
             case 7:
-                yieldData = 125;
+                costs = 125;
                 break;
             case 8:
-                yieldData = 180;
+                costs = 180;
                 break;
             case 9:
-                yieldData = 275;
+                costs = 275;
                 break;
             case 10:
-                yieldData = 390;
+                costs = 390;
                 break;
             default:
-                yieldData = 500;
+                costs = 500;
                 break;
         }
         
-        if (StartScript.GetGoldCoins() >= yieldData) {
+        if (StartScript.GetGoldCoins() >= costs) {
             InputManager.getInstance().playPauseAnim(true);
             Plugin.logEventWithParams("KeepPlaying",""+LevelData.levelNo);
             ZipsackInGame.getInstance().goBackToActive();
             AudioManager.PlayInGameBGMusic();
             StartScript.unlockAchievement(StartScript.getInstance().NOT_GIVING_UP);
             PlayerPrefs.SetInt("Achievement6", 1);
-            StartScript.SetGoldCoins(StartScript.GetGoldCoins() - (yieldData));
+            StartScript.SetGoldCoins(StartScript.GetGoldCoins() - (costs));
             if (LevelData.isTimeLevel)
             {
                 LevelData.currentTime = 10;
@@ -249,16 +249,16 @@ public class LevelEndDefeat : MonoBehaviour {
         }
         //Animate here.
         MenuManager.scaleElement(getLivesModal.dialogBox.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, 0);
-        float yieldTime = 0;
+        float delay = 0;
         foreach (Transform child in getLivesModal.dialogBox.gameObject.GetComponentsInChildren<Transform>())
         {
             if (child.tag != "DontScale")
             {
-                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, yieldTime);
-                yieldTime += 0.03f;
+                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, delay);
+                delay += 0.03f;
             }
         }
-        yieldTime = 0;
+        delay = 0;
         //END
         LeanTween.moveLocal(getLivesModal.dialogBox.gameObject, getLivesModal.activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
         getLivesModal.backLay.gameObject.SetActive(true);
@@ -312,9 +312,9 @@ public class LevelEndDefeat : MonoBehaviour {
             LevelData.bedCondition += "" + LevelData.elementsBEDCount[valIndex] + ":";
         }
 
-        for (int keepIdx = 0; keepIdx < LevelData.uniqueCollectorNo; keepIdx++) {
-            for (int lastIdx = 0; lastIdx < 2; lastIdx++) {
-                LevelData.collectCondition += "" + LevelData.targetCollectX[keepIdx, lastIdx] + ":";
+        for (int collectNo = 0; collectNo < LevelData.uniqueCollectorNo; collectNo++) {
+            for (int column = 0; column < 2; column++) {
+                LevelData.collectCondition += "" + LevelData.targetCollectX[collectNo, column] + ":";
             }
         }
         LevelData.wonOrLost += "Lost";
@@ -377,16 +377,16 @@ public class LevelEndDefeat : MonoBehaviour {
                 scale = 0.85f;
             }
             MenuManager.scaleElement(retryObj.gameObject, Vector3.zero, new Vector3(scale, scale, scale), 1.0f, 0.6f);
-            float yieldTime = 1.0f;
+            float delay = 1.0f;
             foreach (Transform child in retryObj.gameObject.GetComponentsInChildren<Transform>())
             {
                 if (child.tag != "DontScale")
                 {
-                    MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, yieldTime);
-                    yieldTime += 0.03f;
+                    MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1.0f, delay);
+                    delay += 0.03f;
                 }
             }
-            yieldTime = 0;
+            delay = 0;
         });
     }
 
