@@ -162,13 +162,13 @@ public class LevelEndVictory : MonoBehaviour {
         
         Plugin.logEvent("Level " + LevelData.levelNo + "Completed");
 
-        float scaleTime = 1f;
-        MenuManager.scaleElement(levelEndScreen.gameObject, Vector3.zero, new Vector3(scaleTime, scaleTime, scaleTime), 1f, 0.3f);
-        float z = 1;
+        float scale = 1f;
+        MenuManager.scaleElement(levelEndScreen.gameObject, Vector3.zero, new Vector3(scale, scale, scale), 1f, 0.3f);
+        float delay = 1;
         foreach (Transform child in levelEndScreen.gameObject.GetComponentsInChildren<Transform>())
         {
-            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, z);
-            z += 0.03f;
+            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, delay);
+            delay += 0.03f;
         }
 
 
@@ -329,8 +329,7 @@ public class LevelEndVictory : MonoBehaviour {
                         starShinersObj[1].gameObject.SetActive(true);
                         starDiamondObj[1].gameObject.SetActive(true);
 
-                        float a = 2.4f - totalTime;
-                        totalTime += a;
+                        totalTime += 2.4f - totalTime;
                         AudioManager.PlayStarAchievement();
                         EffectManager.PlayStarAchievement(stars[1].transform.position);
                     }
@@ -389,8 +388,7 @@ public class LevelEndVictory : MonoBehaviour {
                         starShinersObj[2].gameObject.SetActive(true);
                         starDiamondObj[2].gameObject.SetActive(true);
 
-                        float a = 3 - totalTime;
-                        totalTime += a;
+                        totalTime += 3 - totalTime;
                         AudioManager.PlayStarAchievement();
                         EffectManager.PlayStarAchievement(stars[2].transform.position);
                     }
@@ -437,7 +435,7 @@ public class LevelEndVictory : MonoBehaviour {
             EffectManager.PlayVictoryScreenBG();
         });
 
-        z = 0f;
+        delay = 0f;
 
         LevelData.wonOrLost += "Won";
         StartScript.nextLevelToLoad = LevelData.levelNo + 1;
@@ -797,12 +795,12 @@ public class LevelEndVictory : MonoBehaviour {
                     {
                         EvilKingPin.getInstance().hideMe();
                     }
-                    int params_levelNo = LevelData.levelNo;
+                    int currentLevel = LevelData.levelNo;
                     LevelData.resetLevelData();
-                    LevelData.readLevel(params_levelNo);
+                    LevelData.readLevel(currentLevel);
                     StartScript.nextLevelToLoad = LevelData.levelNo + 1;
                     PlayerPrefs.SetInt("PlayerOnLevel", StartScript.nextLevelToLoad);
-                    LevelData.levelNoFromInGame = params_levelNo;
+                    LevelData.levelNoFromInGame = currentLevel;
                 }
                 else
                 {
@@ -882,8 +880,8 @@ public class LevelEndVictory : MonoBehaviour {
                 lsModal.GetComponent<LevelStartModal>().bombAvailableText.gameObject.SetActive(true);
                 lsModal.GetComponent<LevelStartModal>().blankImageBomb.gameObject.SetActive(false);
 
-                GameObject test = TutorialCanvas.getInstance().level4EndTutorialObj.transform.GetChild(0).transform.GetChild(2).gameObject;
-                test.transform.SetParent(lsModal.GetComponent<LevelStartModal>().bombBooster.transform, true);
+                GameObject hand = TutorialCanvas.getInstance().level4EndTutorialObj.transform.GetChild(0).transform.GetChild(2).gameObject;
+                hand.transform.SetParent(lsModal.GetComponent<LevelStartModal>().bombBooster.transform, true);
 
                 EffectManager.playPEBoosterUnlock(lsModal.GetComponent<LevelStartModal>().bombBooster.gameObject);
             });
@@ -908,8 +906,8 @@ public class LevelEndVictory : MonoBehaviour {
                 lsModal.GetComponent<LevelStartModal>().stripeAvailableText.gameObject.SetActive(true);
                 lsModal.GetComponent<LevelStartModal>().blankImageStripe.gameObject.SetActive(false);
                 
-                GameObject test = TutorialCanvas.getInstance().level7EndTutorialObj.transform.GetChild(0).transform.GetChild(2).gameObject;
-                test.transform.SetParent(lsModal.GetComponent<LevelStartModal>().stripeBooster.transform, true);
+                GameObject hand = TutorialCanvas.getInstance().level7EndTutorialObj.transform.GetChild(0).transform.GetChild(2).gameObject;
+                hand.transform.SetParent(lsModal.GetComponent<LevelStartModal>().stripeBooster.transform, true);
                 EffectManager.playPEBoosterUnlock(lsModal.GetComponent<LevelStartModal>().stripeBooster.gameObject);
 
             });
@@ -980,13 +978,13 @@ public class LevelEndVictory : MonoBehaviour {
         AudioManager.PlayUIClick2();
 
         MenuManager.scaleElement(inviteModal.inviteModal.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, 0);
-        float z = 0;
+        float delay = 0;
         foreach (Transform child in inviteModal.inviteModal.gameObject.GetComponentsInChildren<Transform>())
         {
-            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, z);
-            z += 0.03f;
+            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, delay);
+            delay += 0.03f;
         }
-        z = 0;
+        delay = 0;
         LeanTween.moveLocal(inviteModal.inviteModal.gameObject, inviteModal.activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
         inviteModal.backLay.gameObject.SetActive(true);
         LeanTween.cancel(inviteModal.backLay.gameObject);
@@ -998,16 +996,16 @@ public class LevelEndVictory : MonoBehaviour {
 
         fbLoginModal.gameObject.SetActive(true);
         MenuManager.scaleElement(fbLoginModal.dialogBox.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, 0);
-        float z = 0;
+        float delay = 0;
         foreach (Transform child in fbLoginModal.dialogBox.gameObject.GetComponentsInChildren<Transform>())
         {
             if (!child.CompareTag("DontScale"))
             {
-                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, z);
-                z += 0.01f;
+                MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, delay);
+                delay += 0.01f;
             }
         }
-        z = 0;
+        delay = 0;
         LeanTween.moveLocal(fbLoginModal.dialogBox.gameObject, fbLoginModal.activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
         fbLoginModal.backLay.gameObject.SetActive(true);
         LeanTween.cancel(fbLoginModal.backLay.gameObject);
@@ -1080,13 +1078,13 @@ public class LevelEndVictory : MonoBehaviour {
         rateMeCanvas.transform.GetChild(0).gameObject.SetActive(true);        
         rateMeCanvas.transform.GetChild(1).gameObject.SetActive(true);
         MenuManager.scaleElement(rateMeCanvas.transform.GetChild(1).gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, 0);
-        float z = 0;
+        float delay = 0;
         foreach (Transform child in rateMeCanvas.transform.GetChild(1).gameObject.GetComponentsInChildren<Transform>())
         {
-            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, z);
-            z += 0.03f;
+            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1f, delay);
+            delay += 0.03f;
         }
-        z = 0;
+        delay = 0;
         LeanTween.moveLocal(rateMeCanvas.transform.GetChild(1).gameObject, inviteModal.activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
         rateMeCanvas.transform.GetChild(0).gameObject.SetActive(true);
         LeanTween.cancel(rateMeCanvas.transform.GetChild(0).gameObject);
