@@ -23,7 +23,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 	public static TimeSpan _diffTime;
 
 	int freeGiftRefillTime;
-    TimeSpan maxDateTime;
+    TimeSpan giftWaitTime;
 	bool giftActive=false;
 	bool adStatusActive=false;
 	
@@ -95,7 +95,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 			PlayerPrefs.SetInt ("FreeGiftCounter", 0);
 		}
         freeGiftRefillTime = freeGiftTimer[PlayerPrefs.GetInt("FreeGiftCounter") < freeGiftTimer.Length ? PlayerPrefs.GetInt("FreeGiftCounter") : (freeGiftTimer.Length - 1)];
-		maxDateTime=new System.TimeSpan(freeGiftRefillTime/60,freeGiftRefillTime%60,0);
+		giftWaitTime=new System.TimeSpan(freeGiftRefillTime/60,freeGiftRefillTime%60,0);
 		if (getTimeLeftInMinutes () == 0) {
 			giftActive = true;
 			adStatusActive=false;
@@ -119,7 +119,7 @@ public class FreeGiftDisplay : MonoBehaviour {
 	public string getTimeLeft(){
 		string _str = string.Empty;
 
-		TimeSpan _diffTimeSpan = maxDateTime.Subtract (_diffTime);
+		TimeSpan _diffTimeSpan = giftWaitTime.Subtract (_diffTime);
 
 		if (_diffTimeSpan.Hours > 0) {
 			if(_diffTimeSpan.Hours<10)
@@ -161,9 +161,9 @@ public class FreeGiftDisplay : MonoBehaviour {
 	}
 
 	int getTimeLeftInMinutes(){
-		TimeSpan _keepLifeDiffTime = maxDateTime.Subtract (_diffTime);
+		TimeSpan _diffTimeSpan = giftWaitTime.Subtract (_diffTime);
 
-		return (int)Math.Ceiling (_keepLifeDiffTime.TotalMinutes);
+		return (int)Math.Ceiling (_diffTimeSpan.TotalMinutes);
 	}
 
 	void resetGift(){

@@ -108,9 +108,9 @@ public class GetLivesInGameModal : MonoBehaviour
             }
             else
             {
-                string dt = I2.Loc.ScriptLocalization.NextLifeWill;
-                dt =dt.Replace("@", LifeSystem.getInstance().getTimeLeft());
-                getLives_NextLifeText.text = dt;
+                string nextLifeString = I2.Loc.ScriptLocalization.NextLifeWill;
+                nextLifeString =nextLifeString.Replace("@", LifeSystem.getInstance().getTimeLeft());
+                getLives_NextLifeText.text = nextLifeString;
             }
         }
         else

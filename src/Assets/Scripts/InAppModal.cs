@@ -1325,13 +1325,13 @@ public class InAppModal : MonoBehaviour
 			}
 
 			if (StartScript.getInstance ().curGameState == StartScript.gameStates.menuState) {
-				GameObject lvlEndScren = GameObject.Find ("_MenuManager");
+				GameObject menuManagerObj = GameObject.Find ("_MenuManager");
 				if (GetLivesModal.comingFromGetLives) {
-					lvlEndScren.GetComponent<MenuManager> ().DisplayGetLivesModal ();
+					menuManagerObj.GetComponent<MenuManager> ().DisplayGetLivesModal ();
 					GetLivesModal.comingFromGetLives = false;
 					return;
 				} else {
-					lvlEndScren.GetComponent<MenuManager> ().DisplayLevelObjective (LevelData.levelNo);
+					menuManagerObj.GetComponent<MenuManager> ().DisplayLevelObjective (LevelData.levelNo);
 				}
 			}
 			Booster.inGameStartGameBooster = false;

@@ -27,7 +27,7 @@ public class dailyBonusElement : MonoBehaviour {
         }
     }
 
-    public void setActiveType(int type, int amt1, int claimState)//0-gold,1-heart//0 active,1 claimed,2 not achived
+    public void setActiveType(int type, int amount, int claimState)//0-gold,1-heart//0 active,1 claimed,2 not achived
     {
         callDefaults();
         tickObj.gameObject.SetActive(false);
@@ -76,6 +76,6 @@ public class dailyBonusElement : MonoBehaviour {
         {
             setActivePulse(false);
         }
-        amtText.text = "+ " + amt1.ToString();
+        amtText.text = "+ " + amount.ToString();
     }
 }

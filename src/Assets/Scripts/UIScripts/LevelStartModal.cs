@@ -180,8 +180,8 @@ public void ButtonListener_Start(){
 				levelStarted=true;
 				AudioManager.PlayUIClick2 ();
 				LeanTween.delayedCall (0.6f, () => {
-					CanvasGroup obj4 = StartScript.getInstance ().loadingObj.GetComponent<CanvasGroup> ();
-					obj4.alpha = 1;
+					CanvasGroup loadingCanvas = StartScript.getInstance ().loadingObj.GetComponent<CanvasGroup> ();
+					loadingCanvas.alpha = 1;
 
 					StartScript.getInstance ().loadingObj.gameObject.SetActive (true);
 					StartScript.loadLevel ("GameScene");
