@@ -34,7 +34,7 @@ public class Tutorial : MonoBehaviour {
 		RectTransform[] subRTs = tutorialOverlays [moveNo].GetComponentsInChildren<RectTransform> ();
 		float delay = 0.5f;
 		foreach (RectTransform rt in subRTs) {
-			if (rt.transform.parent == tutorialOverlays[moveNo].transform) {//only a child 1
+			if (rt.transform.parent == tutorialOverlays[moveNo].transform) {//only a direct child
 				GameObject rtGO = rt.gameObject;
 				MenuManager.scaleElement(rtGO, Vector3.zero, new Vector3(1f, 1f, 1f), 0.7f, delay);
 				delay += 0.2f;

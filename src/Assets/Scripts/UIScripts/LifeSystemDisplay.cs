@@ -60,9 +60,9 @@ void Start () {
 				getLives_NextLifeText.text = ScriptLocalization.LivesFullContinue;
 			} else {
 
-				string temp = ScriptLocalization.NextLifeWill;
-				temp=temp.Replace("@", LifeSystem.getInstance().getTimeLeft());
-				getLives_NextLifeText.text = temp;
+				string nextLifeString = ScriptLocalization.NextLifeWill;
+				nextLifeString=nextLifeString.Replace("@", LifeSystem.getInstance().getTimeLeft());
+				getLives_NextLifeText.text = nextLifeString;
 			}
 
 		} else {
