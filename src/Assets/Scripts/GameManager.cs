@@ -1,337 +1,484 @@
-using System.Collections.Generic;
 using UnityEngine;
-using System;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using System.Runtime.InteropServices;
+using System.Collections.Generic;
 
 public partial class GameManager : MonoBehaviour {
+    public Sprite raysSprite;
+    public Sprite[] bedSprites;
+    public GameObject[] cubePrefabs;
+    public GameObject greenParHolder;
+    public GameObject flatPatternObj;
+    public GameObject flatHighlighterObj;
+    public GameObject shooterObj;
+    public GameObject cannon;
+    public GameObject zoomOutTutObj;
+    public GameObject mainCanvasObj;
+    public Camera uiCamObj;
+    public GameObject[] inGameCams;
+    public ModalBack modalBackObj;
+    public Settings settingsObj;
+    public FallingStuffScript fallingStufObj;
 
-  private void fillRandomCubes() {
-    if (LevelData.gameMode == 0) {
-    int levelDataIndex = 0;
-    for (int i = 0; i < LevelData.noOfPartitions; i++) {
-      for (int j = 0; j < LevelData.noOfRows; j++) {
-        if (LevelData.levelData[levelDataIndex, 0] == 9
-          || LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR
-          || LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-          float pos = (float)j;
-          float scale = defaultScale + (pos * incrementScale);
-          float position = defaultPosition + (pos * incrPosition) + getIncrementPos((int)pos);
+    public static GameObject[,] cubes;
+    public static GameObject[,] frozen;
+    public static GameObject[,] concrete;
+    public static GameObject[,] flatBGCubes;
+    public static GameObject[,] wheelBase;
+    public static GameObject flatBufferColumn;
 
-          generateRandomColor(i, j, levelDataIndex);
-          cubes[i, j].GetComponent<Cube>().x = i;
-          cubes[i, j].GetComponent<Cube>().y = j;
-          if (pos >= LevelData.noOfCubeRows) {
-            position = defaultPosition + ((LevelData.noOfCubeRows + 1) * (incrPosition)) + getIncrementPos(LevelData.noOfCubeRows + 1);
-            scale = defaultScale + ((LevelData.noOfCubeRows + 1) * (incrementScale));
-          }
-          cubes[i, j].transform.localPosition = new Vector3(0, position + 15f, 0);
-          cubes[i, j].transform.localRotation = Quaternion.identity;
-          cubes[i, j].transform.localScale = new Vector3(scale * 2, scale * 2, scale * 2);
-          cubes[i, j].SetActive(false);
+    public static GameObject[] flatBufferColumnBGs;
+    public static GameObject[] flatBufferColumnCubes;
+    public static GameObject[] flatBufferColumnFrozens;
+    public static GameObject[] flatBufferColumnConcretes;
+    public static GameObject[] columns;
+    public static GameObject theGameWheel;
+    public static GameObject shooter;
+    public static GameObject shooterCube;
+    public static GameObject[] hintShootAtColumns;
+    public GameObject highlighter12;
+    public GameObject highlighter15;
+    public GameObject highlighter18;
+    public GameObject arrowAnimator12;
+    public GameObject arrowAnimator15;
+    public GameObject arrowAnimator18;
+    public GameObject partitionPrefab;
 
-          if (LevelData.levelData[levelDataIndex, 1] != 0) {
-            cubes[i, j].GetComponent<Cube>().setActiveCaged(true);
-            cubes[i, j].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = LevelData.levelData[levelDataIndex, 1];
-          }
+    public GameObject spawnerAxis;
+    public GameObject shooterAnchor;
+    public GameObject hintToShoot;
+    public GameObject bringElementDownToShoot;
+    public SpriteRenderer nextBaseUp;
+    public GameObject centerCircle;
+    public GameObject wheelModeGameObj;
+    public static int columnOnTop;
+    public GameObject flatPatternBase;
+    public AnimationCurve buttonBounceCurve;
+    public static float angleOfRotation;
+    public SpriteRenderer wheelBaseSprite;
+    public GameObject flatBase;
+    public GameObject flatBaseSprite;
+    public static float defaultPosition;
+    public static float incrPosition;
+    public static float defaultScale;
+    public static float incrementScale;
 
-          //FROZEN CREATOR
-          
-          if (j < LevelData.noOfCubeRows && LevelData.targetMode == 1) {
-            frozenRef = (GameObject)Resources.Load("Prefabs/Frozen/Frozen_" + LevelData.noOfPartitions + "x" + LevelData.noOfCubeRows + "_" + j);
-            frozen[i, j] = (GameObject)Instantiate(frozenRef, Vector3.zero, Quaternion.identity);
+    public static float defaultPositionX;
+    public static float incrPositionX;
+    public static float defaultPositionY;
+    public static float incrPositionY;
+    public static float pointerHintPosY;
+    public GameObject flatHighlighter;
+    public static float shooterScale;
+    public static bool blasting;
+    public static bool showingObjective;
 
-            frozen[i, j].GetComponent<Frozen>().x = i;
-            frozen[i, j].GetComponent<Frozen>().y = j;
-            frozen[i, j].GetComponent<Frozen>().freezeLevel = LevelData.levelData[levelDataIndex, 2];
+    public static bool showingLevelEnd;
+    
+    public Vector3 pivot;
+    public int waitForDestruction;
 
-            frozen[i, j].transform.parent = columns[i].transform;
-            frozen[i, j].transform.localPosition = new Vector3(0, position + 15f, 1.0f);
-            frozen[i, j].transform.localScale = new Vector3(1, 1, 1);
+    public HUDS CanvasHUDS;
+    public StarStrip starStrip;
+    public GameObject starStripSlider;
+    public LevelEndVictory levelEndVictory;
+    public LevelEndDefeat levelEndDefeat;
 
-            if (frozen[i, j].GetComponent<Frozen>().freezeLevel > 0) {
-              LevelData.currentFrozen++;
-            }
-          }
-          
-          if (j >= LevelData.noOfCubeRows) {
-            cubes[i, j].SetActive(false);
-          }
+    public Boss bossCanvas;
 
-          if (cubes[i, j] != null) {
-            cubes[i, j].transform.parent = columns[i].transform;
-          }
+    // pools for loading cube faster
+    private static GameObject[,] cubePools;
+    private static int[] MAX_CUBE_POOL_INDEX;
 
-          if (j < LevelData.noOfCubeRows) {
-            wheelBase[i, j] = (GameObject)Instantiate(Resources.Load("Prefabs/WheelPattern/" + LevelData.noOfPartitions + "x" +
-              LevelData.noOfCubeRows + "/" + LevelData.noOfPartitions + "x" +
-              LevelData.noOfCubeRows + "_0" + (j + 1)), Vector3.zero, Quaternion.identity);
-            wheelBase[i, j].transform.parent = columns[i].transform;
-            float adjustPos = 0;
-            if (LevelData.noOfCubeRows == 3) {
-              adjustPos = -0.15f * j;
-            } else if (LevelData.noOfCubeRows == 4) {
-              adjustPos = -0.1f * j;
-            } else if (LevelData.noOfCubeRows == 5) {
-              adjustPos = -0.1f * j;
-            }
-            wheelBase[i, j].transform.localPosition = new Vector3(0, adjustPos, 0);
-            wheelBase[i, j].transform.localRotation = Quaternion.identity;
-            wheelBase[i, j].transform.localScale = Vector3.zero;
-            if (cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator) {
-              wheelBase[i, j].gameObject.SetActive(false);
-            } else {
-              wheelBase[i, j].gameObject.SetActive(true);
-            }
-          }
+
+    GameObject frozenRef;
+
+    GameObject concreteRef;
+
+    const int COLOR1_COLOR = 0;
+    const int COLOR2_COLOR = 1;
+    const int COLOR3_COLOR = 2;
+    const int COLOR4_COLOR = 3;
+    const int COLOR5_COLOR = 4;
+    const int COLOR6_COLOR = 5;
+    const int COLOR7_COLOR = 6;
+    const int COLOR8_COLOR = 7;
+    const int COLOR1_H_COLOR = 8;
+    const int COLOR2_H_COLOR = 9;
+    const int COLOR3_H_COLOR = 10;
+    const int COLOR4_H_COLOR = 11;
+    const int COLOR5_H_COLOR = 12;
+    const int COLOR6_H_COLOR = 13;
+    const int COLOR7_H_COLOR = 14;
+    const int COLOR8_H_COLOR = 15;
+    const int COLOR1_B_COLOR = 16;
+    const int COLOR2_B_COLOR = 17;
+    const int COLOR3_B_COLOR = 18;
+    const int COLOR4_B_COLOR = 19;
+    const int COLOR5_B_COLOR = 20;
+    const int COLOR6_B_COLOR = 21;
+    const int COLOR7_B_COLOR = 22;
+    const int COLOR8_B_COLOR = 23;
+    const int CONCRETE_COLOR = 24;
+    const int MAGIC_BALL_COLOR = 25;
+    const int INVISIBLE_COLOR = 26;
+    const int INVISIBLE_BLOCK_COLOR = 27;
+    const int INVISIBLE_SEPERATOR_COLOR = 28;
+    public const int BED1_COLOR = 29;
+    public const int BED2_COLOR = 30;
+    public const int BED3_COLOR = 31;
+
+    GameObject[] partitions;
+
+    int matchIndex1;
+    int matchIndex2;
+    int checkAll;
+    int checkVal;
+    int matchComboCount;
+    bool directMatch;
+
+    public bool destroyingRow;
+    bool rowDestroyed;
+
+    public static bool[] rowLocked;
+
+    public static GameObject nextShooter;
+    public Objectives objectivesDisplay;
+
+    public static StartScript startScript;
+
+    public static GameManager instance;
+
+    // setting specific to a level
+    public bool isBossLevel;
+
+    public GameObject greenHighlight;
+
+    public static bool isMagicBall;
+    public static bool isColorSwap;
+
+    public ZipsackInGame zipsackCharacter;
+    GameObject originalZoomButton;
+
+    public static GameObject cameras;
+    GameObject audioManagerObj;
+
+    public const float baseShooterPosX = 0f;
+    public const float zNextShooterPos = 1.5f;
+    public const float firstLevelYNextShooterPos = -0.35f;
+    public const float firstLevelNextShooterScale = 0f;
+
+    private int BEDOnGrid = 0;
+    private int BEDOnGridSpawned = 0;
+    private Dictionary<string, Vector3> matches = new Dictionary<string, Vector3>();
+    private string arg = string.Empty;
+
+    private Vector3 baseNextUpCircularPos = new Vector3(2.9f, 0.71f, 1.31f);
+    private Vector3 baseNextUpFlatPos = new Vector3(3.5f, -0.4f, 1.31f);
+    public GameObject baseToFirst;
+    public GameObject baseAnchor;
+    public GameObject FlatBase1;
+    public GameObject FlatBase2;
+
+    private float xNextShooterPosCircular = 2.92f;
+    private float yNextShooterPosCircular = 0.97f;
+
+    private float xNextShooterPosFlat = 3.49f;
+    private float yNextShooterPosFlat = 0.08f;
+
+    
+    private Vector3 centerCircleScale = Vector3.zero;
+
+    private int[] baseToFullColumns = new int[] {};
+    private int[] baseToFirstColumns = new int[] {};
+
+    public static int firstIndex;
+    public static int lastIndex;
+
+    public HelpModal helpModal;
+
+    private Vector3 starStripPos = Vector3.zero;
+
+    private bool alreadyDestroying = false;
+
+    public InGameBG BG_1;
+    public Sprite BG1;
+    public Sprite BG2;
+    public Sprite BG3;
+    public Sprite BG4;
+    public static bool switchingShooterInProgress;
+    public static bool added3Moves;
+    public VO vo;
+
+    int randomJMain = LevelData.noOfCubeRows;
+
+    public static bool checkingForPick = false;
+    public static bool checkingForSwap = false;
+    int zippyPlayedCount = 0;
+
+    public int lastCageAddCounter;
+    public static int burstCounter;
+    public GameObject eyeBlink;
+    public GameObject normal;
+    public GameObject cageBossThrowTrail;
+    public GameObject concreteBossThrowTrail;
+    public GameObject invisibleBossThrowTrail;
+    public GameObject addRowLockEffect;
+    public static bool playingBiggerAnimation;
+    public Monetization monetization;
+    int hintShootOnColumn;
+    GameObject[] hintCubes;
+    public static bool hintFound;
+    int lastVo;
+    public static bool checkedForHints;
+    int[] BEDElementsCount;
+    int BEDTotalElements;
+    bool userMadeMatch;
+    bool destroyDualStripeBombs;
+    int stripeCounter;
+    public static bool triggerBed1;
+    public static bool triggerBed2;
+    public static bool triggerBed3;
+    public bool cageAbove;
+    bool shiftingCages;
+    float checkCallDelay;
+    public JammingTime jammingTime;
+    public static bool checkingForChange;
+    public static bool targetCleared;
+    public static bool levelCompleted;
+    public static bool cameraMoving;
+    public static GameObject zoomOutIcon;
+    public static GameObject zoomInIcon;
+    public static bool buttonClicked;
+    [HideInInspector]
+    public static bool MovesLeftManager;
+    bool isAnimatingZoom;
+    public static bool playerHasZoomed;
+    public static bool playerZoomedOutStatus;
+    bool hasInitGridCamFov;
+    public static bool fastForwardAvailable;
+
+    int RowsForBEDCounter = -1;
+    int[] RowsForBED = new int[3];
+    float initGridCamFov = -1f;
+
+    public static GameManager getInstance()
+    {
+        return instance;
+    }
+
+    void Start()
+    {
+        playerHasZoomed = false;
+        bed1I = bed2I = bed3I = -1;
+        bed1J = bed2J = bed3J = -1;
+        nestedBurstsAllowed = true;
+        jammingTime.rocketsBlasted = false;
+        fastForwardAvailable = true;
+        instance = this;
+        Settings.watchedAD = false;
+        jammingTime.itsJammingTime = false;
+        RowsForBEDCounter = -1;
+        Time.timeScale = 1.91f;
+
+        startScript = GameObject.Find("StartUpObject").GetComponent<StartScript>();
+        audioManagerObj = GameObject.FindGameObjectWithTag("audiomanager");
+        zoomOutIcon = GameObject.FindGameObjectWithTag("zoomOut");
+        zoomInIcon = GameObject.FindGameObjectWithTag("zoomIn");
+        zoomInIcon.gameObject.SetActive(false);
+        originalZoomButton = zoomOutIcon.transform.parent.gameObject;
+
+        if (PlayerPrefs.GetInt("MuteMusicSetting") == 0)
+        {
+            AudioManager.musicIsOn = true;
+            AudioManager.ChangeMusicStatus(true);
         }
-        levelDataIndex++;
-      }
-    }
-    } else if (LevelData.gameMode == 1) {
-        int levelDataIndex = 0;
-        firstIndex = 0;
-        lastIndex = LevelData.noOfPartitions - 1;
-        for (int i = 0; i < LevelData.noOfPartitions; i++) {
-            for (int j = 0; j < LevelData.noOfRows; j++) {
-                if (LevelData.levelData[levelDataIndex, 0] == 9
-                  || LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR
-                  || LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-                    float pos = (float)j;
-                    float scale = defaultScale;
-                    float position = defaultPositionY + (pos * incrPositionY);
-
-                    generateRandomColor(i, j, levelDataIndex);
-                    cubes[i, j].GetComponent<Cube>().x = i;
-                    cubes[i, j].GetComponent<Cube>().y = j;
-                    scale = defaultScale;
-                    position = defaultPositionY + (pos * incrPositionY);
-                    if (pos < LevelData.noOfCubeRows) {
-                        flatBGCubes[i, j] = (GameObject)Instantiate(flatBaseSprite, Vector3.zero, Quaternion.identity);
-                        flatBGCubes[i, j].transform.parent = columns[i].transform;
-                        flatBGCubes[i, j].transform.localPosition = new Vector3(0, position, 0);
-                        flatBGCubes[i, j].transform.localScale = new Vector3(0, 0, 0);
-                        if (cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator) {
-                            flatBGCubes[i, j].SetActive(false);
-                        }
-                    }
-
-                    cubes[i, j].transform.localPosition = new Vector3(0, position + 20, 0);
-                    cubes[i, j].transform.localRotation = Quaternion.identity;
-                    cubes[i, j].transform.localScale = new Vector3(scale, scale, scale);
-
-                    if (LevelData.levelData[levelDataIndex, 1] != 0) {
-                        cubes[i, j].GetComponent<Cube>().setActiveCaged(true);
-                        cubes[i, j].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = LevelData.levelData[levelDataIndex, 1];
-                    }
-
-                    if (j < LevelData.noOfCubeRows && LevelData.targetMode == 1) {
-                        frozenRef = (GameObject)Resources.Load("Prefabs/Frozen/Frozen_Flat");
-                        frozen[i, j] = (GameObject)Instantiate(frozenRef, Vector3.zero, Quaternion.identity);
-
-                        frozen[i, j].GetComponent<Frozen>().x = i;
-                        frozen[i, j].GetComponent<Frozen>().y = j;
-                        frozen[i, j].GetComponent<Frozen>().freezeLevel = LevelData.levelData[levelDataIndex, 2];
-
-                        frozen[i, j].transform.parent = columns[i].transform;
-                        frozen[i, j].transform.localPosition = new Vector3(0, position + 20, 1.0f);
-                        frozen[i, j].transform.localScale = new Vector3(1, 1, 1);
-
-                        if (frozen[i, j].GetComponent<Frozen>().freezeLevel > 0) {
-                            LevelData.currentFrozen++;
-                        }
-                        if (cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator) {
-                            frozen[i, j].SetActive(false);
-                        }
-                    }
-
-                    if (j >= LevelData.noOfCubeRows) {
-                        cubes[i, j].SetActive(false);
-                    }
-
-                    if (cubes[i, j] != null) {
-                        cubes[i, j].transform.parent = columns[i].transform;
-                    }
-                }
-                levelDataIndex++;
-            }
+        else
+        {
+            AudioManager.musicIsOn = false;
+            AudioManager.ChangeMusicStatus(false);
         }
-    }
-  }
 
-  private int generateRandomColor(int x, int y, int levelDataIndex) {
-    int index = 0;
-
-    List<int> colors = new List<int>();
-    for (int zz = 0; zz < LevelData.maxColors; zz++) {
-      index = LevelData.levelColors[zz];
-
-      if (LevelData.levelData[levelDataIndex, 0] == 9) {
-        cubes[x, y] = makeNewCube(index);
-      } else if (LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR) {
-        cubes[x, y] = makeNewCube(index+8);
-      } else if (LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-        cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
-      }
-
-      if (!isCreatingMatches()) {
-        colors.Add(index);
-      }
-      if (cubes[x, y] != null) {
-        nullifyCube(cubes[x, y]);
-        cubes[x, y] = null;
-      }
-    }
-    if (colors.Count == 0) {
-      colors.AddRange(LevelData.levelColors);
-    }
-    index = colors[UnityEngine.Random.Range(0, colors.Count)];
-    if (LevelData.levelData[levelDataIndex, 0] == 9) {
-      cubes[x, y] = makeNewCube(index);
-    } else if (LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR) {
-      cubes[x, y] = makeNewCube(index + 8);
-    } else if (LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-      cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
-    }
-    return index;
-  }
-  public void DisplayHelpModal() {
+        if (PlayerPrefs.GetInt("MuteSFXSetting") == 0)
+        {
+            AudioManager.sfxIsOn = true;
+            AudioManager.changeSFXStatus(true);
+        }
+        else
+        {
+            AudioManager.sfxIsOn = false;
+            AudioManager.changeSFXStatus(false);
+        }
+		
         showingObjective = true;
-        helpModal.gameObject.SetActive(true);
-        MenuManager.scaleElement(helpModal.dialogBox.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1, 0);
-        float delay = 0;
-        Transform[] childTransforms = helpModal.dialogBox.gameObject.GetComponentsInChildren<Transform>();
-        foreach (Transform childTransform in childTransforms) {
-            if (!childTransform.CompareTag("DontScale")) {
-                MenuManager.scaleElement(childTransform.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1, delay);
-                delay += 0.03f;
+
+        EffectManager.InitGameEffects();
+        EffectManager.LoadGameEffects();
+
+        initVariables();
+        initializeCubes();
+
+        if (LevelData.levelNo == FROWN_CLOWN_BOSS_LEVEL || LevelData.levelNo == KING_PIN_BOSS_LEVEL || LevelData.levelNo == PEAKY_PIRATE_BOSS_LEVEL || LevelData.levelNo == SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == WICKED_WOODY_BOSS_LEVEL || LevelData.levelNo == CHUBBY_CHIEF_BOSS_LEVEL)
+        {
+            isBossLevel = true;
+        }
+        initiazlizeBoss();
+
+        decideModeOnLevel();
+
+        setUpWheel();
+
+        initBEDElementVal();
+        
+        checkDefaultHighlighter();
+        
+        if (LevelData.levelNo > COLOR5_B_COLOR && PlayerPrefs.GetInt("autoHintsSwitchedOff") == 0)
+        {
+            isHintOn = false;
+            PlayerPrefs.SetInt("HintsOff", 1);
+            settingsObj.initHints();
+        }
+        if (!StartScript.getInstance().loadLevelDirect)
+        {
+            showObjective();
+        }
+
+        assignShooter(LevelData.shooterAtStart);
+
+        int randey = UnityEngine.Random.Range(0, LevelData.maxColors);
+        randey = LevelData.levelColors[randey];
+        if (LevelData.levelNo == COLOR3_H_COLOR)
+        {
+            nextShooter = createNextShooter(LevelData.shooterAtStart);
+        }
+        else
+        {
+            nextShooter = createNextShooter(randey);
+        }
+
+        if (LevelData.levelNo == 1)
+        {
+            nextBaseUp.gameObject.SetActive(false);
+            LeanTween.cancel(nextShooter);
+            nextShooter.transform.localPosition = new Vector3(0, firstLevelYNextShooterPos, 0);
+            nextShooter.transform.localScale = Vector3.zero;
+        }
+        else
+        {
+            nextBaseUp.gameObject.SetActive(true);
+            LeanTween.cancel(nextShooter);
+            nextShooter.transform.localPosition = new Vector3(xNextShooterPos, yNextShooterPos, zNextShooterPos);
+            nextShooter.transform.localScale = Vector3.zero;
+        }
+
+        LeanTween.cancel(shooterCube);
+        shooterCube.transform.localScale = Vector3.zero;
+
+        InputManager.GenerateSwipePath();
+
+        if (LevelData.rowLockingOn)
+        {
+            rowLocked = new bool[LevelData.noOfPartitions];
+            for (int i = 0; i < LevelData.noOfPartitions; i++)
+            {
+                rowLocked[i] = false;
             }
         }
-        delay = 0;
-        LeanTween.moveLocal(helpModal.dialogBox.gameObject, helpModal.activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
-        helpModal.backLay.gameObject.SetActive(true);
-        LeanTween.cancel(helpModal.backLay.gameObject);
-        LeanTween.alpha(helpModal.backLay, 0.5f, 0.5f).setEase(LeanTweenType.easeInOutQuad);
+
+        initForResolution();
+
+        if (StartScript.getInstance().loadLevelDirect) {
+            placeCubes();
+        }
     }
 
-  private bool isCreatingMatches() {
-    for (int x = 0; x < LevelData.noOfPartitions; x++) {
-      for (int y = 0; y < LevelData.noOfRows; y++) {
-        if (cubes[x, y] != null) {
-          int typeInterval = checkCubeType(cubes[x, y].GetComponent<Cube>().cubeType);
-          if (cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Concrete
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.BED1
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.BED2
-            || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.BED3) {
-            continue;
-          }
-          int matchesFound = 0; 
-          //Check right
-          if (x == 0) {
-            if (cubes[LevelData.noOfPartitions - 1, y] != null)
-              if (checkCubeType(cubes[LevelData.noOfPartitions - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
-                matchesFound++;
-          } else {
-            if (cubes[x - 1, y] != null)
-              if (checkCubeType(cubes[x - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
-                matchesFound++;
-          }
-          //Check left
-          if (x == LevelData.noOfPartitions - 1) {
-            if (cubes[0, y] != null)
-              if (checkCubeType(cubes[0, y].GetComponent<Cube>().cubeType) == typeInterval)
-                matchesFound++;
-          } else {
-            if (cubes[x + 1, y] != null)
-              if (checkCubeType(cubes[x + 1, y].GetComponent<Cube>().cubeType) == typeInterval)
-                matchesFound++;
-          }
-          //Check down
-          if (y != 0 && cubes[x, y - 1] != null)
-            if (checkCubeType(cubes[x, y - 1].GetComponent<Cube>().cubeType) == typeInterval)
-              matchesFound++;
-          //Check up 
-          if (y != LevelData.noOfRows - 1 && cubes[x, y + 1] != null)
-            if (checkCubeType(cubes[x, y + 1].GetComponent<Cube>().cubeType) == typeInterval)
-              matchesFound++;
-          if (matchesFound > 1)
-            return true;
+    public void handleDebugVoEffect()
+    {
+        vo.PlayVOEffect(lastVo++);
+        if (lastVo > 4)
+        {
+            lastVo = 0;
         }
-      }
+		float delay = 0f;
+		if(vo.isPlaying) 
+		{
+			delay = 1.6f;
+		}
+        LeanTween.delayedCall(delay, () =>
+        {
+            monetization.extraMovesPopUp();
+        });
     }
-    return false;
-  }
 
-  private void playBossSound() {
-    AudioManager.PlayBossLaugh();
-    if (LevelData.currentMoves > 0) {
-            LeanTween.value(this.gameObject, 0, 1, UnityEngine.Random.Range(15f, 20f)).setOnComplete(() => {
-                playBossSound();
-            });
+    void initForResolution()
+    {
+        if (StartScript.aspectRatio >= 1f && StartScript.aspectRatio < 1.4f)
+        {
+            cameras.transform.localPosition = new Vector3(0.4f, 9.3f, -130f);
         }
-  }
+        else if (StartScript.aspectRatio >= 1.4f && StartScript.aspectRatio < 1.6f)
+        {
+            cameras.transform.localPosition = new Vector3(0f, 9.3f, -110f);
+        }
+        else if (StartScript.aspectRatio >= 1.6f)
+        {
+            cameras.transform.localPosition = new Vector3(0f, 9.3f, -110f);
+        }
+    }
 
-  private void debugStripe(int x, int y, int type) {
-    Vector3 tempScale = cubes[x, y].transform.localScale;
-    Vector3 tempPos = cubes[x, y].transform.localPosition;
+    void hideBoss(int bossType)
+    {
+     
+        if (bossType == 0) { EvilPeakyPirate.getInstance().hideMe(); }
+        if (bossType == 1) { EvilSillySpool.getInstance().hideMe(); }
+        if (bossType == 2) { EvilWickedWoody.getInstance().hideMe(); }
+        if (bossType == 3) { EvilKingPin.getInstance().hideMe(); }
+    }
 
-    cubes[x, y].SetActive(false);
-    nullifyCube(cubes[x, y]);
-    cubes[x, y] = makeNewCube(8 + type);
-    cubes[x, y].GetComponent<Cube>().x = x;
-    cubes[x, y].GetComponent<Cube>().y = y;
-    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(8 + type);
-    cubes[x, y].transform.parent = columns[x].transform;
-    cubes[x, y].transform.position = Vector3.zero;
-    cubes[x, y].transform.rotation = Quaternion.identity;
-    cubes[x, y].transform.localPosition = tempPos;
-    cubes[x, y].transform.localScale = tempScale;
-    cubes[x, y].transform.localRotation = Quaternion.identity;
-    cubes[x, y].SetActive(true);
-    cubes[x, y].GetComponent<Cube>().toBeDestroyed = false;
-  }
+    public void showBoss(int bossType)
+    {
 
-  private void debugBomb(int x, int y, int type) {
-    Vector3 tempScale = cubes[x, y].transform.localScale;
-    Vector3 tempPos = cubes[x, y].transform.localPosition;
+        if (bossType == 0) { EvilPeakyPirate.getInstance().showMe(); }
+        if (bossType == 1) { EvilSillySpool.getInstance().showMe(); }
+        if (bossType == 2) { EvilWickedWoody.getInstance().showMe(); }
+        if (bossType == 3) { EvilKingPin.getInstance().showMe(); }
+    }
 
-    cubes[x, y].SetActive(false);
-    nullifyCube(cubes[x, y]);
-    cubes[x, y] = makeNewCube(16 + type);
-    cubes[x, y].GetComponent<Cube>().x = x;
-    cubes[x, y].GetComponent<Cube>().y = y;
-    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(16 + type);
-    cubes[x, y].transform.parent = columns[x].transform;
-    cubes[x, y].transform.position = Vector3.zero;
-    cubes[x, y].transform.rotation = Quaternion.identity;
-    cubes[x, y].transform.localPosition = tempPos;
-    cubes[x, y].transform.localScale = tempScale;
-    cubes[x, y].transform.localRotation = Quaternion.identity;
-    cubes[x, y].SetActive(true);
-    cubes[x, y].GetComponent<Cube>().toBeDestroyed = false;
-  }
+    void initiazlizeBoss()
+    {
+        if (LevelData.levelNo == FROWN_CLOWN_BOSS_LEVEL)
+        {
+            EvilFrownClown.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilFrownClown"))).GetComponent<EvilFrownClown>();
+        }
+        else if (LevelData.levelNo == KING_PIN_BOSS_LEVEL || LevelData.levelNo == 63 || LevelData.levelNo == 68 || LevelData.levelNo == 73 || LevelData.levelNo == 79)
+        {
+            EvilKingPin.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilKingPin"))).GetComponent<EvilKingPin>();
+            if (LevelData.levelNo != KING_PIN_BOSS_LEVEL) { hideBoss(3); }
+        }
+        else if (LevelData.levelNo == PEAKY_PIRATE_BOSS_LEVEL || LevelData.levelNo == 3 || LevelData.levelNo == 8 || LevelData.levelNo == 13 || LevelData.levelNo == 19)
+        {
+            EvilPeakyPirate.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilPeakyPirate"))).GetComponent<EvilPeakyPirate>();
+            if (LevelData.levelNo != PEAKY_PIRATE_BOSS_LEVEL) { hideBoss(0); }
+        }
+        else if (LevelData.levelNo == SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == 23 || LevelData.levelNo == INVISIBLE_SEPERATOR_COLOR || LevelData.levelNo == 33 || LevelData.levelNo == 39)
+        {
+            EvilSillySpool.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilSillySpool"))).GetComponent<EvilSillySpool>();
+            if (LevelData.levelNo != SILLY_SPOOL_BOSS_LEVEL) { hideBoss(1); }
+        }
+        else if (LevelData.levelNo == WICKED_WOODY_BOSS_LEVEL || LevelData.levelNo == 43 || LevelData.levelNo == 48 || LevelData.levelNo == 53 || LevelData.levelNo == 59)
+        {
+            EvilWickedWoody.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilWickedWoody"))).GetComponent<EvilWickedWoody>();
+            if (LevelData.levelNo != WICKED_WOODY_BOSS_LEVEL) { hideBoss(2); }
+        }
+        else if (LevelData.levelNo == CHUBBY_CHIEF_BOSS_LEVEL)
+        {
+            EvilChubbyChief.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilChubbyChief"))).GetComponent<EvilChubbyChief>();
+        }
+    }
 
-  private void debugCube(int x, int y, int type) {
-    Vector3 tempScale = cubes[x, y].transform.localScale;
-    Vector3 tempPos = cubes[x, y].transform.localPosition;
-
-    cubes[x, y].SetActive(false);
-    nullifyCube(cubes[x, y]);
-    cubes[x, y] = makeNewCube(type);
-    cubes[x, y].GetComponent<Cube>().x = x;
-    cubes[x, y].GetComponent<Cube>().y = y;
-    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(type);
-    cubes[x, y].transform.parent = columns[x].transform;
-    cubes[x, y].transform.position = Vector3.zero;
-    cubes[x, y].transform.rotation = Quaternion.identity;
-    cubes[x, y].transform.localPosition = tempPos;
-    cubes[x, y].transform.localScale = tempScale;
-    cubes[x, y].transform.localRotation = Quaternion.identity;
-    cubes[x, y].SetActive(true);
-    cubes[x, y].GetComponent<Cube>().toBeDestroyed = false;
-  }
+    public void startButtonEffect()
+    {
+        InputManager.getInstance().buttonCan.gameObject.SetActive(true);
+        AudioManager.PlayStripeExplosion();
+    }
 }
