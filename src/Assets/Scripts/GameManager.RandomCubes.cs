@@ -13,16 +13,15 @@ public partial class GameManager : MonoBehaviour {
     for (int i = 0; i < LevelData.noOfPartitions; i++) {
       for (int j = 0; j < LevelData.noOfRows; j++) {
         if (LevelData.levelData[levelDataIndex, 0] == 9
-          || LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR
-          || LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-          float pos = (float)j;
-          float scale = defaultScale + (pos * incrementScale);
-          float position = defaultPosition + (pos * incrPosition) + getIncrementPos((int)pos);
+          || LevelData.levelData[levelDataIndex, 0] == 18
+          || LevelData.levelData[levelDataIndex, 0] == 27) {
+          float scale = defaultScale + (j * incrementScale);
+          float position = defaultPosition + (j * incrPosition) + getIncrementPos(j);
 
           generateRandomColor(i, j, levelDataIndex);
           cubes[i, j].GetComponent<Cube>().x = i;
           cubes[i, j].GetComponent<Cube>().y = j;
-          if (pos >= LevelData.noOfCubeRows) {
+          if (j >= LevelData.noOfCubeRows) {
             position = defaultPosition + ((LevelData.noOfCubeRows + 1) * (incrPosition)) + getIncrementPos(LevelData.noOfCubeRows + 1);
             scale = defaultScale + ((LevelData.noOfCubeRows + 1) * (incrementScale));
           }
@@ -96,18 +95,17 @@ public partial class GameManager : MonoBehaviour {
         for (int i = 0; i < LevelData.noOfPartitions; i++) {
             for (int j = 0; j < LevelData.noOfRows; j++) {
                 if (LevelData.levelData[levelDataIndex, 0] == 9
-                  || LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR
-                  || LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
-                    float pos = (float)j;
+                  || LevelData.levelData[levelDataIndex, 0] == 18
+                  || LevelData.levelData[levelDataIndex, 0] == 27) {
                     float scale = defaultScale;
-                    float position = defaultPositionY + (pos * incrPositionY);
+                    float position = defaultPositionY + (j * incrPositionY);
 
                     generateRandomColor(i, j, levelDataIndex);
                     cubes[i, j].GetComponent<Cube>().x = i;
                     cubes[i, j].GetComponent<Cube>().y = j;
                     scale = defaultScale;
-                    position = defaultPositionY + (pos * incrPositionY);
-                    if (pos < LevelData.noOfCubeRows) {
+                    position = defaultPositionY + (j * incrPositionY);
+                    if (j < LevelData.noOfCubeRows) {
                         flatBGCubes[i, j] = (GameObject)Instantiate(flatBaseSprite, Vector3.zero, Quaternion.identity);
                         flatBGCubes[i, j].transform.parent = columns[i].transform;
                         flatBGCubes[i, j].transform.localPosition = new Vector3(0, position, 0);
@@ -169,9 +167,9 @@ public partial class GameManager : MonoBehaviour {
 
       if (LevelData.levelData[levelDataIndex, 0] == 9) {
         cubes[x, y] = makeNewCube(index);
-      } else if (LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR) {
+      } else if (LevelData.levelData[levelDataIndex, 0] == 18) {
         cubes[x, y] = makeNewCube(index+8);
-      } else if (LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
+      } else if (LevelData.levelData[levelDataIndex, 0] == 27) {
         cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
       }
 
@@ -189,9 +187,9 @@ public partial class GameManager : MonoBehaviour {
     index = colors[UnityEngine.Random.Range(0, colors.Count)];
     if (LevelData.levelData[levelDataIndex, 0] == 9) {
       cubes[x, y] = makeNewCube(index);
-    } else if (LevelData.levelData[levelDataIndex, 0] == COLOR3_B_COLOR) {
+    } else if (LevelData.levelData[levelDataIndex, 0] == 18) {
       cubes[x, y] = makeNewCube(index + 8);
-    } else if (LevelData.levelData[levelDataIndex, 0] == INVISIBLE_BLOCK_COLOR) {
+    } else if (LevelData.levelData[levelDataIndex, 0] == 27) {
       cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
     }
     return index;

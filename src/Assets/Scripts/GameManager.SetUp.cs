@@ -59,9 +59,8 @@ public partial class GameManager : MonoBehaviour{
 			{
 				for (int row = 0; row < LevelData.noOfRows; row++)
 				{
-					float rowFloat = row;
-					float scale = defaultScale + rowFloat * incrementScale;
-					float position = defaultPosition + rowFloat * incrPosition + getIncrementPos((int)rowFloat);
+					float scale = defaultScale + row * incrementScale;
+					float position = defaultPosition + row * incrPosition + getIncrementPos(row);
 					if (row < LevelData.noOfCubeRows && LevelData.containsConcrete)
 					{
 						concreteRef = Resources.Load<GameObject>("Prefabs/Concrete/Concrete_" + LevelData.noOfPartitions + "x" + LevelData.noOfCubeRows + "_" + row);
@@ -74,7 +73,7 @@ public partial class GameManager : MonoBehaviour{
 						concrete[column, row].transform.localPosition = new Vector3(0f, position, -0.6f);
 						concrete[column, row].transform.localScale = new Vector3(1f, 1f, 1f);
 					}
-					if (LevelData.levelData[dataIndex, 0] == 9 || LevelData.levelData[dataIndex, 0] == COLOR3_B_COLOR || LevelData.levelData[dataIndex, 0] == INVISIBLE_BLOCK_COLOR)
+					if (LevelData.levelData[dataIndex, 0] == 9 || LevelData.levelData[dataIndex, 0] == 18 || LevelData.levelData[dataIndex, 0] == 27)
 					{
 						dataIndex++;
 					}
@@ -118,100 +117,100 @@ public partial class GameManager : MonoBehaviour{
 						{
 							cubes[column, row] = makeNewCube(randomColor);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR3_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 10)
 						{
 							cubes[column, row] = makeNewCube(8);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR4_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 11)
 						{
 							cubes[column, row] = makeNewCube(9);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR5_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 12)
 						{
 							cubes[column, row] = makeNewCube(COLOR3_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR6_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 13)
 						{
 							cubes[column, row] = makeNewCube(COLOR4_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR7_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 14)
 						{
 							cubes[column, row] = makeNewCube(COLOR5_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR8_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 15)
 						{
 							cubes[column, row] = makeNewCube(COLOR6_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR1_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 16)
 						{
 							cubes[column, row] = makeNewCube(COLOR7_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR2_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 17)
 						{
 							cubes[column, row] = makeNewCube(COLOR8_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR3_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 18)
 						{
 							cubes[column, row] = makeNewCube(randomColor + 8);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR4_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 19)
 						{
 							cubes[column, row] = makeNewCube(COLOR1_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR5_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 20)
 						{
 							cubes[column, row] = makeNewCube(COLOR2_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR6_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 21)
 						{
 							cubes[column, row] = makeNewCube(COLOR3_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR7_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 22)
 						{
 							cubes[column, row] = makeNewCube(COLOR4_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR8_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 23)
 						{
 							cubes[column, row] = makeNewCube(COLOR5_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == CONCRETE_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 24)
 						{
 							cubes[column, row] = makeNewCube(COLOR6_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == MAGIC_BALL_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 25)
 						{
 							cubes[column, row] = makeNewCube(COLOR7_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 26)
 						{
 							cubes[column, row] = makeNewCube(COLOR8_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_BLOCK_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 27)
 						{
 							cubes[column, row] = makeNewCube(randomColor + COLOR1_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_SEPERATOR_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 28)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 1;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 1;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED1_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 29)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 2;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 2;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED2_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 30)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 3;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 3;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED3_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 31)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 4;
@@ -249,14 +248,14 @@ public partial class GameManager : MonoBehaviour{
 						else if (LevelData.levelData[dataIndex, 0] == 37)
 						{
 							cubes[column, row] = makeNewCube(BED3_COLOR);
-							cubes[column, row].GetComponent<Cube>().setActiveBED(true, UnityEngine.Random.Range(1.3f, zNextShooterPos));
+							cubes[column, row].GetComponent<Cube>().setActiveBED(true, UnityEngine.Random.Range(1.3f, 1.5f));
 							LevelData.elementsBEDCount[2] -= 1;
 							BEDOnGrid++;
 							BEDOnGridSpawned++;
 						}
 						cubes[column, row].GetComponent<Cube>().x = column;
 						cubes[column, row].GetComponent<Cube>().y = row;
-						if (rowFloat >= LevelData.noOfCubeRows)
+						if (row >= LevelData.noOfCubeRows)
 						{
 							position = defaultPosition + (LevelData.noOfCubeRows + 1) * incrPosition + getIncrementPos(LevelData.noOfCubeRows + 1);
 							scale = defaultScale + (LevelData.noOfCubeRows + 1) * incrementScale;
@@ -368,9 +367,8 @@ public partial class GameManager : MonoBehaviour{
 			{
 				for (int row = 0; row < LevelData.noOfRows; row++)
 				{
-					float rowFloat = row;
-					float scale = defaultScale + rowFloat * incrementScale;
-					float position = defaultPositionY + rowFloat * incrPositionY;
+					float scale = defaultScale + row * incrementScale;
+					float position = defaultPositionY + row * incrPositionY;
 					if (row < LevelData.noOfCubeRows && LevelData.containsConcrete)
 					{
 						concreteRef = Resources.Load<GameObject>("Prefabs/Concrete/Concrete_Square");
@@ -383,7 +381,7 @@ public partial class GameManager : MonoBehaviour{
 						concrete[column, row].transform.localPosition = new Vector3(0f, position, -0.6f);
 						concrete[column, row].transform.localScale = new Vector3(1f, 1f, 1f);
 					}
-					if (LevelData.levelData[dataIndex, 0] == 9 || LevelData.levelData[dataIndex, 0] == COLOR3_B_COLOR || LevelData.levelData[dataIndex, 0] == INVISIBLE_BLOCK_COLOR)
+					if (LevelData.levelData[dataIndex, 0] == 9 || LevelData.levelData[dataIndex, 0] == 18 || LevelData.levelData[dataIndex, 0] == 27)
 					{
 						dataIndex++;
 					}
@@ -427,100 +425,100 @@ public partial class GameManager : MonoBehaviour{
 						{
 							cubes[column, row] = makeNewCube(randomColor);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR3_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 10)
 						{
 							cubes[column, row] = makeNewCube(8);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR4_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 11)
 						{
 							cubes[column, row] = makeNewCube(9);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR5_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 12)
 						{
 							cubes[column, row] = makeNewCube(COLOR3_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR6_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 13)
 						{
 							cubes[column, row] = makeNewCube(COLOR4_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR7_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 14)
 						{
 							cubes[column, row] = makeNewCube(COLOR5_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR8_H_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 15)
 						{
 							cubes[column, row] = makeNewCube(COLOR6_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR1_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 16)
 						{
 							cubes[column, row] = makeNewCube(COLOR7_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR2_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 17)
 						{
 							cubes[column, row] = makeNewCube(COLOR8_H_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR3_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 18)
 						{
 							cubes[column, row] = makeNewCube(randomColor + 8);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR4_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 19)
 						{
 							cubes[column, row] = makeNewCube(COLOR1_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR5_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 20)
 						{
 							cubes[column, row] = makeNewCube(COLOR2_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR6_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 21)
 						{
 							cubes[column, row] = makeNewCube(COLOR3_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR7_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 22)
 						{
 							cubes[column, row] = makeNewCube(COLOR4_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == COLOR8_B_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 23)
 						{
 							cubes[column, row] = makeNewCube(COLOR5_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == CONCRETE_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 24)
 						{
 							cubes[column, row] = makeNewCube(COLOR6_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == MAGIC_BALL_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 25)
 						{
 							cubes[column, row] = makeNewCube(COLOR7_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 26)
 						{
 							cubes[column, row] = makeNewCube(COLOR8_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_BLOCK_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 27)
 						{
 							cubes[column, row] = makeNewCube(randomColor + COLOR1_B_COLOR);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == INVISIBLE_SEPERATOR_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 28)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 1;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 1;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED1_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 29)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 2;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 2;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED2_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 30)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 3;
 							concrete[column, row].GetComponent<Concrete>().concreteLevel = 3;
 							concrete[column, row].SetActive(true);
 						}
-						else if (LevelData.levelData[dataIndex, 0] == BED3_COLOR)
+						else if (LevelData.levelData[dataIndex, 0] == 31)
 						{
 							cubes[column, row] = makeNewCube(CONCRETE_COLOR);
 							cubes[column, row].GetComponent<Concrete>().concreteLevel = 4;
@@ -558,7 +556,7 @@ public partial class GameManager : MonoBehaviour{
 						else if (LevelData.levelData[dataIndex, 0] == 37)
 						{
 							cubes[column, row] = makeNewCube(BED3_COLOR);
-							cubes[column, row].GetComponent<Cube>().setActiveBED(true, UnityEngine.Random.Range(1.3f, zNextShooterPos));
+							cubes[column, row].GetComponent<Cube>().setActiveBED(true, UnityEngine.Random.Range(1.3f, 1.5f));
 							LevelData.elementsBEDCount[2] -= 1;
 							BEDOnGrid++;
 							BEDOnGridSpawned++;
@@ -570,8 +568,8 @@ public partial class GameManager : MonoBehaviour{
 						cubes[column, row].GetComponent<Cube>().x = column;
 						cubes[column, row].GetComponent<Cube>().y = row;
 						scale = defaultScale;
-						position = defaultPositionY + rowFloat * incrPositionY;
-						if (rowFloat < LevelData.noOfCubeRows)
+						position = defaultPositionY + row * incrPositionY;
+						if (row < LevelData.noOfCubeRows)
 						{
 							flatBGCubes[column, row] = (GameObject)Instantiate(flatBaseSprite, Vector3.zero, Quaternion.identity);
 							flatBGCubes[column, row].transform.parent = columns[column].transform;
