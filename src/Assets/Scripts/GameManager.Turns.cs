@@ -20,20 +20,18 @@ public partial class GameManager : MonoBehaviour
 			int column = columnOnTop;
 			for (int i = 0; i < LevelData.noOfPartitions; i++) {
 				float rowDelay = 0f;
-				LeanTween.delayedCall (soundDelay + soundDelayStep * (float)i, delegate() {
+				LeanTween.delayedCall (soundDelay + soundDelayStep * i, delegate() {
 					AudioManager.PlayRotation ();
 				});
 				for (int j = 0; j < LevelData.noOfRows; j++) {
-					float row = (float)j;
-					float position = defaultPosition + row * incrPosition + getIncrementPos ((int)row);
-					if (row < (float)LevelData.noOfCubeRows) {
+					float position = defaultPosition + j * incrPosition + getIncrementPos (j);
+					if (j < LevelData.noOfCubeRows) {
 						cubes [column, j].SetActive (true);
-					} else if (row >= (float)LevelData.noOfCubeRows) {
+					} else if (j >= LevelData.noOfCubeRows) {
 						position += 3f;
 					}
 					float delay = 0f;
-					float partitionDelay = 0f;
-					partitionDelay = partitionDelayStep * (float)i;
+					float partitionDelay = partitionDelayStep * i;
 					if (this.destroyingRow) {
 						delay = 0f;
 					} else {
@@ -44,7 +42,7 @@ public partial class GameManager : MonoBehaviour
 					}
 					if (j < LevelData.noOfCubeRows) {
 						LeanTween.cancel (wheelBase [column, j].gameObject);
-						LeanTween.scale (wheelBase [column, j], new Vector3 (0f, 0f, 0f), zNextShooterPos).setDelay (delay).setEase (this.buttonBounceCurve);
+						LeanTween.scale (wheelBase [column, j], new Vector3 (0f, 0f, 0f), 1.5f).setDelay (delay).setEase (this.buttonBounceCurve);
 					}
 					rowDelay += rowDelayStep;
 				}
@@ -54,7 +52,7 @@ public partial class GameManager : MonoBehaviour
 					column++;
 				}
 			}
-			LeanTween.scale (this.centerCircle, new Vector3 (0f, 0f, 0f), shrinkTime).setDelay (shrinkDelay).setEase ((LeanTweenType)INVISIBLE_COLOR);
+			LeanTween.scale (this.centerCircle, new Vector3 (0f, 0f, 0f), shrinkTime).setDelay (shrinkDelay).setEase (LeanTweenType.easeInBack);
 		} else {
 			int column = firstIndex;
 			float scaleTime = 0.75f;
@@ -62,20 +60,18 @@ public partial class GameManager : MonoBehaviour
 			float startDelay = 0.25f;
 			for (int k = 0; k < LevelData.noOfPartitions; k++) {
 				float rowDelay = 0f;
-				LeanTween.delayedCall (soundDelay + soundDelayStep * (float)k, delegate() {
+				LeanTween.delayedCall (soundDelay + soundDelayStep * k, delegate() {
 					AudioManager.PlayRotation ();
 				});
 				for (int l = 0; l < LevelData.noOfRows; l++) {
-					float row = (float)l;
-					float position = defaultPositionY + row * incrPositionY;
-					if (row < (float)LevelData.noOfCubeRows) {
+					float position = defaultPositionY + l * incrPositionY;
+					if (l < LevelData.noOfCubeRows) {
 						cubes [column, l].SetActive (true);
-					} else if (row >= (float)LevelData.noOfCubeRows) {
+					} else if (l >= LevelData.noOfCubeRows) {
 						position += 3f;
 					}
 					float delay = 0f;
-					float partitionDelay = 0f;
-					partitionDelay = partitionDelayStep * (float)k;
+					float partitionDelay = partitionDelayStep * k;
 					if (this.destroyingRow) {
 						delay = 0f;
 					} else {
@@ -107,7 +103,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			shrinkTime = 0.25f;
 			shrinkDelay = 1f;
-			LeanTween.scale (this.flatHighlighter, new Vector3 (0f, 0f, 0f), shrinkTime).setDelay (shrinkDelay).setEase ((LeanTweenType)INVISIBLE_BLOCK_COLOR);
+			LeanTween.scale (this.flatHighlighter, new Vector3 (0f, 0f, 0f), shrinkTime).setDelay (shrinkDelay).setEase (LeanTweenType.easeOutBack);
 		}
 	}
 
@@ -284,8 +280,7 @@ public partial class GameManager : MonoBehaviour
 
 	public void rowUnlock ()
 	{
-		int partition = 0;
-		partition = UnityEngine.Random.Range (0, LevelData.noOfPartitions);
+		int partition = UnityEngine.Random.Range (0, LevelData.noOfPartitions);
 		if (!rowLocked [partition]) {
 			this.rowUnlock ();
 		} else {
@@ -315,17 +310,17 @@ public partial class GameManager : MonoBehaviour
 
 	private int getMoveToTriggerAt ()
 	{
-		return Mathf.RoundToInt (0.4f * (float)LevelData.targetMoves);
+		return Mathf.RoundToInt (0.4f * LevelData.targetMoves);
 	}
 
 	private int getTimeToTriggerAt ()
 	{
-		return Mathf.RoundToInt (0.4f * (float)LevelData.targetTime);
+		return Mathf.RoundToInt (0.4f * LevelData.targetTime);
 	}
 
 	private int getScoreForPowerUp ()
 	{
-		float score = 0.5f * (float)LevelData.targetScore [0];
+		float score = 0.5f * LevelData.targetScore [0];
 		return Mathf.RoundToInt (score);
 	}
 
@@ -344,7 +339,7 @@ public partial class GameManager : MonoBehaviour
 					this.monetization.extraMovesPopUp ();
 				});
 			}
-		} else if (LevelData.levelNo > COLOR7_H_COLOR && !vo.isPlaying && !GameManager.showingLevelEnd && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !Monetization.shownPowerUpOnce) {
+		} else if (LevelData.levelNo > 14 && !vo.isPlaying && !GameManager.showingLevelEnd && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !Monetization.shownPowerUpOnce) {
 			if (LevelData.currentTime <= this.getTimeToTriggerAt () && LevelData.currentScore <= this.getScoreForPowerUp ()) {
 				if (LevelData.targetScore [0] - LevelData.currentScore >= 2000) {
 					bool hasBoostersLeft = Booster.hasBoostersLeft ();
@@ -357,12 +352,12 @@ public partial class GameManager : MonoBehaviour
 						}
 					});
 				}
-			} else if ((float)LevelData.targetTime - LevelData.currentTime > 15f && PlayerPrefs.GetInt ("TriggerStartPowerPrompt") == 1) {
+			} else if (LevelData.targetTime - LevelData.currentTime > 15f && PlayerPrefs.GetInt ("TriggerStartPowerPrompt") == 1) {
 				PlayerPrefs.SetInt ("TriggerStartPowerPrompt", 0);
-				bool hasBoostersLeft2 = Booster.hasBoostersLeft ();
+				bool hasBoostersLeft = Booster.hasBoostersLeft ();
 				float promptDelay = 0f;
 				LeanTween.delayedCall (promptDelay, delegate() {
-					if (hasBoostersLeft2) {
+					if (hasBoostersLeft) {
 						this.monetization.showPowerUpPopUp ();
 					} else {
 						this.jammingTime.showSuggestBuyPowerUp ();
@@ -509,14 +504,14 @@ public partial class GameManager : MonoBehaviour
 						});
 					}
 				} else if (LevelData.currentMoves == this.getMoveToTriggerAt () && LevelData.currentScore <= this.getScoreForPowerUp () && !GameManager.showingLevelEnd && !Monetization.shownPowerUpOnce && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !GameManager.showingLevelEnd) {
-					if (LevelData.levelNo >= COLOR7_H_COLOR && LevelData.targetScore [0] - LevelData.currentScore >= 2000) {
-						bool hasBoostersLeft3 = Booster.hasBoostersLeft ();
+					if (LevelData.levelNo >= 14 && LevelData.targetScore [0] - LevelData.currentScore >= 2000) {
+						bool hasBoostersLeft = Booster.hasBoostersLeft ();
 						float powerUpDelay = 0f;
 						if (vo.isPlaying) {
 							powerUpDelay = 1.6f;
 						}
 						LeanTween.delayedCall (powerUpDelay, delegate() {
-							if (hasBoostersLeft3) {
+							if (hasBoostersLeft) {
 								this.monetization.showPowerUpPopUp ();
 							} else {
 								this.jammingTime.showSuggestBuyPowerUp ();
@@ -524,7 +519,7 @@ public partial class GameManager : MonoBehaviour
 						});
 					}
 				} else if (LevelData.noBurstCounter >= 4 && !Monetization.shownPowerUpOnce && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !GameManager.showingLevelEnd) {
-					if (LevelData.levelNo >= COLOR7_H_COLOR) {
+					if (LevelData.levelNo >= 14) {
 						bool hasBoosters = Booster.hasBoostersLeft ();
 						if (LevelData.currentMoves > 5) {
 							if (hasBoosters) {
@@ -538,14 +533,14 @@ public partial class GameManager : MonoBehaviour
 					this.jammingTime.showLastMove ();
 				} else if (LevelData.targetMoves - LevelData.currentMoves >= 3 && !Monetization.shownPowerUpOnce && PlayerPrefs.GetInt ("PowerUpUsed") == 0 && !GameManager.showingLevelEnd && PlayerPrefs.GetInt ("TriggerStartPowerPrompt") == 1) {
 					PlayerPrefs.SetInt ("TriggerStartPowerPrompt", 0);
-					if (LevelData.levelNo >= COLOR7_H_COLOR) {
-						bool hasBoostersLeft4 = Booster.hasBoostersLeft ();
+					if (LevelData.levelNo >= 14) {
+						bool hasBoostersLeft = Booster.hasBoostersLeft ();
 						float promptDelay = 0f;
 						if (vo.isPlaying) {
 							promptDelay = 1.6f;
 						}
 						LeanTween.delayedCall (promptDelay, delegate() {
-							if (hasBoostersLeft4) {
+							if (hasBoostersLeft) {
 								this.monetization.showPowerUpPopUp ();
 							} else {
 								this.jammingTime.showSuggestBuyPowerUp ();
@@ -565,7 +560,7 @@ public partial class GameManager : MonoBehaviour
 				LeanTween.delayedCall (0.5f, delegate() {
 					zoomCamera (false);
 				});
-				LeanTween.delayedCall (zNextShooterPos, delegate() {
+				LeanTween.delayedCall (1.5f, delegate() {
 					EvilFrownClown.getInstance ().gulpState ();
 					this.addInvisibleElement ();
 				});
@@ -585,7 +580,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL && this.lastCageAddCounter > 2 && !GameManager.showingObjective && !GameManager.showingLevelEnd) {
 				this.lastCageAddCounter = 0;
-				LeanTween.delayedCall (zNextShooterPos, delegate() {
+				LeanTween.delayedCall (1.5f, delegate() {
 					EvilKingPin.getInstance ().idleState ();
 				});
 				LeanTween.delayedCall (2.5f, delegate() {
@@ -603,7 +598,7 @@ public partial class GameManager : MonoBehaviour
 						}
 					}
 				}
-				if (concreteCount >= COLOR4_H_COLOR) {
+				if (concreteCount >= 11) {
 					tooMuchConcrete = true;
 				}
 				if (tooMuchConcrete) {
@@ -618,7 +613,7 @@ public partial class GameManager : MonoBehaviour
 					zoomCamera (false);
 					this.audioManagerObj.GetComponent<AudioManager> ().playPeakingBossConcreteSound ();
 				});
-				LeanTween.delayedCall (zNextShooterPos, delegate() {
+				LeanTween.delayedCall (1.5f, delegate() {
 					EvilPeakyPirate.getInstance ().happyState ();
 					this.addConcreteElement (currentlyZoomedOut);
 				});
@@ -639,15 +634,15 @@ public partial class GameManager : MonoBehaviour
 			if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL && this.lastCageAddCounter > 2 && !GameManager.showingObjective && !GameManager.showingLevelEnd) {
 				this.lastCageAddCounter = 0;
 				GameManager.blasting = true;
-				bool currentlyZoomedOut2 = false;
+				bool currentlyZoomedOut = false;
 				LeanTween.delayedCall (0.5f, delegate() {
-					currentlyZoomedOut2 = GameManager.isZoomedOutMode;
+					currentlyZoomedOut = GameManager.isZoomedOutMode;
 					zoomCamera (false);
 				});
-				LeanTween.delayedCall (zNextShooterPos, delegate() {
+				LeanTween.delayedCall (1.5f, delegate() {
 					this.audioManagerObj.GetComponent<AudioManager> ().playSillyBossStitchSound ();
 					EvilSillySpool.getInstance ().magicState ();
-					this.addCageElement (currentlyZoomedOut2);
+					this.addCageElement (currentlyZoomedOut);
 				});
 				LeanTween.delayedCall (3.5f, delegate() {
 					EvilSillySpool.getInstance ().idleState ();
@@ -664,15 +659,15 @@ public partial class GameManager : MonoBehaviour
 			if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL && this.lastCageAddCounter > 2 && !GameManager.showingObjective && !GameManager.showingLevelEnd) {
 				this.lastCageAddCounter = 0;
 				GameManager.blasting = true;
-				bool currentlyZoomedOut3 = false;
+				bool currentlyZoomedOut = false;
 				LeanTween.delayedCall (0.5f, delegate() {
-					currentlyZoomedOut3 = GameManager.isZoomedOutMode;
+					currentlyZoomedOut = GameManager.isZoomedOutMode;
 					zoomCamera (false);
 					EvilWickedWoody.getInstance ().magicState ();
 					this.audioManagerObj.GetComponent<AudioManager> ().playWoodyBossLockSound ();
 				});
 				LeanTween.delayedCall (2f, delegate() {
-					this.addRowLock (currentlyZoomedOut3);
+					this.addRowLock (currentlyZoomedOut);
 				});
 				LeanTween.delayedCall (4f, delegate() {
 					EvilWickedWoody.getInstance ().idleState ();
@@ -692,7 +687,7 @@ public partial class GameManager : MonoBehaviour
 				LeanTween.delayedCall (0.5f, delegate() {
 					zoomCamera (false);
 				});
-				LeanTween.delayedCall (zNextShooterPos, delegate() {
+				LeanTween.delayedCall (1.5f, delegate() {
 					EvilChubbyChief.getInstance ().capoieraState ();
 				});
 				LeanTween.delayedCall (2.5f, delegate() {

@@ -332,7 +332,7 @@ public partial class GameManager : MonoBehaviour {
         
         checkDefaultHighlighter();
         
-        if (LevelData.levelNo > COLOR5_B_COLOR && PlayerPrefs.GetInt("autoHintsSwitchedOff") == 0)
+        if (LevelData.levelNo > 20 && PlayerPrefs.GetInt("autoHintsSwitchedOff") == 0)
         {
             isHintOn = false;
             PlayerPrefs.SetInt("HintsOff", 1);
@@ -345,15 +345,15 @@ public partial class GameManager : MonoBehaviour {
 
         assignShooter(LevelData.shooterAtStart);
 
-        int randey = UnityEngine.Random.Range(0, LevelData.maxColors);
-        randey = LevelData.levelColors[randey];
-        if (LevelData.levelNo == COLOR3_H_COLOR)
+        int randomColor = UnityEngine.Random.Range(0, LevelData.maxColors);
+        randomColor = LevelData.levelColors[randomColor];
+        if (LevelData.levelNo == 10)
         {
             nextShooter = createNextShooter(LevelData.shooterAtStart);
         }
         else
         {
-            nextShooter = createNextShooter(randey);
+            nextShooter = createNextShooter(randomColor);
         }
 
         if (LevelData.levelNo == 1)
@@ -460,7 +460,7 @@ public partial class GameManager : MonoBehaviour {
             EvilPeakyPirate.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilPeakyPirate"))).GetComponent<EvilPeakyPirate>();
             if (LevelData.levelNo != PEAKY_PIRATE_BOSS_LEVEL) { hideBoss(0); }
         }
-        else if (LevelData.levelNo == SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == 23 || LevelData.levelNo == INVISIBLE_SEPERATOR_COLOR || LevelData.levelNo == 33 || LevelData.levelNo == 39)
+        else if (LevelData.levelNo == SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == 23 || LevelData.levelNo == 28 || LevelData.levelNo == 33 || LevelData.levelNo == 39)
         {
             EvilSillySpool.instance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Villains/EvilSillySpool"))).GetComponent<EvilSillySpool>();
             if (LevelData.levelNo != SILLY_SPOOL_BOSS_LEVEL) { hideBoss(1); }
