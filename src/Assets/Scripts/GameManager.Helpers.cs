@@ -253,16 +253,16 @@ public partial class GameManager : MonoBehaviour
 
     public static void makeBufferColumn(bool forLeftRotation, float rotTime)
     {
-        int REQ_COLOR = 0;
+        int sourceColumn = 0;
         if (forLeftRotation)
         {
-            REQ_COLOR = firstIndex;
+            sourceColumn = firstIndex;
             flatBufferColumn.transform.localPosition = new Vector3(defaultPositionX + incrPositionX * LevelData.noOfPartitions, flatBufferColumn.transform.localPosition.y, flatBufferColumn.transform.localPosition.z);
 
         }
         else
         {
-            REQ_COLOR = lastIndex;
+            sourceColumn = lastIndex;
             flatBufferColumn.transform.localPosition = new Vector3(defaultPositionX - incrPositionX, flatBufferColumn.transform.localPosition.y, flatBufferColumn.transform.localPosition.z);
         }
         for (int j = 0; j < LevelData.noOfRows; j++)
@@ -272,9 +272,9 @@ public partial class GameManager : MonoBehaviour
                 nullifyCube(flatBufferColumnCubes[j]);
             }
 
-            flatBufferColumnCubes[j] = makeNewCube(getCubeColor(cubes[REQ_COLOR, j].GetComponent<Cube>().cubeType));
+            flatBufferColumnCubes[j] = makeNewCube(getCubeColor(cubes[sourceColumn, j].GetComponent<Cube>().cubeType));
 
-            if (cubes[REQ_COLOR, j].GetComponent<Cube>().isCaged)
+            if (cubes[sourceColumn, j].GetComponent<Cube>().isCaged)
             {
                 flatBufferColumnCubes[j].GetComponent<Cube>().setActiveCaged(true);
             }
@@ -315,13 +315,13 @@ public partial class GameManager : MonoBehaviour
                     if (LevelData.targetFrozen > 0)
                     {
                         flatBufferColumnFrozens[j].SetActive(true);
-                        flatBufferColumnFrozens[j].GetComponent<Frozen>().freezeLevel = frozen[REQ_COLOR, j].GetComponent<Frozen>().freezeLevel;
+                        flatBufferColumnFrozens[j].GetComponent<Frozen>().freezeLevel = frozen[sourceColumn, j].GetComponent<Frozen>().freezeLevel;
                     }
 
                     if (LevelData.containsConcrete)
                     {
                         flatBufferColumnConcretes[j].SetActive(true);
-                        flatBufferColumnConcretes[j].GetComponent<Concrete>().concreteLevel = concrete[REQ_COLOR, j].GetComponent<Concrete>().concreteLevel;
+                        flatBufferColumnConcretes[j].GetComponent<Concrete>().concreteLevel = concrete[sourceColumn, j].GetComponent<Concrete>().concreteLevel;
                     }
                 }
             }
@@ -490,19 +490,19 @@ public partial class GameManager : MonoBehaviour
             case Cube.Type.Concrete:
                 return 8;
             case Cube.Type.Magic_Ball:
-                return COLOR4_H_COLOR;
+                return 11;
             case Cube.Type.Invisible:
-                return COLOR5_H_COLOR;
+                return 12;
             case Cube.Type.Invisible_Blocker:
-                return COLOR6_H_COLOR;
+                return 13;
             case Cube.Type.Invisible_Seperator:
-                return COLOR7_H_COLOR;
+                return 14;
             case Cube.Type.BED1:
-                return COLOR8_H_COLOR;
+                return 15;
             case Cube.Type.BED2:
-                return COLOR1_B_COLOR;
+                return 16;
             case Cube.Type.BED3:
-                return COLOR2_B_COLOR;
+                return 17;
         }
         return -1;
     }
@@ -675,22 +675,22 @@ public partial class GameManager : MonoBehaviour
 
     public void hideInGameBosses()
     {
-        if (LevelData.levelNo == COLOR5_B_COLOR)
+        if (LevelData.levelNo == PEAKY_PIRATE_BOSS_LEVEL)
         {
             EvilPeakyPirate.getInstance().hideMe();
         }
 
-        if (LevelData.levelNo == 40)
+        if (LevelData.levelNo == SILLY_SPOOL_BOSS_LEVEL)
         {
             EvilSillySpool.getInstance().hideMe();
         }
 
-        if (LevelData.levelNo == 60)
+        if (LevelData.levelNo == WICKED_WOODY_BOSS_LEVEL)
         {
             EvilWickedWoody.getInstance().hideMe();
         }
 
-        if (LevelData.levelNo == 80)
+        if (LevelData.levelNo == KING_PIN_BOSS_LEVEL)
         {
             EvilKingPin.getInstance().hideMe();
         }

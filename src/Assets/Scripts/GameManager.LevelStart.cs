@@ -67,7 +67,7 @@ public partial class GameManager : MonoBehaviour {
 			zipsackCharacter.bringToCenter ();
 			zipsackCharacter.animateZipsack ();
 
-			LeanTween.delayedCall (zNextShooterPos, () => {
+			LeanTween.delayedCall (1.5f, () => {
 				if (LevelData.levelNo == FROWN_CLOWN_BOSS_LEVEL) {
 					EvilFrownClown.getInstance().bringToCenter();
 				} else if (LevelData.levelNo == KING_PIN_BOSS_LEVEL) {
@@ -345,7 +345,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.15f,1.15f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR5_H_COLOR && LevelData.noOfCubeRows==3) {
+			} else if(LevelData.noOfPartitions==12 && LevelData.noOfCubeRows==3) {
 				defaultScale=75f;
 				incrementScale=25f;
 				
@@ -354,7 +354,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.15f,1.15f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR5_H_COLOR && LevelData.noOfCubeRows==4) {
+			} else if(LevelData.noOfPartitions==12 && LevelData.noOfCubeRows==4) {
 				defaultScale=50f;
 				incrementScale=16f;
 				
@@ -363,7 +363,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.14f,1.14f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR5_H_COLOR && LevelData.noOfCubeRows==5) {
+			} else if(LevelData.noOfPartitions==12 && LevelData.noOfCubeRows==5) {
 				defaultScale=40f;
 				incrementScale=12f;
 				
@@ -372,7 +372,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.13f,1.13f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR8_H_COLOR && LevelData.noOfCubeRows==3) {
+			} else if(LevelData.noOfPartitions==15 && LevelData.noOfCubeRows==3) {
 				defaultScale=60f;
 				incrementScale=25f;
 				
@@ -381,7 +381,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.15f,1.15f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR8_H_COLOR && LevelData.noOfCubeRows==4) {
+			} else if(LevelData.noOfPartitions==15 && LevelData.noOfCubeRows==4) {
 				defaultScale=50f;
 				incrementScale=14f;
 				
@@ -391,7 +391,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.14f,1.14f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR8_H_COLOR && LevelData.noOfCubeRows==5) {
+			} else if(LevelData.noOfPartitions==15 && LevelData.noOfCubeRows==5) {
 				defaultScale=40f;
 				incrementScale=12f;
 				
@@ -401,7 +401,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.13f,1.13f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR3_B_COLOR && LevelData.noOfCubeRows==5) {
+			} else if(LevelData.noOfPartitions==18 && LevelData.noOfCubeRows==5) {
 				defaultScale=35f;
 				incrementScale=12f;
 				
@@ -411,7 +411,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.14f,1.14f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR3_B_COLOR && LevelData.noOfCubeRows==4) {
+			} else if(LevelData.noOfPartitions==18 && LevelData.noOfCubeRows==4) {
 				defaultScale=42f;
 				incrementScale=16f;
 				
@@ -420,7 +420,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.13f,1.13f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR6_B_COLOR && LevelData.noOfCubeRows==5) {
+			} else if(LevelData.noOfPartitions==21 && LevelData.noOfCubeRows==5) {
 				defaultScale=25f;
 				incrementScale=16f;
 				
@@ -429,7 +429,7 @@ public partial class GameManager : MonoBehaviour {
 				
 				centerCircleScale=new Vector3(1.15f,1.15f,0);
 				
-			} else if(LevelData.noOfPartitions==COLOR3_B_COLOR && LevelData.noOfCubeRows==3) {
+			} else if(LevelData.noOfPartitions==18 && LevelData.noOfCubeRows==3) {
 				defaultScale=50f;
 				incrementScale=25f;
 				

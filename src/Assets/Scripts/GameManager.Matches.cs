@@ -171,7 +171,7 @@ public partial class GameManager : MonoBehaviour
                             arg = "match" + indx1 + "Count";
                             
                             for (int indx2=0; indx2 < matches[arg].x; indx2++) {
-                                string temp2 = "match" + (int)indx1 + "" + (int)indx2;
+                                string temp2 = "match" + indx1 + "" + indx2;
                                 if (matches[temp2] == new Vector3(i, j, cType)) {
                                     cubePresent = true;
                                 }
@@ -322,25 +322,25 @@ public partial class GameManager : MonoBehaviour
                                     if (a == 0)
                                     {
                                         Debug.Log("first condtn");
-                                        x1 = (int)RowsForBED[a + 2];
-                                        x2 = (int)RowsForBED[a + 1];
+                                        x1 = RowsForBED[a + 2];
+                                        x2 = RowsForBED[a + 1];
                                     }
 
                                     if (a == (RowsForBED.Length - 1))
                                     {
                                         Debug.Log("second condtn");
-                                        x1 = (int)RowsForBED[a - 1];
-                                        x2 = (int)RowsForBED[a - 2];
+                                        x1 = RowsForBED[a - 1];
+                                        x2 = RowsForBED[a - 2];
                                     }
 
                                     if (a != 0 && a != (RowsForBED.Length - 1))
                                     {
                                         Debug.Log("third condtn");
-                                        x1 = (int)RowsForBED[a - 1];
-                                        x2 = (int)RowsForBED[a + 1];
+                                        x1 = RowsForBED[a - 1];
+                                        x2 = RowsForBED[a + 1];
                                     }
 
-                                    int r = UnityEngine.Random.Range(0, COLOR3_H_COLOR);
+                                    int r = UnityEngine.Random.Range(0, 10);
 
                                     if (r <= 5)
                                     {
@@ -595,7 +595,7 @@ public partial class GameManager : MonoBehaviour
                             
                                 EffectManager.PlayFreezeBlast(frozen[mindx, jindx].transform.position);
                             
-                                if ((int)(frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel) == 0)
+                                if (frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel == 0)
                                 {
                                     LevelData.currentFrozen--;
                                     if (LevelData.currentFrozen < 0)
@@ -656,23 +656,23 @@ public partial class GameManager : MonoBehaviour
 
                                         if (a == 0)
                                         {
-                                            x1 = (int)RowsForBED[a+2];
-                                            x2 = (int)RowsForBED[a + 1];
+                                            x1 = RowsForBED[a+2];
+                                            x2 = RowsForBED[a + 1];
                                         }
 
                                         if (a == (RowsForBED.Length-1))
                                         {
-                                            x1 = (int)RowsForBED[a - 1];
-                                            x2 = (int)RowsForBED[a - 2];
+                                            x1 = RowsForBED[a - 1];
+                                            x2 = RowsForBED[a - 2];
                                         }
 
                                         if (a != 0 && a != (RowsForBED.Length-1))
                                         {
-                                            x1 = (int)RowsForBED[a - 1];
-                                            x2 = (int)RowsForBED[a + 1];
+                                            x1 = RowsForBED[a - 1];
+                                            x2 = RowsForBED[a + 1];
                                         }
         
-                                        int r = UnityEngine.Random.Range(0, COLOR3_H_COLOR);
+                                        int r = UnityEngine.Random.Range(0, 10);
 
                                         if (r <= 5)
                                         {
@@ -813,7 +813,7 @@ public partial class GameManager : MonoBehaviour
                             
                                 EffectManager.PlayFreezeBlast(frozen[mindx, jindx].transform.position);
                                 
-                                if ((int)(frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel) == 0)
+                                if (frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel == 0)
                                 {
                                     LevelData.currentFrozen--;
                                     if (LevelData.currentFrozen < 0)
@@ -878,23 +878,23 @@ public partial class GameManager : MonoBehaviour
 
                                         if (a == 0)
                                         {
-                                            x1 = (int)RowsForBED[a + 2];
-                                            x2 = (int)RowsForBED[a + 1];
+                                            x1 = RowsForBED[a + 2];
+                                            x2 = RowsForBED[a + 1];
                                         }
 
                                         if (a == (RowsForBED.Length - 1))
                                         {
-                                            x1 = (int)RowsForBED[a - 1];
-                                            x2 = (int)RowsForBED[a - 2];
+                                            x1 = RowsForBED[a - 1];
+                                            x2 = RowsForBED[a - 2];
                                         }
 
                                         if (a != 0 && a != (RowsForBED.Length - 1))
                                         {
-                                            x1 = (int)RowsForBED[a - 1];
-                                            x2 = (int)RowsForBED[a + 1];
+                                            x1 = RowsForBED[a - 1];
+                                            x2 = RowsForBED[a + 1];
                                         }
 
-                                        int r = UnityEngine.Random.Range(0, COLOR3_H_COLOR);
+                                        int r = UnityEngine.Random.Range(0, 10);
 
                                         if (r <= 5)
                                         {
@@ -1035,7 +1035,7 @@ public partial class GameManager : MonoBehaviour
                                 
                                     EffectManager.PlayFreezeBlast(frozen[mindx, jindx].transform.position);
                                     
-                                    if ((int)(frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel) == 0)
+                                    if (frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel == 0)
                                     {
                                         LevelData.currentFrozen--;
                                         if (LevelData.currentFrozen < 0)
@@ -1216,7 +1216,7 @@ public partial class GameManager : MonoBehaviour
                                 
                                     EffectManager.PlayFreezeBlast(frozen[mindx, jindx].transform.position);
                                     
-                                    if ((int)(frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel) == 0)
+                                    if (frozen[mindx, jindx].GetComponent<Frozen>().freezeLevel == 0)
                                     {
                                         LevelData.currentFrozen--;
                                         if (LevelData.currentFrozen < 0)

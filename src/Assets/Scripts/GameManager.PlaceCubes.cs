@@ -21,9 +21,9 @@ public partial class GameManager : MonoBehaviour
 
         if (LevelData.stripeBoosterUsed)
         {
-            if ((LevelData.levelNo == COLOR3_H_COLOR && !InputManager.tutorial10Done) || (LevelData.levelNo == COLOR4_H_COLOR && !InputManager.tutorial11Done))
+            if ((LevelData.levelNo == 10 && !InputManager.tutorial10Done) || (LevelData.levelNo == 11 && !InputManager.tutorial11Done))
             {
-                int i = COLOR4_H_COLOR;
+                int i = 11;
                 int j = 2;
                 while (cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Concrete || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color1_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color2_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color3_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color4_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color5_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color6_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color7_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color8_B || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color1_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color2_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color3_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color4_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color5_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color6_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color7_H || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Color8_H)
                 {
@@ -41,17 +41,14 @@ public partial class GameManager : MonoBehaviour
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;
-                float rowIndex;
                 float yPos;
                 if (LevelData.gameMode == 0)
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
+                    yPos = defaultPosition + j * incrPosition + getIncrementPos(j);
                 }
                 else
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPositionY + rowIndex * incrPositionY;
+                    yPos = defaultPositionY + j * incrPositionY;
                 }
                 cubes[i, j].transform.localPosition = new Vector3(0f, yPos + 10f, 0f);
                 cubes[i, j].transform.localScale = localScale;
@@ -79,17 +76,14 @@ public partial class GameManager : MonoBehaviour
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;
-                float rowIndex;
                 float yPos;
                 if (LevelData.gameMode == 0)
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
+                    yPos = defaultPosition + j * incrPosition + getIncrementPos(j);
                 }
                 else
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPositionY + rowIndex * incrPositionY;
+                    yPos = defaultPositionY + j * incrPositionY;
                 }
                 cubes[i, j].transform.localPosition = new Vector3(0f, yPos + 10f, 0f);
                 cubes[i, j].transform.localScale = localScale;
@@ -100,13 +94,13 @@ public partial class GameManager : MonoBehaviour
         }
         if (LevelData.bombBoosterUsed)
         {
-            if ((LevelData.levelNo == COLOR3_H_COLOR && !InputManager.tutorial10Done) || (LevelData.levelNo == COLOR4_H_COLOR && !InputManager.tutorial11Done) || (LevelData.levelNo == 7 && !InputManager.tutorial7Done))
+            if ((LevelData.levelNo == 10 && !InputManager.tutorial10Done) || (LevelData.levelNo == 11 && !InputManager.tutorial11Done) || (LevelData.levelNo == 7 && !InputManager.tutorial7Done))
             {
-                int i = COLOR4_H_COLOR;
+                int i = 11;
                 int j = 2;
                 if (!LevelData.stripeBoosterUsed)
                 {
-                    i = COLOR4_H_COLOR;
+                    i = 11;
                     if (LevelData.levelNo == 7)
                     {
                         j = 0;
@@ -118,7 +112,7 @@ public partial class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    i = COLOR4_H_COLOR;
+                    i = 11;
                     j = 1;
                 }
                 Vector3 localScale = cubes[i, j].transform.localScale;
@@ -132,17 +126,14 @@ public partial class GameManager : MonoBehaviour
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;
-                float rowIndex;
                 float yPos;
                 if (LevelData.gameMode == 0)
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
+                    yPos = defaultPosition + j * incrPosition + getIncrementPos(j);
                 }
                 else
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPositionY + rowIndex * incrPositionY;
+                    yPos = defaultPositionY + j * incrPositionY;
                 }
                 cubes[i, j].transform.localPosition = new Vector3(0f, yPos + 10f, 0f);
                 cubes[i, j].transform.localScale = localScale;
@@ -210,17 +201,14 @@ public partial class GameManager : MonoBehaviour
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;
-                float rowIndex;
                 float yPos;
                 if (LevelData.gameMode == 0)
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
+                    yPos = defaultPosition + j * incrPosition + getIncrementPos(j);
                 }
                 else
                 {
-                    rowIndex = (float)j;
-                    yPos = defaultPositionY + rowIndex * incrPositionY;
+                    yPos = defaultPositionY + j * incrPositionY;
                 }
                 cubes[i, j].transform.localPosition = new Vector3(0f, yPos + 10f, 0f);
                 cubes[i, j].transform.localScale = localScale;
@@ -235,26 +223,24 @@ public partial class GameManager : MonoBehaviour
             for (int p = 0; p < LevelData.noOfPartitions; p++)
             {
                 float rowDelay = 0f;
-                LeanTween.delayedCall(1f + 0.15f * (float)p, delegate
+                LeanTween.delayedCall(1f + 0.15f * p, delegate
                 {
                     AudioManager.PlayRotation();
                 });
                 for (int r = 0; r < LevelData.noOfRows; r++)
                 {
-                    float rowIndex = (float)r;
-                    float scale = defaultScale + rowIndex * incrementScale;
-                    float yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
-                    if (rowIndex < (float)LevelData.noOfCubeRows)
+                    float scale = defaultScale + r * incrementScale;
+                    float yPos = defaultPosition + r * incrPosition + getIncrementPos(r);
+                    if (r < LevelData.noOfCubeRows)
                     {
                         cubes[column, r].SetActive(true);
                     }
-                    else if (rowIndex >= (float)LevelData.noOfCubeRows)
+                    else if (r >= LevelData.noOfCubeRows)
                     {
                         yPos += 3f;
                     }
                     float delay = 0f;
-                    float columnDelay = 0f;
-                    columnDelay = 0.15f * (float)p;
+                    float columnDelay = 0.15f * p;
                     if (destroyingRow)
                     {
                         delay = 0f;
@@ -284,7 +270,7 @@ public partial class GameManager : MonoBehaviour
                             LeanTween.scale(cubes[column, r], new Vector3(scale, scale, scale), 1f).setDelay(delay).setEase(buttonBounceCurve);
                             if (r < LevelData.noOfCubeRows)
                             {
-                                LeanTween.scale(wheelBase[column, r], new Vector3(4f, 4f, 4f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                                LeanTween.scale(wheelBase[column, r], new Vector3(4f, 4f, 4f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                             }
                             LeanTween.scale(centerCircle, centerCircleScale, 0.5f).setEase(LeanTweenType.easeOutSine);
                             AudioManager.PlayObjectiveDown();
@@ -318,10 +304,9 @@ public partial class GameManager : MonoBehaviour
             column = columnOnTop;
             for (int k = 0; k < LevelData.noOfRows; k++)
             {
-                float rowIndex = (float)k;
-                float delay = 0.25f * (float)LevelData.noOfPartitions + 0.5f * (float)k;
-                float scale = defaultScale + rowIndex * incrementScale;
-                float yPos = defaultPosition + rowIndex * incrPosition + (float)getIncrementPos((int)rowIndex);
+                float delay = 0.25f * LevelData.noOfPartitions + 0.5f * k;
+                float scale = defaultScale + k * incrementScale;
+                float yPos = defaultPosition + k * incrPosition + getIncrementPos(k);
                 if (!StartScript.getInstance().loadLevelDirect)
                 {
                     LeanTween.moveLocal(cubes[column, k], new Vector3(0f, yPos, 0f), 1f).setDelay(delay).setEase(buttonBounceCurve);
@@ -332,7 +317,7 @@ public partial class GameManager : MonoBehaviour
                     LeanTween.scale(cubes[column, k], new Vector3(scale, scale, scale), 1f).setDelay(delay).setEase(buttonBounceCurve);
                     if (k < LevelData.noOfCubeRows)
                     {
-                        LeanTween.scale(wheelBase[column, k], new Vector3(4f, 4f, 4f), zNextShooterPos).setDelay(delay - 0.1f).setEase(buttonBounceCurve);
+                        LeanTween.scale(wheelBase[column, k], new Vector3(4f, 4f, 4f), 1.5f).setDelay(delay - 0.1f).setEase(buttonBounceCurve);
                     }
                     LeanTween.scale(centerCircle, centerCircleScale, 0.5f).setEase(LeanTweenType.easeOutSine);
                     AudioManager.PlayObjectiveDown();
@@ -386,26 +371,24 @@ public partial class GameManager : MonoBehaviour
             for (int p = 0; p < LevelData.noOfPartitions; p++)
             {
                 float rowDelay = 0f;
-                LeanTween.delayedCall(1f + 0.15f * (float)p, delegate
+                LeanTween.delayedCall(1f + 0.15f * p, delegate
                 {
                     AudioManager.PlayRotation();
                 });
                 for (int r = 0; r < LevelData.noOfRows; r++)
                 {
-                    float rowIndex = (float)r;
                     float scale = defaultScale;
-                    float yPos = defaultPositionY + rowIndex * incrPositionY;
-                    if (rowIndex < (float)LevelData.noOfCubeRows)
+                    float yPos = defaultPositionY + r * incrPositionY;
+                    if (r < LevelData.noOfCubeRows)
                     {
                         cubes[column, r].SetActive(true);
                     }
-                    else if (rowIndex >= (float)LevelData.noOfCubeRows)
+                    else if (r >= LevelData.noOfCubeRows)
                     {
                         yPos += 3f;
                     }
                     float delay = 0f;
-                    float columnDelay = 0f;
-                    columnDelay = 0.15f * (float)p;
+                    float columnDelay = 0.15f * p;
                     if (destroyingRow)
                     {
                         delay = 0f;
@@ -433,18 +416,18 @@ public partial class GameManager : MonoBehaviour
                     }
                     else if (!StartScript.getInstance().loadLevelDirect)
                     {
-                        LeanTween.moveLocal(cubes[column, r], new Vector3(0f, yPos, 0f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
-                        LeanTween.scale(cubes[column, r], new Vector3(scale, scale, scale), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                        LeanTween.moveLocal(cubes[column, r], new Vector3(0f, yPos, 0f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
+                        LeanTween.scale(cubes[column, r], new Vector3(scale, scale, scale), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                         if (r < LevelData.noOfCubeRows && LevelData.targetMode == 1)
                         {
-                            LeanTween.moveLocal(frozen[column, r], new Vector3(0f, yPos, 0.5f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                            LeanTween.moveLocal(frozen[column, r], new Vector3(0f, yPos, 0.5f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                         }
                         if (r < LevelData.noOfCubeRows)
                         {
-                            LeanTween.scale(flatBGCubes[column, r], new Vector3(scale, scale, scale), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                            LeanTween.scale(flatBGCubes[column, r], new Vector3(scale, scale, scale), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                             if (LevelData.containsConcrete)
                             {
-                                LeanTween.scale(concrete[column, r], new Vector3(1f, 1f, 1f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                                LeanTween.scale(concrete[column, r], new Vector3(1f, 1f, 1f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                             }
                         }
                     }
@@ -479,24 +462,23 @@ public partial class GameManager : MonoBehaviour
             column = columnOnTop;
             for (int n = 0; n < LevelData.noOfRows; n++)
             {
-                float delay = 0.25f * (float)LevelData.noOfPartitions + 0.5f * (float)n;
-                float rowIndex = (float)n;
+                float delay = 0.25f * LevelData.noOfPartitions + 0.5f * n;
                 float scale = defaultScale;
-                float yPos = defaultPositionY + rowIndex * incrPositionY;
+                float yPos = defaultPositionY + n * incrPositionY;
                 if (!StartScript.getInstance().loadLevelDirect)
                 {
-                    LeanTween.moveLocal(cubes[column, n], new Vector3(0f, yPos, 0f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
-                    LeanTween.scale(cubes[column, n], new Vector3(scale, scale, scale), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                    LeanTween.moveLocal(cubes[column, n], new Vector3(0f, yPos, 0f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
+                    LeanTween.scale(cubes[column, n], new Vector3(scale, scale, scale), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                     if (n < LevelData.noOfCubeRows && LevelData.targetMode == 1)
                     {
-                        LeanTween.moveLocal(frozen[column, n], new Vector3(0f, yPos, 0.5f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                        LeanTween.moveLocal(frozen[column, n], new Vector3(0f, yPos, 0.5f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                     }
                     if (n < LevelData.noOfCubeRows)
                     {
-                        LeanTween.scale(flatBGCubes[column, n], new Vector3(scale, scale, scale), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                        LeanTween.scale(flatBGCubes[column, n], new Vector3(scale, scale, scale), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                         if (LevelData.containsConcrete)
                         {
-                            LeanTween.scale(concrete[column, n], new Vector3(1f, 1f, 1f), zNextShooterPos).setDelay(delay).setEase(buttonBounceCurve);
+                            LeanTween.scale(concrete[column, n], new Vector3(1f, 1f, 1f), 1.5f).setDelay(delay).setEase(buttonBounceCurve);
                         }
                     }
                 }
@@ -580,7 +562,7 @@ public partial class GameManager : MonoBehaviour
                 {
                     stripX = -35f;
                 }
-                LeanTween.value(starStrip.slider.gameObject, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D, new Vector3(stripX, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D.y, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D.z), zNextShooterPos).setOnUpdate(delegate (Vector3 newVal)
+                LeanTween.value(starStrip.slider.gameObject, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D, new Vector3(stripX, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D.y, starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D.z), 1.5f).setOnUpdate(delegate (Vector3 newVal)
                 {
                     starStrip.slider.GetComponent<RectTransform>().anchoredPosition3D = newVal;
                 });
@@ -593,7 +575,7 @@ public partial class GameManager : MonoBehaviour
                     Time.timeScale = 1f;
                     fastForwardAvailable = false;
                 });
-                LeanTween.delayedCall(zNextShooterPos, delegate
+                LeanTween.delayedCall(1.5f, delegate
                 {
                     if (LevelData.levelNo == FROWN_CLOWN_BOSS_LEVEL)
                     {
@@ -603,7 +585,7 @@ public partial class GameManager : MonoBehaviour
                         {
                             zoomCamera(false);
                         });
-                        LeanTween.delayedCall(zNextShooterPos, delegate
+                        LeanTween.delayedCall(1.5f, delegate
                         {
                             EvilFrownClown.getInstance().gulpState();
                             addInvisibleElement();
@@ -628,7 +610,7 @@ public partial class GameManager : MonoBehaviour
                     else if (LevelData.levelNo == KING_PIN_BOSS_LEVEL)
                     {
                         lastCageAddCounter = 0;
-                        LeanTween.delayedCall(zNextShooterPos, delegate
+                        LeanTween.delayedCall(1.5f, delegate
                         {
                             EvilKingPin.getInstance().idleState();
                         });
@@ -649,7 +631,7 @@ public partial class GameManager : MonoBehaviour
                             zoomCamera(false);
                             audioManagerObj.GetComponent<AudioManager>().playPeakingBossConcreteSound();
                         });
-                        LeanTween.delayedCall(zNextShooterPos, delegate
+                        LeanTween.delayedCall(1.5f, delegate
                         {
                             EvilPeakyPirate.getInstance().happyState();
                             addConcreteElement(curZoomOutMode);
@@ -681,7 +663,7 @@ public partial class GameManager : MonoBehaviour
                             curZoomOutMode = isZoomedOutMode;
                             zoomCamera(false);
                         });
-                        LeanTween.delayedCall(zNextShooterPos, delegate
+                        LeanTween.delayedCall(1.5f, delegate
                         {
                             audioManagerObj.GetComponent<AudioManager>().playSillyBossStitchSound();
                             EvilSillySpool.getInstance().magicState();
@@ -746,7 +728,7 @@ public partial class GameManager : MonoBehaviour
                         {
                             zoomCamera(false);
                         });
-                        LeanTween.delayedCall(zNextShooterPos, delegate
+                        LeanTween.delayedCall(1.5f, delegate
                         {
                             EvilChubbyChief.getInstance().capoieraState();
                         });
