@@ -35,44 +35,44 @@ public partial class GameManager : MonoBehaviour
 				}
 			}
 			
-			int t1 = 0;
+			int firstVisibleRow = 0;
 			
 			for (int k = 0; k < LevelData.noOfCubeRows; k++) {
 				if (cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
 				    cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
 				    cubes [pickFromCol, k].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
-					t1 = k;
+					firstVisibleRow = k;
 					break;
 				}
 			}
 			
-			int[] temp = new int[LevelData.noOfRows];
-			int[] temp2 = new int[LevelData.noOfRows];
+			int[] pathColumns = new int[LevelData.noOfRows];
+			int[] pathRows = new int[LevelData.noOfRows];
 			
-			int r = pickFromCol;
+			int pathColumn = pickFromCol;
 			bool blocked = false;
 			
 			for (int j = 0; j < LevelData.noOfRows; j++) {
-				if (cubes[r,j].GetComponent<Cube>().isCaged || cubes[r,j].GetComponent<Cube>().cubeType == Cube.Type.Concrete) {
+				if (cubes[pathColumn,j].GetComponent<Cube>().isCaged || cubes[pathColumn,j].GetComponent<Cube>().cubeType == Cube.Type.Concrete) {
 					
-					int value1, value2;
+					int rightColumn, leftColumn;
 					
-					if (r == 0) {
-						value2 = LevelData.noOfPartitions - 1;
+					if (pathColumn == 0) {
+						leftColumn = LevelData.noOfPartitions - 1;
 					} else {
-						value2 = r - 1;
+						leftColumn = pathColumn - 1;
 					}
 					
-					if (r == LevelData.noOfPartitions - 1) {
-						value1 = 0;
+					if (pathColumn == LevelData.noOfPartitions - 1) {
+						rightColumn = 0;
 					} else {
-						value1 = r + 1;
+						rightColumn = pathColumn + 1;
 					}
 					
-					if (!cubes[value2,j].GetComponent<Cube>().isCaged && cubes[value2,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
-						r = value2;
-					} else if (!cubes[value1,j].GetComponent<Cube>().isCaged && cubes[value1,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
-						r = value1;
+					if (!cubes[leftColumn,j].GetComponent<Cube>().isCaged && cubes[leftColumn,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
+						pathColumn = leftColumn;
+					} else if (!cubes[rightColumn,j].GetComponent<Cube>().isCaged && cubes[rightColumn,j].GetComponent<Cube>().cubeType != Cube.Type.Concrete) {
+						pathColumn = rightColumn;
 					} else {
 						//Both left and right E is concrete or caged.
 						//So, no matches and shooter cube will never reach last row.
@@ -82,46 +82,46 @@ public partial class GameManager : MonoBehaviour
 					}
 				}
 				
-				temp [j] = r;
-				temp2 [j] = j;			
+				pathColumns [j] = pathColumn;
+				pathRows [j] = j;			
 			}
 			
 			if (blocked)
 				continue;
 			
-			for (int j = LevelData.noOfRows - 2; j >= t1; j--) {
+			for (int j = LevelData.noOfRows - 2; j >= firstVisibleRow; j--) {
 				if (cubes[pickFromCol, j] != null && cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
 				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
 				    cubes[pickFromCol, j].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
-					int t2 = 1;
+					int landingRow = 1;
 					for (int k = 1; j + k < LevelData.noOfRows; k++) {
-						if (cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
-						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
-						    cubes[temp[j + k], temp2[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
-							t2 = j + k;
+						if (cubes[pathColumns[j + k], pathRows[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible &&
+						    cubes[pathColumns[j + k], pathRows[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker &&
+						    cubes[pathColumns[j + k], pathRows[j + k]].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator) {
+							landingRow = j + k;
 							break;
 						}
 					}
-					cubes [temp [t2], temp2 [t2]] = cubes [temp [j], temp2 [j]];
+					cubes [pathColumns [landingRow], pathRows [landingRow]] = cubes [pathColumns [j], pathRows [j]];
 				}
 			}
 			
 
-			cubes [temp [t1], temp2 [t1]] = shooterCube;
-			hintShootAtIndex = temp[t1];
+			cubes [pathColumns [firstVisibleRow], pathRows [firstVisibleRow]] = shooterCube;
+			hintShootAtIndex = pathColumns[firstVisibleRow];
 			
 			for (int q = 0; q < LevelData.noOfPartitions; q++) {
 				for (int w = 0; w < LevelData.noOfCubeRows; w++) {
-					int colNum2 = columnOnTop + matchDataIndex - q;
+					int checkColumn = columnOnTop + matchDataIndex - q;
 					
-					if (colNum2 >= LevelData.noOfPartitions) {
-						colNum2 -= LevelData.noOfPartitions;
+					if (checkColumn >= LevelData.noOfPartitions) {
+						checkColumn -= LevelData.noOfPartitions;
 					}
-					if (colNum2 < 0) {
-						colNum2 += LevelData.noOfPartitions;
+					if (checkColumn < 0) {
+						checkColumn += LevelData.noOfPartitions;
 					}
 				
-					int cubeTypeCheck = checkCubeType(cubes[colNum2,w].GetComponent<Cube>().cubeType);									
+					int cubeTypeCheck = checkCubeType(cubes[checkColumn,w].GetComponent<Cube>().cubeType);									
 				
 					bool isInMatchList = false;						
 				
@@ -129,7 +129,7 @@ public partial class GameManager : MonoBehaviour
 						for (int z = 0; z < (int)matches ["matches"].x; z++) {						
 							arg = "match" + z + "Count";						
 							for (int j = 0; j < matches[arg].x; j++) {							
-								if (matches  [("match" + z + System.String.Empty + j)] == new Vector3(colNum2, w, cubeTypeCheck)) {									
+								if (matches  [("match" + z + System.String.Empty + j)] == new Vector3(checkColumn, w, cubeTypeCheck)) {									
 									isInMatchList = true;
 								}
 							}
@@ -141,7 +141,7 @@ public partial class GameManager : MonoBehaviour
 						checkVal = 0;	
 						matchIndex2 = 0;
 						
-						checkMatch(colNum2, w, 0, 3);					
+						checkMatch(checkColumn, w, 0, 3);					
 					}
 				}
 			}
@@ -155,14 +155,14 @@ public partial class GameManager : MonoBehaviour
 				if (matches [arg].x > 2) {					
 					hintCubes = new GameObject[(int)matches [arg].x];
 					
-					int index1 = 0;
+					int hintIndex = 0;
 					
 					for (int m = 0; m < (int)matches [arg].x; m++) {
 						string str = "match" + z + System.String.Empty + m;
 						int x = (int) matches [str].x;
 						int y = (int)matches [str].y;
 						
-						hintCubes [index1] = cubes[x,y];
+						hintCubes [hintIndex] = cubes[x,y];
 						cubes [x, y].GetComponent<Cube> ().isHint = true;
 						if (LevelData.gameMode == 0) {
 							wheelBase [x, y].GetComponent<wheelBaseScript> ().isHint = true;
@@ -171,7 +171,7 @@ public partial class GameManager : MonoBehaviour
 							flatBGCubes [x, y].GetComponent<wheelBaseScript> ().isHint = true;
 							flatBGCubes[x, y].GetComponent<wheelBaseScript> ().animateColor (cubes [x, y].GetComponent<Cube> ().cubeType);
 						}
-						index1++;
+						hintIndex++;
 					}
 	
 					hintFound = true;
@@ -266,25 +266,23 @@ public partial class GameManager : MonoBehaviour
 		cubes[randomI, randomJ].GetComponent<Cube>().y = randomJ;
 		cubes[randomI, randomJ].transform.parent = columns [randomI].transform;				
 		
-		int c = randomJ;
-		
-		float singleUnitSize = 0.0f;
-		float shooterCubeDistance = 0.0f;
+		float position = 0.0f;
+		float scale = 0.0f;
 		if(LevelData.gameMode == 0)
 		{
-			singleUnitSize = defaultPosition + c * incrPosition + getIncrementPos (c);
-			shooterCubeDistance = defaultScale + c * incrementScale;
+			position = defaultPosition + randomJ * incrPosition + getIncrementPos (randomJ);
+			scale = defaultScale + randomJ * incrementScale;
 		}
 		else if(LevelData.gameMode == 1)
 		{
-			singleUnitSize = defaultPositionY + c * incrPositionY;
-			shooterCubeDistance = defaultScale;
+			position = defaultPositionY + randomJ * incrPositionY;
+			scale = defaultScale;
 		}
 		
-		singleUnitSize += 2;//for making powers to go on top of stack.
+		position += 2;//for making powers to go on top of stack.
 
-		cubes [randomI, LevelData.noOfCubeRows].transform.localPosition = new Vector3 (0, singleUnitSize, 0);
-		cubes [randomI, LevelData.noOfCubeRows].transform.localScale = new Vector3 (shooterCubeDistance, shooterCubeDistance, shooterCubeDistance);
+		cubes [randomI, LevelData.noOfCubeRows].transform.localPosition = new Vector3 (0, position, 0);
+		cubes [randomI, LevelData.noOfCubeRows].transform.localScale = new Vector3 (scale, scale, scale);
 	}
 
 	void animateCantUsePickBED(GameObject obj)

@@ -64,7 +64,7 @@ public partial class GameManager : MonoBehaviour {
     }
     void checkMatch(int i, int j, int check, int addVal) {
         checkAll += addVal;
-        int temp = checkCubeType(cubes[i, j].GetComponent<Cube>().cubeType);
+        int cubeColor = checkCubeType(cubes[i, j].GetComponent<Cube>().cubeType);
         if (cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker
             || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator
             || cubes[i, j].GetComponent<Cube>().cubeType == Cube.Type.Concrete
@@ -83,12 +83,12 @@ public partial class GameManager : MonoBehaviour {
         if (check == 0 || check == 1 || check == 2 || check == 4) {
             if (cubes[i, j] != null && cubes[i, j].activeSelf && cubes[tempI, tempJ] != null
                 && cubes[tempI, tempJ].activeSelf) {
-                int nextTemp = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
-                if (nextTemp == temp && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
+                int nextColor = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
+                if (nextColor == cubeColor && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
                     checkVal++;
                     if (check == 0)
-                        addToMatch(new Vector3(i, j, temp));
-                    if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
+                        addToMatch(new Vector3(i, j, cubeColor));
+                    if (addToMatch(new Vector3(tempI, tempJ, nextColor)))
                         checkMatch(tempI, tempJ, 2, 3);
                 } else {
                     checkVal++;
@@ -108,12 +108,12 @@ public partial class GameManager : MonoBehaviour {
             if (check == 0 || check == 1 || check == 2 || check == 3) {
                 if (cubes[i, j] != null && cubes[i, j].activeSelf && cubes[tempI, tempJ] != null
                     && cubes[tempI, tempJ].activeSelf) {
-                    int nextTemp = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
-                    if (nextTemp == temp && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
+                    int nextColor = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
+                    if (nextColor == cubeColor && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
                         checkVal++;
                         if (check == 0)
-                            addToMatch(new Vector3(i, j, temp));
-                        if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
+                            addToMatch(new Vector3(i, j, cubeColor));
+                        if (addToMatch(new Vector3(tempI, tempJ, nextColor)))
                             checkMatch(tempI, tempJ, 1, 3);
                     } else {
                         checkVal++;
@@ -135,12 +135,12 @@ public partial class GameManager : MonoBehaviour {
             if (check == 0 || check == 4 || check == 2 || check == 3) {
                 if (cubes[i, j] != null && cubes[i, j].activeSelf && cubes[tempI, tempJ] != null
                     && cubes[tempI, tempJ].activeSelf) {
-                    int nextTemp = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
-                    if (nextTemp == temp && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
+                    int nextColor = checkCubeType(cubes[tempI, tempJ].GetComponent<Cube>().cubeType);
+                    if (nextColor == cubeColor && !cubes[tempI, tempJ].GetComponent<Cube>().cataclysmic) {
                         checkVal++;
                         if (check == 0)
-                            addToMatch(new Vector3(i, j, temp));
-                        if (addToMatch(new Vector3(tempI, tempJ, nextTemp)))
+                            addToMatch(new Vector3(i, j, cubeColor));
+                        if (addToMatch(new Vector3(tempI, tempJ, nextColor)))
                             checkMatch(tempI, tempJ, 4, 3);
                     } else {
                         checkVal++;
@@ -205,23 +205,23 @@ public partial class GameManager : MonoBehaviour {
         }
     }
     bool addToMatch(Vector3 newVect) {
-        bool PASS = true;
+        bool isNew = true;
         if (matchIndex2 > 0) {
             for (int i = 0; i < matchIndex2; i++) {
                 if (matches["match" + matchIndex1 + string.Empty + i] == newVect) {
-                    PASS = false;
+                    isNew = false;
                 }
             }
         }
 
-        if (PASS) {
+        if (isNew) {
 
             matches["matches"] = new Vector3((matchIndex1 + 1), 0, 0);
             matches["match" + matchIndex1 + "Count"] = new Vector3((matchIndex2 + 1), 0, 0);
             matches["match" + matchIndex1 + string.Empty + matchIndex2] = newVect;
             matchIndex2++;
         }
-        return PASS;
+        return isNew;
     }
 
     void checkForConcrete(int x, int y) {
@@ -271,7 +271,7 @@ public partial class GameManager : MonoBehaviour {
     }
     public void destroyBomb(int x, int y) {
         blasting = true;
-        Cube.Type temp = cubes[x, y].GetComponent<Cube>().cubeType;
+        Cube.Type bombType = cubes[x, y].GetComponent<Cube>().cubeType;
         if (cubes[x, y].GetComponent<Cube>().cubeType != Cube.Type.Invisible && cubes[x, y].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Blocker
             && cubes[x, y].GetComponent<Cube>().cubeType != Cube.Type.Invisible_Seperator
             && cubes[x, y].GetComponent<Cube>().cubeType != Cube.Type.BED1
@@ -303,9 +303,9 @@ public partial class GameManager : MonoBehaviour {
             }
             EffectManager.wheelShake(2);
             AudioManager.PlayBombExplosion();
-            EffectManager.PlayBombExplosion(x, y, checkCubeType(temp));
+            EffectManager.PlayBombExplosion(x, y, checkCubeType(bombType));
             EffectManager.PlayScoreEffect( cubes[x, y].transform.position,
-                                 checkCubeType(temp), 1000 + "");
+                                 checkCubeType(bombType), 1000 + "");
         }
         int[] checkPosi = new int[8];
         int[] checkPosj = new int[8];
@@ -413,7 +413,7 @@ public partial class GameManager : MonoBehaviour {
                         cubes[checkPosi[i], checkPosj[i]].GetComponent<Cube>().toBeDestroyed = true;
                     }
                 }
-                EffectManager.PlayMatchExplosion(checkPosi[i],checkPosj[i], checkCubeType(temp));
+                EffectManager.PlayMatchExplosion(checkPosi[i],checkPosj[i], checkCubeType(bombType));
             }
         }
     }

@@ -171,8 +171,8 @@ public partial class GameManager : MonoBehaviour
                             arg = "match" + indx1 + "Count";
                             
                             for (int indx2=0; indx2 < matches[arg].x; indx2++) {
-                                string temp2 = "match" + indx1 + "" + indx2;
-                                if (matches[temp2] == new Vector3(i, j, cType)) {
+                                string matchKey = "match" + indx1 + "" + indx2;
+                                if (matches[matchKey] == new Vector3(i, j, cType)) {
                                     cubePresent = true;
                                 }
                             }
@@ -245,10 +245,10 @@ public partial class GameManager : MonoBehaviour
             int cubeTp = 0;
 
             for (int j = 0; j < (int)matches[arg].x; j++){
-                string temp = "match" + i + "" + j;
+                string cubeKey = "match" + i + "" + j;
                 
-                int mindx = (int)matches[temp].x;
-                int jindx = (int)matches[temp].y;
+                int mindx = (int)matches[cubeKey].x;
+                int jindx = (int)matches[cubeKey].y;
 
                 checkForConcrete(mindx, jindx);
 
@@ -294,10 +294,10 @@ public partial class GameManager : MonoBehaviour
             for (int j = 0; j <= matches[arg].x - 1; j++)
             {
 
-                string temp = "match" + i + "" + j;
+                string cubeKey = "match" + i + "" + j;
 
-                int mindx = (int)matches[temp].x;
-                int jindx = (int)matches[temp].y;
+                int mindx = (int)matches[cubeKey].x;
+                int jindx = (int)matches[cubeKey].y;
 
                 checkForConcrete(mindx, jindx);
 
@@ -418,9 +418,9 @@ public partial class GameManager : MonoBehaviour
                     
                     for (int k = 0; k <= matches[arg].x - 1; k++) 
                     {
-                        string temp4 = "match" + i + "" + k;
-                        int mindx1 = (int) matches[temp4].x;
-                        int jindx1 = (int) matches[temp4].y;
+                        string memberKey = "match" + i + "" + k;
+                        int mindx1 = (int) matches[memberKey].x;
+                        int jindx1 = (int) matches[memberKey].y;
 
                         checkForConcrete(mindx, jindx);
 
@@ -488,9 +488,9 @@ public partial class GameManager : MonoBehaviour
                         bool updateBomb = false;
                         for (int k = 0; k <= matches[arg].x - 1; k++)
                         {
-                            string temp4 = "match" + i + "" + k;
-                            int mindx1 = (int)matches[temp4].x;
-                            int jindx1 = (int)matches[temp4].y;
+                            string memberKey = "match" + i + "" + k;
+                            int mindx1 = (int)matches[memberKey].x;
+                            int jindx1 = (int)matches[memberKey].y;
 
                             checkForConcrete(mindx1, jindx1);
 
@@ -524,9 +524,9 @@ public partial class GameManager : MonoBehaviour
                         {
                             for (int k = 0; k <= matches[arg].x - 1; k++)
                             {
-                                string temp4 = "match" + i + "" + k;
-                                int mindx1 = (int)matches[temp4].x;
-                                int jindx1 = (int)matches[temp4].y;
+                                string memberKey = "match" + i + "" + k;
+                                int mindx1 = (int)matches[memberKey].x;
+                                int jindx1 = (int)matches[memberKey].y;
 
                                 if (mindx1 == InputManager.shootedColumn && !bombFormation)
                                 {
@@ -570,7 +570,7 @@ public partial class GameManager : MonoBehaviour
 
 
                         Vector3 tempScale = cubes[mindx, jindx].transform.localScale;
-                        int cType = (int)matches[temp].z;
+                        int cType = (int)matches[cubeKey].z;
 
                         if (!updateBomb) {
                             cubes[mindx, jindx].SetActive(false);
@@ -705,9 +705,9 @@ public partial class GameManager : MonoBehaviour
                         bool updateBomb = false;
                         for (int k = 0; k <= matches[arg].x - 1; k++)
                         {
-                            string temp4 = "match" + i + "" + k;
-                            int mindx1 = (int)matches[temp4].x;
-                            int jindx1 = (int)matches[temp4].y;
+                            string memberKey = "match" + i + "" + k;
+                            int mindx1 = (int)matches[memberKey].x;
+                            int jindx1 = (int)matches[memberKey].y;
 
                             checkForConcrete(mindx1, jindx1);
 
@@ -743,9 +743,9 @@ public partial class GameManager : MonoBehaviour
                             for (int k = 0; k <= matches[arg].x - 1; k++)
                             {
 
-                                string temp4 = "match" + i + "" + k;
-                                int mindx1 = (int)matches[temp4].x;
-                                int jindx1 = (int)matches[temp4].y;
+                                string memberKey = "match" + i + "" + k;
+                                int mindx1 = (int)matches[memberKey].x;
+                                int jindx1 = (int)matches[memberKey].y;
 
                                 if (jindx1 == 3 && !bombFormation)
                                 {
@@ -787,7 +787,7 @@ public partial class GameManager : MonoBehaviour
                         #region Normal Bubble
 
                         Vector3 tempScale = cubes[mindx, jindx].transform.localScale;
-                        int cType = (int)matches[temp].z;
+                        int cType = (int)matches[cubeKey].z;
 
                         if (!updateBomb)
                         {
@@ -931,9 +931,9 @@ public partial class GameManager : MonoBehaviour
                         bool updateStripe = false;
                         for (int k = 0; k <= matches[arg].x - 1; k++)
                         {
-                            string temp4 = "match" + i + "" + k;
-                            int mindx1 = (int)matches[temp4].x;
-                            int jindx1 = (int)matches[temp4].y;
+                            string memberKey = "match" + i + "" + k;
+                            int mindx1 = (int)matches[memberKey].x;
+                            int jindx1 = (int)matches[memberKey].y;
 
                             checkForConcrete(mindx1, jindx1);
 
@@ -967,9 +967,9 @@ public partial class GameManager : MonoBehaviour
                         {
                             for (int k = 0; k <= matches[arg].x - 1; k++)
                             {
-                                string temp4 = "match" + i + "" + k;
-                                int mindx1 = (int)matches[temp4].x;
-                                int jindx1 = (int)matches[temp4].y;
+                                string memberKey = "match" + i + "" + k;
+                                int mindx1 = (int)matches[memberKey].x;
+                                int jindx1 = (int)matches[memberKey].y;
 
                                 int cubeType = checkCubeType(cubes[mindx1, jindx1].GetComponent<Cube>().cubeType);
 
@@ -1012,7 +1012,7 @@ public partial class GameManager : MonoBehaviour
                         #region Update to Normal Bubble
 
                         Vector3 tempScale = cubes[mindx, jindx].transform.localScale;
-                        int cType = (int)matches[temp].z;
+                        int cType = (int)matches[cubeKey].z;
 
                         if (!updateStripe) {
                             cubes[mindx, jindx].SetActive(false);
@@ -1107,9 +1107,9 @@ public partial class GameManager : MonoBehaviour
                         bool updateStripe = false;
                         for (int k = 0; k <= matches[arg].x - 1; k++)
                         {
-                            string temp4 = "match" + i + "" + k;
-                            int mindx1 = (int)matches[temp4].x;
-                            int jindx1 = (int)matches[temp4].y;
+                            string memberKey = "match" + i + "" + k;
+                            int mindx1 = (int)matches[memberKey].x;
+                            int jindx1 = (int)matches[memberKey].y;
 
                             checkForConcrete(mindx1, jindx1);
 
@@ -1147,9 +1147,9 @@ public partial class GameManager : MonoBehaviour
                             for (int k = 0; k <= matches[arg].x - 1; k++)
                             {
 
-                                string temp4 = "match" + i + "" + k;
-                                int mindx1 = (int)matches[temp4].x;
-                                int jindx1 = (int)matches[temp4].y;
+                                string memberKey = "match" + i + "" + k;
+                                int mindx1 = (int)matches[memberKey].x;
+                                int jindx1 = (int)matches[memberKey].y;
 
                                 int cubeType = checkCubeType(cubes[mindx1, jindx1].GetComponent<Cube>().cubeType);
 
@@ -1193,7 +1193,7 @@ public partial class GameManager : MonoBehaviour
                         #region Update to Normal Bubble
 
                         Vector3 tempScale = cubes[mindx, jindx].transform.localScale;
-                        int cType = (int)matches[temp].z;
+                        int cType = (int)matches[cubeKey].z;
 
                         if (!updateStripe) {
                             cubes[mindx, jindx].SetActive(false);
