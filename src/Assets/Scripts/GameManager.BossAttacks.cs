@@ -11,18 +11,17 @@ public partial class GameManager : MonoBehaviour
             float delayTime = 0;
             for (int j = 0; j < LevelData.noOfRows; j++)
             {
-                float delayFactor = j;
                 float newLocalPosition = 0;
                 float newLocalScale = 0;
 
                 if (LevelData.gameMode == 0)
                 {
-                    newLocalPosition = defaultPosition + delayFactor * incrPosition + getIncrementPos((int)delayFactor);
-                    newLocalScale = defaultScale + delayFactor * incrementScale;
+                    newLocalPosition = defaultPosition + j * incrPosition + getIncrementPos(j);
+                    newLocalScale = defaultScale + j * incrementScale;
                 }
                 else if (LevelData.gameMode == 1)
                 {
-                    newLocalPosition = defaultPositionY + delayFactor * incrPositionY;
+                    newLocalPosition = defaultPositionY + j * incrPositionY;
                     newLocalScale = defaultScale;
                 }
 

@@ -286,20 +286,13 @@ public partial class GameManager : MonoBehaviour
 
 	public static Sprite getBEDSprite(int spriteNo)
 	{
-		Sprite ret = null;
-		ret = getInstance().bedSprites[spriteNo];
-
-		return ret;
+		return getInstance().bedSprites[spriteNo];
 	}
 
 
 	public static Sprite getButtonSprite(int spriteNo)
 	{
-		Sprite ret = null;
-
-		ret = getInstance().cubePrefabs[spriteNo].GetComponentInChildren<SpriteRenderer>().sprite;
-
-		return ret;
+		return getInstance().cubePrefabs[spriteNo].GetComponentInChildren<SpriteRenderer>().sprite;
 	}
 
 }

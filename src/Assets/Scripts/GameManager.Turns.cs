@@ -184,21 +184,21 @@ public partial class GameManager : MonoBehaviour
 
 	public static GameObject createNextShooter (int cubeType)
 	{
-		GameObject gameObject = GameManager.makeNewCube (cubeType);
-		gameObject.transform.parent = GameManager.shooter.transform;
-		gameObject.SetActive (true);
+		GameObject nextCube = GameManager.makeNewCube (cubeType);
+		nextCube.transform.parent = GameManager.shooter.transform;
+		nextCube.SetActive (true);
 		if (LevelData.levelNo == 1) {
-			gameObject.transform.localPosition = new Vector3 (0f, GameManager.firstLevelYNextShooterPos, 0f);
+			nextCube.transform.localPosition = new Vector3 (0f, GameManager.firstLevelYNextShooterPos, 0f);
 		} else {
-			gameObject.transform.localPosition = new Vector3 (GameManager.xNextShooterPos, GameManager.yNextShooterPos, GameManager.zNextShooterPos);
+			nextCube.transform.localPosition = new Vector3 (GameManager.xNextShooterPos, GameManager.yNextShooterPos, GameManager.zNextShooterPos);
 		}
 		if (LevelData.levelNo == 1) {
-			gameObject.transform.localScale = new Vector3 (0f, 0f, 0f);
+			nextCube.transform.localScale = new Vector3 (0f, 0f, 0f);
 		} else {
-			gameObject.transform.localScale = new Vector3 (40f, 40f, 40f);
+			nextCube.transform.localScale = new Vector3 (40f, 40f, 40f);
 		}
-		gameObject.transform.localRotation = Quaternion.identity;
-		return gameObject;
+		nextCube.transform.localRotation = Quaternion.identity;
+		return nextCube;
 	}
 
 	public static void switchShooters ()
@@ -265,9 +265,9 @@ public partial class GameManager : MonoBehaviour
 					GameManager.shooterCube.name = GameManager.shooterCube.name.Replace ("_ShooterCube", string.Empty);
 				}
 				GameManager.nextShooter.name += "_ShooterCube";
-				GameObject gameObject = GameManager.shooterCube;
+				GameObject previousShooter = GameManager.shooterCube;
 				GameManager.shooterCube = GameManager.nextShooter;
-				GameManager.nextShooter = gameObject;
+				GameManager.nextShooter = previousShooter;
 			});
 		}
 	}
