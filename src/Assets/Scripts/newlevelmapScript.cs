@@ -846,7 +846,7 @@ public class newlevelmapScript : MonoBehaviour {
       }
       else
       {
-         base.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(getScrollAngles(LevelData.levelNo - 1) + 20f, 180f, 0f));
+         gameObject.transform.localRotation = Quaternion.Euler(new Vector3(getScrollAngles(LevelData.levelNo - 1) + 20f, 180f, 0f));
 
          bubblePS.SetActive(false);
 
