@@ -284,16 +284,16 @@ namespace Example
 			if (p.Length == 0 || p[0].StartsWith("#")) return;
 			switch (p[0])
 			{
-				case "wait": Wait(F(p, 1)); break;
+				case "wait": Wait(ParseNumber(p, 1)); break;
 				case "key": Key(ParseKey(p, 1)); break;
-				case "hold": Hold(ParseKey(p, 1), F(p, 2)); break;
+				case "hold": Hold(ParseKey(p, 1), ParseNumber(p, 2)); break;
 				case "pad":
 					if (p.Length < 2) throw new ArgumentException("pad wants a name");
 					UnityHost.ConnectPad(string.Join(" ", p[1..]));
 					break;
-				case "tap": Tap(F(p, 1), F(p, 2)); break;
-				case "swipe": Swipe(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
-				case "drag": Drag(F(p, 1), F(p, 2), F(p, 3), F(p, 4)); break;
+				case "tap": Tap(ParseNumber(p, 1), ParseNumber(p, 2)); break;
+				case "swipe": Swipe(ParseNumber(p, 1), ParseNumber(p, 2), ParseNumber(p, 3), ParseNumber(p, 4)); break;
+				case "drag": Drag(ParseNumber(p, 1), ParseNumber(p, 2), ParseNumber(p, 3), ParseNumber(p, 4)); break;
 				case "press":
 					if (p.Length < 2) throw new ArgumentException("press wants an object name");
 					Press(string.Join(" ", p[1..]));
@@ -307,7 +307,7 @@ namespace Example
 			Flush();
 		}
 
-		static float F(string[] p, int i)
+		static float ParseNumber(string[] p, int i)
 		{
 			if (i >= p.Length) throw new ArgumentException("missing number in: " + string.Join(" ", p));
 			return float.Parse(p[i], CultureInfo.InvariantCulture);

@@ -142,7 +142,7 @@ namespace Example
 		{
 			GameObject canvas = k.Ui("TutorialCanvas", typeof(Canvas));
 			var tc = canvas.AddComponent<TutorialCanvas>();
-			Tutorial T(string name)
+			Tutorial NewTutorial(string name)
 			{
 				GameObject t = k.Ui(name, canvas);
 				var tut = t.AddComponent<Tutorial>();
@@ -156,20 +156,20 @@ namespace Example
 				}
 				return tut;
 			}
-			tc.level1TutorialObj = T("level1Tutorial");
-			tc.level2TutorialObj = T("level2Tutorial");
-			tc.level4TutorialObj = T("level4Tutorial");
-			tc.level7TutorialObj = T("level7Tutorial");
-			tc.level10TutorialObj = T("level10Tutorial");
-			tc.level11TutorialObj = T("level11Tutorial");
-			tc.level12TutorialObj = T("level12Tutorial");
-			tc.level13TutorialObj = T("level13Tutorial");
-			tc.level20TutorialObj = T("level20Tutorial");
-			tc.level40TutorialObj = T("level40Tutorial");
-			tc.level60TutorialObj = T("level60Tutorial");
-			tc.level80TutorialObj = T("level80Tutorial");
-			tc.level4EndTutorialObj = T("level4EndTutorial");
-			tc.level7EndTutorialObj = T("level7EndTutorial");
+			tc.level1TutorialObj = NewTutorial("level1Tutorial");
+			tc.level2TutorialObj = NewTutorial("level2Tutorial");
+			tc.level4TutorialObj = NewTutorial("level4Tutorial");
+			tc.level7TutorialObj = NewTutorial("level7Tutorial");
+			tc.level10TutorialObj = NewTutorial("level10Tutorial");
+			tc.level11TutorialObj = NewTutorial("level11Tutorial");
+			tc.level12TutorialObj = NewTutorial("level12Tutorial");
+			tc.level13TutorialObj = NewTutorial("level13Tutorial");
+			tc.level20TutorialObj = NewTutorial("level20Tutorial");
+			tc.level40TutorialObj = NewTutorial("level40Tutorial");
+			tc.level60TutorialObj = NewTutorial("level60Tutorial");
+			tc.level80TutorialObj = NewTutorial("level80Tutorial");
+			tc.level4EndTutorialObj = NewTutorial("level4EndTutorial");
+			tc.level7EndTutorialObj = NewTutorial("level7EndTutorial");
 			foreach (Tutorial t in new[] { tc.level10TutorialObj, tc.level11TutorialObj })
 				Kit.Add(t.transform.GetChild(1).GetChild(3).gameObject, typeof(UITransformHandler));
 			foreach (Tutorial t in new[] { tc.level12TutorialObj, tc.level13TutorialObj })

@@ -1,4 +1,4 @@
-// Stands in for LeanTween's LeanTweenType enum: the ease kinds, in LeanTween's member order (the game casts 26 and 27).
+// Stands in for LeanTween's LeanTweenType enum: the ease kinds, in LeanTween's member order, so each keeps LeanTween's number.
 public enum LeanTweenType
 {
 	notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
