@@ -44,11 +44,11 @@ public class newlevelmapScript : MonoBehaviour {
 
    private bool touchStatus;
    private float levelmapAngle;
-   private Color currColor;
-   private Color currcamColor;
+   private Color targetLightColor;
+   private Color targetCamColor;
 
-   private Color rComp;
-   private Color camComp;
+   private Color curLightColor;
+   private Color curCamColor;
 
    private Color curFogColor;
    private Color targetFogColor;
@@ -132,7 +132,7 @@ public class newlevelmapScript : MonoBehaviour {
                                         ,317.69598f,319.926f,323.200f,323.200f};
 
    float timeSpeed = 1f;
-   float camRotateSpeed;
+   float camLerpTime;
    Quaternion initRot;
    Vector3 initPos;
    Quaternion worldRot;
@@ -160,7 +160,7 @@ public class newlevelmapScript : MonoBehaviour {
 
    int popType;
 
-   int levelLoader = 0;
+   int inGameCamPose = 0;
 
    void Start()
    {
@@ -171,14 +171,14 @@ public class newlevelmapScript : MonoBehaviour {
    {
       OvalWorldScript.setIsOnMenuStatus(true);
       transform.rotation = Quaternion.Euler(new Vector3(levelmapAngle, 180f, 0));
-      rComp = currColor;
-      camComp = currcamColor;
+      curLightColor = targetLightColor;
+      curCamColor = targetCamColor;
 
-      currColor = level0Color;
-      currcamColor = camlevel0Color;
+      targetLightColor = level0Color;
+      targetCamColor = camlevel0Color;
 
-      direcLight.color = rComp;
-      mainCam.backgroundColor = camComp;
+      direcLight.color = curLightColor;
+      mainCam.backgroundColor = curCamColor;
       setupButtons();
       setLevelTrans(true);
    }
@@ -205,7 +205,7 @@ public class newlevelmapScript : MonoBehaviour {
       return levelmapAngle;
    }
 
-   void updateStarsAndButtons(int i, buttonScript _tmpObj, buttonInfoScript _tmpObj2)
+   void updateStarsAndButtons(int i, buttonScript button, buttonInfoScript buttonInfo)
    {
       int star1Status = PlayerPrefs.GetInt("Level" + (i + 1) + "_Star1_Achieved");
       int star2Status = PlayerPrefs.GetInt("Level" + (i + 1) + "_Star2_Achieved");
@@ -218,20 +218,20 @@ public class newlevelmapScript : MonoBehaviour {
       if (i < PlayernextLevel)
       {
          
-         _tmpObj.updateMesh(false);
-         _tmpObj2.setActiveText(true);
+         button.updateMesh(false);
+         buttonInfo.setActiveText(true);
 
       }
       else
       {
         
-         _tmpObj.updateMesh(true);
-         _tmpObj2.setActiveText(false);
+         button.updateMesh(true);
+         buttonInfo.setActiveText(false);
       }
 
-      if (i > 79) { _tmpObj.setActiveMesh(false); }
+      if (i > 79) { button.setActiveMesh(false); }
 
-      _tmpObj2.updateStars(starCtr, false, null);
+      buttonInfo.updateStars(starCtr, false, null);
 
    }
 
@@ -269,41 +269,41 @@ public class newlevelmapScript : MonoBehaviour {
       {
          int captured = i;
 
-         var _tmpObj = Instantiate(buttonPrefab, buttonList.transform.GetChild(i).gameObject.transform);
-         _tmpObj.name = "newbutton" + i;
-         buttonScriptObjs[i] = _tmpObj.GetComponent<buttonScript>();
+         var button = Instantiate(buttonPrefab, buttonList.transform.GetChild(i).gameObject.transform);
+         button.name = "newbutton" + i;
+         buttonScriptObjs[i] = button.GetComponent<buttonScript>();
 
          if (i == 19 || i == 39 || i == 59 || i == 79) { buttonScriptObjs[i].isBossLevel = true;  }
 
-         _tmpObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
-         _tmpObj.transform.localPosition = Vector3.zero;
-         GameObject _tmpObj2 = buttonScriptObjs[i].starsAndLabelObj.gameObject;
+         button.transform.localRotation = Quaternion.Euler(Vector3.zero);
+         button.transform.localPosition = Vector3.zero;
+         GameObject starsAndLabel = buttonScriptObjs[i].starsAndLabelObj.gameObject;
 
-         buttons[i] = _tmpObj.GetComponent<BoxCollider>();
-            _tmpObj.GetComponent<threedButtonScriptv2>().onInteraction.AddListener(() => {
+         buttons[i] = button.GetComponent<BoxCollider>();
+            button.GetComponent<threedButtonScriptv2>().onInteraction.AddListener(() => {
             MenuManager.getInstance().DisplayLevelObjective(captured + 1);
             
             });
-         _tmpObj.GetComponent<threedButtonScriptv2>().pressedAnim.AddListener(() => {
-            _tmpObj.GetComponent<buttonScript>().animatorObj.Play("Button_Pressed_Anim 1");
-         });        _tmpObj.GetComponent<threedButtonScriptv2>().releasedAnim.AddListener(() => {
-            _tmpObj.GetComponent<buttonScript>().animatorObj.Play("Button_Released_Anim 1");
+         button.GetComponent<threedButtonScriptv2>().pressedAnim.AddListener(() => {
+            button.GetComponent<buttonScript>().animatorObj.Play("Button_Pressed_Anim 1");
+         });        button.GetComponent<threedButtonScriptv2>().releasedAnim.AddListener(() => {
+            button.GetComponent<buttonScript>().animatorObj.Play("Button_Released_Anim 1");
          });
 
-         buttonInfoScriptObjs[i] = _tmpObj2.GetComponent<buttonInfoScript>();
+         buttonInfoScriptObjs[i] = starsAndLabel.GetComponent<buttonInfoScript>();
          if (labelAndStarOffsetCtr >= labelAndStarOffset.Length) { labelAndStarOffsetCtr = 0; }
          buttonInfoScriptObjs[i].transform.localPosition = labelAndStarOffset[labelAndStarOffsetCtr];
          labelAndStarOffsetCtr++;
 
-         var _tmpLB = _tmpObj2.GetComponent<buttonInfoScript>();
+         var label = starsAndLabel.GetComponent<buttonInfoScript>();
 
 
-         _tmpLB.buttonBrown.text = "" + (i + 1);
-         _tmpLB.buttonWhite.text = "" + (i + 1);
+         label.buttonBrown.text = "" + (i + 1);
+         label.buttonWhite.text = "" + (i + 1);
 
-         _tmpObj2.name += i.ToString();
+         starsAndLabel.name += i.ToString();
 
-         updateStarsAndButtons(i, _tmpObj.GetComponent<buttonScript>(), _tmpObj2.GetComponent<buttonInfoScript>());
+         updateStarsAndButtons(i, button.GetComponent<buttonScript>(), starsAndLabel.GetComponent<buttonInfoScript>());
          
       }
 
@@ -386,21 +386,21 @@ public class newlevelmapScript : MonoBehaviour {
 
       if (MenuManager.getInstance().getShowingBossIntro() && !doneShowingBoss)
       {
-         if (camRotateSpeed >= 0f)
+         if (camLerpTime >= 0f)
          {
-            camRotateSpeed += Time.deltaTime * camSpeedVal;
+            camLerpTime += Time.deltaTime * camSpeedVal;
 
-            float step = camRotateSpeed;
+            float step = camLerpTime;
 
             MenuManager.getInstance().allCams[2].transform.localRotation = Quaternion.Lerp(initRot, targetRot, step);
             MenuManager.getInstance().allCams[2].transform.localPosition = Vector3.Lerp(initPos, targetPos, step);
             MenuManager.getInstance().allCams[2].fieldOfView = Mathf.Lerp(initFov, targetFov, step);
-            if (camRotateSpeed >= 1f)
+            if (camLerpTime >= 1f)
             {
                MenuManager.getInstance().playAnims(true);
                OvalWorldScript.isAnimating = false;
                doneShowingBoss = true;
-               camRotateSpeed = 0f;
+               camLerpTime = 0f;
             }
          }
 
@@ -408,10 +408,10 @@ public class newlevelmapScript : MonoBehaviour {
 
       if (camEndAnimate)
       {
-         if (camRotateSpeed >= 0f)
+         if (camLerpTime >= 0f)
          {
-            camRotateSpeed += Time.deltaTime * camSpeedVal2;
-            float step = camRotateSpeed;
+            camLerpTime += Time.deltaTime * camSpeedVal2;
+            float step = camLerpTime;
 
             transform.rotation = Quaternion.Lerp(worldRot, Quaternion.Euler(new Vector3(scrollAngles[afterAnimatePointerAt - 1], 180f, 0)), step);
             mainCam.transform.localRotation = Quaternion.Lerp(initRot, Quaternion.Euler(new Vector3(25f, 0f, 0f)), step);
@@ -420,7 +420,7 @@ public class newlevelmapScript : MonoBehaviour {
             // Blur.
             if (mainCam.transform.GetComponent<BlurOptimized>().blurSize > 0)
             {
-               var offset = mainCam.transform.GetComponent<BlurOptimized>().blurSize - camRotateSpeed;
+               var offset = mainCam.transform.GetComponent<BlurOptimized>().blurSize - camLerpTime;
 
                if (offset < 0f)
                { offset = 0f; }
@@ -428,7 +428,7 @@ public class newlevelmapScript : MonoBehaviour {
                mainCam.transform.GetComponent<BlurOptimized>().blurSize = offset;
             }
 
-            if (camRotateSpeed >= 1f)
+            if (camLerpTime >= 1f)
             {
                textCamObj.gameObject.SetActive(true);
                mainCam.GetComponent<BlurOptimized>().enabled = false;
@@ -453,7 +453,7 @@ public class newlevelmapScript : MonoBehaviour {
                   
                   });
 
-               camRotateSpeed = 0f;
+               camLerpTime = 0f;
                camEndAnimate = false;
                textCamObj.gameObject.SetActive(true);
             }
@@ -536,28 +536,28 @@ public class newlevelmapScript : MonoBehaviour {
 
       if (levelmapAngle >= minAngle && levelmapAngle <= worldSplitterAngle)
       {
-         currColor = level1Color;
-         currcamColor = camlevel1Color;
+         targetLightColor = level1Color;
+         targetCamColor = camlevel1Color;
          targetFogColor = fantasyColor;
          RenderSettings.fogEndDistance = 2f;
          if (bubblePS.activeSelf) { bubblePS.SetActive(false); }
       }
       else if (levelmapAngle > worldSplitterAngle)
       {
-         currColor = level2Color;
-         currcamColor = camlevel2Color;
+         targetLightColor = level2Color;
+         targetCamColor = camlevel2Color;
          targetFogColor = aquaticColor;
          RenderSettings.fogEndDistance = 0.6f;
          if (!bubblePS.activeSelf) { bubblePS.SetActive(true); }
       }
 
-       rComp.r += (currColor.r - rComp.r) * Time.deltaTime * timeSpeed;
-      rComp.g += (currColor.g - rComp.g) * Time.deltaTime * timeSpeed;
-      rComp.b += (currColor.b - rComp.b) * Time.deltaTime * timeSpeed;
+       curLightColor.r += (targetLightColor.r - curLightColor.r) * Time.deltaTime * timeSpeed;
+      curLightColor.g += (targetLightColor.g - curLightColor.g) * Time.deltaTime * timeSpeed;
+      curLightColor.b += (targetLightColor.b - curLightColor.b) * Time.deltaTime * timeSpeed;
 
-      camComp.r += (currcamColor.r - camComp.r) * Time.deltaTime * timeSpeed;
-      camComp.g += (currcamColor.g - camComp.g) * Time.deltaTime * timeSpeed;
-      camComp.b += (currcamColor.b - camComp.b) * Time.deltaTime * timeSpeed;
+      curCamColor.r += (targetCamColor.r - curCamColor.r) * Time.deltaTime * timeSpeed;
+      curCamColor.g += (targetCamColor.g - curCamColor.g) * Time.deltaTime * timeSpeed;
+      curCamColor.b += (targetCamColor.b - curCamColor.b) * Time.deltaTime * timeSpeed;
 
       curFogColor.r += (targetFogColor.r - curFogColor.r) * Time.deltaTime * timeSpeed;
       curFogColor.g += (targetFogColor.g - curFogColor.g) * Time.deltaTime * timeSpeed;
@@ -565,12 +565,12 @@ public class newlevelmapScript : MonoBehaviour {
 
       if (direcLight != null)
       {
-         direcLight.color = rComp;
+         direcLight.color = curLightColor;
       }
 
       if (mainCam != null)
       {
-         mainCam.backgroundColor = camComp;
+         mainCam.backgroundColor = curCamColor;
       }
       RenderSettings.fogColor = curFogColor;
 
@@ -938,12 +938,11 @@ public class newlevelmapScript : MonoBehaviour {
       Vector3[] positions = new Vector3[] { new Vector3(0.04f, 0.89f, -9.94f) };
       Vector3[] rotations = new Vector3[] { new Vector3(1.2f, -23f, 0f) };
 
-      int levCTR = levelLoader;
-      mainCam.transform.localPosition = positions[levCTR];
-      mainCam.transform.localEulerAngles = rotations[levCTR];
+      mainCam.transform.localPosition = positions[inGameCamPose];
+      mainCam.transform.localEulerAngles = rotations[inGameCamPose];
 
-      levelLoader++;
-      if(levelLoader >= positions.Length) { levelLoader = 0; }
+      inGameCamPose++;
+      if(inGameCamPose >= positions.Length) { inGameCamPose = 0; }
    }
 
    public void enableAllBoss()
@@ -1181,23 +1180,23 @@ public class newlevelmapScript : MonoBehaviour {
       }
       else
       {
-         Vector3 _tmpVec = Vector3.zero;
+         Vector3 targetScale = Vector3.zero;
 
          if (_Status)
          {
-            _tmpVec = Vector3.one;
+            targetScale = Vector3.one;
             MenuManager.getInstance().progressSlider.gameObject.transform.localScale = Vector3.zero;
             MenuManager.getInstance().progressSlider.gameObject.SetActive(true);
             LeanTween.scale(sliderBoss.gameObject, Vector3.one, 0.7f);
-            LeanTween.scale(MenuManager.getInstance().progressSlider.gameObject, _tmpVec, 0.7f);
+            LeanTween.scale(MenuManager.getInstance().progressSlider.gameObject, targetScale, 0.7f);
             MenuManager.getInstance().progressSlider.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(-80f, 72.06982f, 0f);
          }
          else
          {
-            _tmpVec = Vector3.zero;
+            targetScale = Vector3.zero;
             LeanTween.scale(sliderBoss.gameObject, Vector3.zero, 0.7f);
 
-            LeanTween.scale(MenuManager.getInstance().progressSlider.gameObject, _tmpVec, 0.7f)
+            LeanTween.scale(MenuManager.getInstance().progressSlider.gameObject, targetScale, 0.7f)
                .setOnComplete(() => { MenuManager.getInstance().progressSlider.gameObject.SetActive(false); })
                ;
          }
