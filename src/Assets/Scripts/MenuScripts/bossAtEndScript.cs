@@ -82,14 +82,14 @@ public class bossAtEndScript : MonoBehaviour {
         processEndTime();
 
         MenuManager.scaleElement(mainObj.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1, 0);
-        float dlay = 0;
+        float delay = 0;
         foreach (Transform child in mainObj.gameObject.GetComponentsInChildren<Transform>())
         {
             if(!child.CompareTag("DontScale"))
-            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1, dlay);
-            dlay += 0.03f;
+            MenuManager.scaleElement(child.gameObject, Vector3.zero, new Vector3(1, 1, 1), 1, delay);
+            delay += 0.03f;
         }
-        dlay = 0;
+        delay = 0;
 
         LeanTween.moveLocal(mainObj, activePosition, 0.5f).setEase(LeanTweenType.easeOutBack);
         mainObj.gameObject.SetActive(true);
