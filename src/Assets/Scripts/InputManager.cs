@@ -51,7 +51,7 @@ public class InputManager : MonoBehaviour
 
 	Vector3 startPosition;
 	Vector3 currentPosition;
-	Vector3 startDist;
+	Vector3 startTouchPos;
 	float startTime;
 	float endTime;
 	bool isSwipe;
@@ -999,7 +999,7 @@ public class InputManager : MonoBehaviour
 		{
 			tempMaximumHintWaitingTimeWithoutMatches = 0.25f;
 		}
-		else if (LevelData.levelNo > 2 && LevelData.levelNo <= 5.0f)
+		else if (LevelData.levelNo > 2 && LevelData.levelNo <= 5)
 		{
 			tempMaximumHintWaitingTimeWithoutMatches = 1.5f;
 		}
@@ -1071,7 +1071,7 @@ public class InputManager : MonoBehaviour
 					startPosition = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, -Camera.main.transform.position.z));
 				}
 				startColumnOnTop = GameManager.columnOnTop;
-				startDist = touch.position;
+				startTouchPos = touch.position;
 				startAngle = Vector3.Angle(angleMeasuringVector, startPosition);
 				isSwipe = false;
 				
@@ -1190,18 +1190,18 @@ public class InputManager : MonoBehaviour
 								float maxAngleChange = 0.5f;
 								if (angleChange > minAngleChange && angleChange < maxAngleChange && angleChange != 0 && changeInAngle <= 10.0f)
 								{
-									Vector2 fp = (touch.position - (Vector2)firstPos);
-									float mag = Mathf.Abs(Vector2.Distance(touch.position, firstPos));
-									if (Mathf.Abs(fp.x) > Mathf.Abs(fp.y) && mag >= 1.0f)
+									Vector2 swipe = (touch.position - (Vector2)firstPos);
+									float swipeLength = Mathf.Abs(Vector2.Distance(touch.position, firstPos));
+									if (Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y) && swipeLength >= 1.0f)
 									{
-										if (fp.x > 0.0f)
+										if (swipe.x > 0.0f)
 										{
-											rotationAmmount = -(mag / 3.5f);
+											rotationAmmount = -(swipeLength / 3.5f);
 											swipedLeft = false;
 										}
 										else
 										{
-											rotationAmmount = (mag / 3.5f);
+											rotationAmmount = (swipeLength / 3.5f);
 											swipedLeft = true;
 										}
 									}
@@ -1225,80 +1225,80 @@ public class InputManager : MonoBehaviour
 							changeInAngle = 50.0f;
 							currentPosition = touch.position;
 							
-							if (Mathf.Abs(startDist.x - currentPosition.x) > Screen.width * 0.01f || Mathf.Abs(startDist.y - currentPosition.y) > Screen.height * 0.02f)
+							if (Mathf.Abs(startTouchPos.x - currentPosition.x) > Screen.width * 0.01f || Mathf.Abs(startTouchPos.y - currentPosition.y) > Screen.height * 0.02f)
 							{
 								isSwipe = true;
 							}
 							
 							if (!touchInCenter)
 							{
-								if (!GameManager.isZoomedOutMode && startDist.y < (Screen.height * 0.5f) && LevelData.gameMode == 0)
+								if (!GameManager.isZoomedOutMode && startTouchPos.y < (Screen.height * 0.5f) && LevelData.gameMode == 0)
 								{
-									if ((startDist.x - currentPosition.x) > (Screen.width * rotationFactor))
+									if ((startTouchPos.x - currentPosition.x) > (Screen.width * rotationFactor))
 									{
 										rotateWheelRight(-1);
 										swipedLeft = false;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
-									else if ((currentPosition.x - startDist.x) > (Screen.width * rotationFactor))
+									else if ((currentPosition.x - startTouchPos.x) > (Screen.width * rotationFactor))
 									{
 										rotateWheelLeft(-1);
 										swipedLeft = true;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
 								}
 								else
 								{
-									if ((startDist.x - currentPosition.x) > (Screen.width * rotationFactor))
+									if ((startTouchPos.x - currentPosition.x) > (Screen.width * rotationFactor))
 									{
 										rotateWheelLeft(-1);
 										swipedLeft = true;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
-									else if ((currentPosition.x - startDist.x) > (Screen.width * rotationFactor))
+									else if ((currentPosition.x - startTouchPos.x) > (Screen.width * rotationFactor))
 									{
 										rotateWheelRight(-1);
 										swipedLeft = false;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
 								}
 								
-								if (startDist.x < (Screen.width * 0.5f))
+								if (startTouchPos.x < (Screen.width * 0.5f))
 								{
-									if ((startDist.y - currentPosition.y) > (Screen.height * rotationFactor * 2f))
+									if ((startTouchPos.y - currentPosition.y) > (Screen.height * rotationFactor * 2f))
 									{
 										rotateWheelLeft(-1);
 										swipedLeft = true;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
-									else if ((currentPosition.y - startDist.y) > (Screen.height * rotationFactor * 2f))
+									else if ((currentPosition.y - startTouchPos.y) > (Screen.height * rotationFactor * 2f))
 									{
 										rotateWheelRight(-1);
 										swipedLeft = false;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
 								}
-								else if (startDist.x >= (Screen.width * 0.5f))
+								else if (startTouchPos.x >= (Screen.width * 0.5f))
 								{
-									if ((startDist.y - currentPosition.y) > (Screen.height * rotationFactor * 2f))
+									if ((startTouchPos.y - currentPosition.y) > (Screen.height * rotationFactor * 2f))
 									{
 										rotateWheelRight(-1);
 										swipedLeft = false;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 										
 									}
-									else if ((currentPosition.y - startDist.y) > (Screen.height * rotationFactor * 2f))
+									else if ((currentPosition.y - startTouchPos.y) > (Screen.height * rotationFactor * 2f))
 									{
 										rotateWheelLeft(-1);
 										swipedLeft = true;
-										startDist = currentPosition;
+										startTouchPos = currentPosition;
 										rotationFactor = 0.02f;
 									}
 								}
@@ -1541,13 +1541,13 @@ public class InputManager : MonoBehaviour
 			gameManager.zipsackCharacter.idleState();
 		}
 		
-		int pc = gamePadController.PadCount();
+		int padCount = gamePadController.PadCount();
 		bool known = false;
-		for (int i = 0; i < pc; i++)
+		for (int i = 0; i < padCount; i++)
 		{
 			known |= gamePadController.KnownPad(i);
 		}
-		if (pc > 0 && known)
+		if (padCount > 0 && known)
 		{
 			if (gamePadController.isDown(ControllerButtons.LEFT))
 			{
@@ -1576,11 +1576,8 @@ public class InputManager : MonoBehaviour
 		GameManager.buttonClicked = false;
 	}
 	
-	private void pickLogic(float _minDist, float _viableMinDist, float[,] _cubeDistances)
+	private void pickLogic(float minDist, float viableMinDist, float[,] cubeDistances)
 	{
-		float minDist = _minDist;
-		float viableMinDist = _viableMinDist;
-		float[,] cubeDistances = _cubeDistances;
 		if (minDist < viableMinDist)
 		{
 			for (int i = 0; i < LevelData.noOfPartitions; i++)
@@ -1835,19 +1832,19 @@ public class InputManager : MonoBehaviour
 		GameManager.cubes[i, j].GetComponent<Cube>().x = i;
 		GameManager.cubes[i, j].GetComponent<Cube>().y = j;
 		GameManager.cubes[i, j].transform.parent = GameManager.columns[i].transform;
-		float tempFloat = j;
+		float row = j;
 		
 		float tempPosition = 0;
 		float tempScale = 0;
 		if (LevelData.gameMode == 0)
 		{
-			tempPosition = GameManager.defaultPosition + tempFloat * GameManager.incrPosition + GameManager.getIncrementPos((int)tempFloat);
-			tempScale = GameManager.defaultScale + tempFloat * GameManager.incrementScale;
+			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+			tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 		}
 		else if (LevelData.gameMode == 1)
 		{
 			tempScale = GameManager.defaultScale;
-			tempPosition = GameManager.defaultPositionY + tempFloat * GameManager.incrPositionY;
+			tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 		}
 		
 		LeanTween.moveLocal(GameManager.cubes[i, j], new Vector3(0.0f, tempPosition, 0), 0.2f).setEase(LeanTweenType.easeInOutQuad);
@@ -1857,19 +1854,19 @@ public class InputManager : MonoBehaviour
 		GameManager.cubes[x, y].GetComponent<Cube>().x = x;
 		GameManager.cubes[x, y].GetComponent<Cube>().y = y;
 		GameManager.cubes[x, y].transform.parent = GameManager.columns[x].transform;
-		tempFloat = y;
+		row = y;
 		
 		tempPosition = 0.0f;
 		tempScale = 0.0f;
 		if (LevelData.gameMode == 0)
 		{
-			tempPosition = GameManager.defaultPosition + tempFloat * GameManager.incrPosition + GameManager.getIncrementPos((int)tempFloat);
-			tempScale = GameManager.defaultScale + tempFloat * GameManager.incrementScale;
+			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+			tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 		}
 		else if (LevelData.gameMode == 1)
 		{
 			tempScale = GameManager.defaultScale;
-			tempPosition = GameManager.defaultPositionY + tempFloat * GameManager.incrPositionY;
+			tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 		}
 		
 		LeanTween.moveLocal(GameManager.cubes[x, y], new Vector3(0.0f, tempPosition, 0), 0.2f).setEase(LeanTweenType.easeInOutQuad);
@@ -2156,7 +2153,7 @@ public class InputManager : MonoBehaviour
 		hasShootedForBED = true;
 		hasShooted = true;
 		
-		Cube tempShooterType = GameManager.shooterCube.GetComponent<Cube>();
+		Cube shotCube = GameManager.shooterCube.GetComponent<Cube>();
 		
 		int shootJ = 0;
 		for (int i = 0; i < LevelData.noOfCubeRows; i++)
@@ -2188,7 +2185,7 @@ public class InputManager : MonoBehaviour
 			LeanTween.scale(gameManager.shooterAnchor, new Vector3(0.95f, 1.05f, 1), 0.15f).setDelay(0.35f).setEase(LeanTweenType.easeInOutQuad);
 			LeanTween.scale(gameManager.shooterAnchor, new Vector3(1, 1, 1), 0.15f).setDelay(0.5f).setEase(LeanTweenType.easeInOutQuad);
 			
-			if (tempShooterType.cubeType == Cube.Type.Magic_Ball)
+			if (shotCube.cubeType == Cube.Type.Magic_Ball)
 			{
 				GameManager.isMagicBall = true;
 				
@@ -2201,19 +2198,19 @@ public class InputManager : MonoBehaviour
 				
 				gameManager.waitForDestruction = 1;
 				
-				float tempUpdate = shootJ;
+				float row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + tempUpdate * GameManager.incrPosition + GameManager.getIncrementPos((int)tempUpdate);
-					tempScale = GameManager.defaultScale + tempUpdate * GameManager.incrementScale;
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
 				{
 					tempScale = GameManager.defaultScale;
-					tempPosition = GameManager.defaultPositionY + tempUpdate * GameManager.incrPositionY;
+					tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 				}
 
 				GameManager.shooterCube.transform.parent = GameManager.columns[GameManager.columnOnTop].transform;
@@ -2250,10 +2247,10 @@ public class InputManager : MonoBehaviour
 					GameManager.assignNextShooter();
 					int randomIndex = UnityEngine.Random.Range(0, LevelData.maxColors);
 					randomIndex = LevelData.levelColors[randomIndex];
-					GameManager.nextShooter = GameManager.createNextShooter((int)randomIndex);
+					GameManager.nextShooter = GameManager.createNextShooter(randomIndex);
 				});
 			}
-			else if (tempShooterType.isColorSwap)
+			else if (shotCube.isColorSwap)
 			{
 				AudioManager.PlayShoot();
 				
@@ -2266,19 +2263,19 @@ public class InputManager : MonoBehaviour
 				
 				gameManager.waitForDestruction = 1;
 				
-				float tempUpdate = shootJ;
+				float row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + tempUpdate * GameManager.incrPosition + GameManager.getIncrementPos((int)tempUpdate);
-					tempScale = GameManager.defaultScale + tempUpdate * GameManager.incrementScale;
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
 				{
 					tempScale = GameManager.defaultScale;
-					tempPosition = GameManager.defaultPositionY + tempUpdate * GameManager.incrPositionY;
+					tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 				}
 
 				GameManager.shooterCube.transform.parent = GameManager.columns[GameManager.columnOnTop].transform;
@@ -2312,7 +2309,7 @@ public class InputManager : MonoBehaviour
 					GameManager.assignNextShooter();
 					int randomIndex = UnityEngine.Random.Range(0, LevelData.maxColors);
 					randomIndex = LevelData.levelColors[randomIndex];
-					GameManager.nextShooter = GameManager.createNextShooter((int)randomIndex);
+					GameManager.nextShooter = GameManager.createNextShooter(randomIndex);
 				});
 				getInstance().setGreyOutBoosterStatus(3, false);
 				getInstance().setGreyOutBoosterStatus(4, false);
@@ -2373,19 +2370,19 @@ public class InputManager : MonoBehaviour
 				}
 				
 				
-				float tempUpdate = shootJ;
+				float row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + tempUpdate * GameManager.incrPosition + GameManager.getIncrementPos((int)tempUpdate);
-					tempScale = GameManager.defaultScale + tempUpdate * GameManager.incrementScale;
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
 				{
 					tempScale = GameManager.defaultScale;
-					tempPosition = GameManager.defaultPositionY + tempUpdate * GameManager.incrPositionY;
+					tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 				}
 				
 				LeanTween.moveLocal(GameManager.shooterCube, new Vector3(0.0f, tempPosition, 0), 0.3f).setEase(LeanTweenType.easeInOutQuad);
@@ -2406,19 +2403,19 @@ public class InputManager : MonoBehaviour
 								break;
 							}
 						}
-						tempUpdate = actualIndex;
+						row = actualIndex;
 						
 						tempPosition = 0;
 						tempScale = 0;
 						if (LevelData.gameMode == 0)
 						{
-							tempPosition = GameManager.defaultPosition + tempUpdate * GameManager.incrPosition + GameManager.getIncrementPos((int)tempUpdate);
-							tempScale = GameManager.defaultScale + tempUpdate * GameManager.incrementScale;
+							tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+							tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 						}
 						else if (LevelData.gameMode == 1)
 						{
 							tempScale = GameManager.defaultScale;
-							tempPosition = GameManager.defaultPositionY + tempUpdate * GameManager.incrPositionY;
+							tempPosition = GameManager.defaultPositionY + row * GameManager.incrPositionY;
 						}
 
 						GameManager.cubes[path[actualIndex], pathJ[actualIndex]] = GameManager.cubes[path[i], pathJ[i]];
@@ -2427,7 +2424,7 @@ public class InputManager : MonoBehaviour
 						GameManager.cubes[path[actualIndex], pathJ[actualIndex]].transform.parent = GameManager.columns[path[actualIndex]].transform;
 
 
-						if (tempUpdate >= LevelData.noOfCubeRows)
+						if (row >= LevelData.noOfCubeRows)
 						{
 							tempPosition += 3;
 						}
@@ -2509,7 +2506,7 @@ public class InputManager : MonoBehaviour
 					}
 					else
 					{
-						GameManager.nextShooter = GameManager.createNextShooter((int)randomIndex);
+						GameManager.nextShooter = GameManager.createNextShooter(randomIndex);
 					}
 				});
 
@@ -3049,26 +3046,26 @@ public class InputManager : MonoBehaviour
 			DataSaver.getInstance().setData();
 		}
 		
-		if (LevelData.levelNo == 20 && TutorialCanvas.getInstance().level20TutorialObj.moveNo == 0 && !waitingForTutorial)
+		if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL && TutorialCanvas.getInstance().level20TutorialObj.moveNo == 0 && !waitingForTutorial)
 		{
 			TutorialCanvas.getInstance().level20TutorialObj.hideCurrentMove();
 			gameManager.continueGameAfterBossIntro();
 			TutorialCanvas.getInstance().level20TutorialObj.moveNo++;
 		}
-		if (LevelData.levelNo == 40 && TutorialCanvas.getInstance().level40TutorialObj.moveNo == 0 && !waitingForTutorial)
+		if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL && TutorialCanvas.getInstance().level40TutorialObj.moveNo == 0 && !waitingForTutorial)
 		{
 			TutorialCanvas.getInstance().level40TutorialObj.hideCurrentMove();
 			gameManager.continueGameAfterBossIntro();
 			TutorialCanvas.getInstance().level40TutorialObj.moveNo++;
 		}
-		if (LevelData.levelNo == 60 && TutorialCanvas.getInstance().level60TutorialObj.moveNo == 0 && !waitingForTutorial)
+		if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL && TutorialCanvas.getInstance().level60TutorialObj.moveNo == 0 && !waitingForTutorial)
 		{
 			
 			TutorialCanvas.getInstance().level60TutorialObj.hideCurrentMove();
 			gameManager.continueGameAfterBossIntro();
 			TutorialCanvas.getInstance().level60TutorialObj.moveNo++;
 		}
-		if (LevelData.levelNo == 80 && TutorialCanvas.getInstance().level80TutorialObj.moveNo == 0 && !waitingForTutorial)
+		if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL && TutorialCanvas.getInstance().level80TutorialObj.moveNo == 0 && !waitingForTutorial)
 		{
 			TutorialCanvas.getInstance().level80TutorialObj.hideCurrentMove();
 			gameManager.continueGameAfterBossIntro();
