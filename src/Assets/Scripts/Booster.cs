@@ -80,9 +80,7 @@ public class Booster : MonoBehaviour {
 				avblBoosters.Add(i + 1);
 			}
 		}
-		int value = avblBoosters[UnityEngine.Random.Range(0, avblBoosters.Count)];
-		
-		return value;
+		return avblBoosters[UnityEngine.Random.Range(0, avblBoosters.Count)];
 	}
 	
 	public void setTickStatus(bool status)
@@ -648,8 +646,7 @@ public class Booster : MonoBehaviour {
         {            
             if(mainLSOBJ == null)
             {
-                GameObject canvasLSObj = GameObject.Find("Canvas_LevelStart");
-                mainLSOBJ = canvasLSObj;
+                mainLSOBJ = GameObject.Find("Canvas_LevelStart");
             }
             else
             {
@@ -674,8 +671,7 @@ public class Booster : MonoBehaviour {
         {
             if (mbMainObj == null)
             {
-                GameObject mbObj = GameObject.Find("Canvas - ModalBooster");
-                mbMainObj = mbObj;
+                mbMainObj = GameObject.Find("Canvas - ModalBooster");
             }
             else
             {

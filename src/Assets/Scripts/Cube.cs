@@ -72,7 +72,7 @@ public class Cube : MonoBehaviour {
 		bedObj.SetActive(false);
 		bedObj.name = "BED_PAR";
 
-		this.raysAlpha = (SpriteRenderer) Instantiate(this.bedAlpha, bedObj.transform);
+		this.raysAlpha = Instantiate(this.bedAlpha, bedObj.transform);
 		this.raysAlpha.sprite = GameManager.getInstance().raysSprite;
 		this.raysAlpha.transform.localPosition = new Vector3(0, 0, 0.003f);
 		this.raysAlpha.transform.localScale = new Vector3(0.013f, 0.013f, 0.013f);
