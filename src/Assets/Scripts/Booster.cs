@@ -350,15 +350,15 @@ public class Booster : MonoBehaviour {
                 if (StartScript.getInstance().curGameState == StartScript.gameStates.menuState)
                 {
                     GameObject canvasLSObj = GameObject.Find("Canvas_LevelStart");
-                    Tutorial showCase2 = MenuManager.getInstance().level7EndTutorialObj;
+                    Tutorial introTutorial = MenuManager.getInstance().level7EndTutorialObj;
 
-                    if (LevelData.levelNo >= 5 && showCase2.moveNo == 0)
+                    if (LevelData.levelNo >= 5 && introTutorial.moveNo == 0)
                     {
                         GameObject menuManagerObj = GameObject.Find("_MenuManager");
                         avoidDoubleClick = true;
                         menuManagerObj.GetComponent<MenuManager>().completeStripeBoosterIntro();
-                        showCase2.hideCurrentMove();
-                        showCase2.moveNo++;
+                        introTutorial.hideCurrentMove();
+                        introTutorial.moveNo++;
                     }
                 }
             }
@@ -428,15 +428,15 @@ public class Booster : MonoBehaviour {
                 if (StartScript.getInstance().curGameState == StartScript.gameStates.menuState)
                 {
                     GameObject canvasLSObj = GameObject.Find("Canvas_LevelStart");
-                    Tutorial showCase2 = MenuManager.getInstance().level4EndTutorialObj;
+                    Tutorial introTutorial = MenuManager.getInstance().level4EndTutorialObj;
 
-                    if (LevelData.levelNo >= 5 && showCase2.moveNo == 0)
+                    if (LevelData.levelNo >= 5 && introTutorial.moveNo == 0)
                     {
                         GameObject menuManagerObj = GameObject.Find("_MenuManager");
                         menuManagerObj.GetComponent<MenuManager>().completeBombBoosterIntro();
                         avoidDoubleClick = true;
-                        showCase2.hideCurrentMove();
-                        showCase2.moveNo++;
+                        introTutorial.hideCurrentMove();
+                        introTutorial.moveNo++;
                     }
                 }
             }
