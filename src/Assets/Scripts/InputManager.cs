@@ -866,18 +866,18 @@ public class InputManager : MonoBehaviour
 		}
 		Vector3 centerPos = Camera.main.WorldToScreenPoint(GameManager.shooter.transform.position);
 
-		float multiplierFloat = 0.05f;
+		float shootZoneWidth = 0.05f;
 		if (GameManager.isZoomedOutMode)
-			multiplierFloat = 0.03f;
+			shootZoneWidth = 0.03f;
 		
 		float minShoot = centerPos.x - Screen.width * 0.1f;
-		float maxShoot = centerPos.x + Screen.width * multiplierFloat;
+		float maxShoot = centerPos.x + Screen.width * shootZoneWidth;
 		
 		float minHeight = centerPos.y - Screen.height * 0.15f;
 		float maxHeight = centerPos.y + Screen.height * 0.15f;
 		
 		
-		float minSwitch = centerPos.x + (Screen.width * multiplierFloat + 0.01f);
+		float minSwitch = centerPos.x + (Screen.width * shootZoneWidth + 0.01f);
 		float maxSwitch = centerPos.x + Screen.width * 0.1f;
 		
 		
