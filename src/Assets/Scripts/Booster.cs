@@ -648,10 +648,6 @@ public class Booster : MonoBehaviour {
             {
                 mainLSOBJ = GameObject.Find("Canvas_LevelStart");
             }
-            else
-            {
-                mainLSOBJ = mainLSOBJ;
-            }
 
             mainLSOBJ.GetComponent<LevelStartModal>().closeLevelObjectiveForBooster();
             inGameStartGameBooster = true;
@@ -672,10 +668,6 @@ public class Booster : MonoBehaviour {
             if (mbMainObj == null)
             {
                 mbMainObj = GameObject.Find("Canvas - ModalBooster");
-            }
-            else
-            {
-                mbMainObj = mbMainObj;
             }
 
             mbMainObj.GetComponent<ModalBooster>().closeButton();
