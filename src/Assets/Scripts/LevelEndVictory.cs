@@ -138,7 +138,7 @@ public class LevelEndVictory : MonoBehaviour {
         string displayLevelTitle = string.Empty;
         if (LevelData.levelNo == 120 || LevelData.levelNo == 80)
         {
-            displayLevelTitle  = I2.Loc.ScriptLocalization.Game_Completed; ;
+            displayLevelTitle  = I2.Loc.ScriptLocalization.Game_Completed;
         }
         else
         {
