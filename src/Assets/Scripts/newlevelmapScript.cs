@@ -1107,7 +1107,7 @@ public class newlevelmapScript : MonoBehaviour {
                          LeanTween.delayedCall(delay, () =>
                          {
                             Callback();
-                         }); ;
+                         });
                      }
                    });
       });
