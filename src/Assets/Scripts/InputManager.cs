@@ -1832,13 +1832,13 @@ public class InputManager : MonoBehaviour
 		GameManager.cubes[i, j].GetComponent<Cube>().x = i;
 		GameManager.cubes[i, j].GetComponent<Cube>().y = j;
 		GameManager.cubes[i, j].transform.parent = GameManager.columns[i].transform;
-		float row = j;
+		int row = j;
 		
 		float tempPosition = 0;
 		float tempScale = 0;
 		if (LevelData.gameMode == 0)
 		{
-			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 			tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 		}
 		else if (LevelData.gameMode == 1)
@@ -1860,7 +1860,7 @@ public class InputManager : MonoBehaviour
 		tempScale = 0.0f;
 		if (LevelData.gameMode == 0)
 		{
-			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+			tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 			tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 		}
 		else if (LevelData.gameMode == 1)
@@ -2198,13 +2198,13 @@ public class InputManager : MonoBehaviour
 				
 				gameManager.waitForDestruction = 1;
 				
-				float row = shootJ;
+				int row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
@@ -2263,13 +2263,13 @@ public class InputManager : MonoBehaviour
 				
 				gameManager.waitForDestruction = 1;
 				
-				float row = shootJ;
+				int row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
@@ -2370,13 +2370,13 @@ public class InputManager : MonoBehaviour
 				}
 				
 				
-				float row = shootJ;
+				int row = shootJ;
 				
 				float tempPosition = 0;
 				float tempScale = 0;
 				if (LevelData.gameMode == 0)
 				{
-					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+					tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 					tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 				}
 				else if (LevelData.gameMode == 1)
@@ -2409,7 +2409,7 @@ public class InputManager : MonoBehaviour
 						tempScale = 0;
 						if (LevelData.gameMode == 0)
 						{
-							tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos((int)row);
+							tempPosition = GameManager.defaultPosition + row * GameManager.incrPosition + GameManager.getIncrementPos(row);
 							tempScale = GameManager.defaultScale + row * GameManager.incrementScale;
 						}
 						else if (LevelData.gameMode == 1)
