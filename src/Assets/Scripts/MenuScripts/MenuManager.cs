@@ -400,7 +400,7 @@ public class MenuManager : MonoBehaviour {
     {
         int levelNo = LevelData.levelNo;
         int boss = levelNo / 20;
-        if ((levelNo == 20 || levelNo == 40 || levelNo == 60) && PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss" + (boss + 1)) == 0)
+        if ((levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL || levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL || levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) && PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss" + (boss + 1)) == 0)
         {
             PlayerPrefs.SetInt("ForceBossOnMenuDoneBoss" + (boss + 1), 1);
             showBoss(boss, 0);
