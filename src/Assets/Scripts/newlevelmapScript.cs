@@ -66,7 +66,7 @@ public class newlevelmapScript : MonoBehaviour {
    private bool shouldAnimateStarsOnLevelMap = true;
    private bool doneShowingBoss = true;
    private float camSpeedVal = 1.5f;
-   private float camSpeedVal2 = 1.2f;
+   private float camEndSpeedVal = 1.2f;
 
    private float direcVal = 1f;
    private float blackCamPan = 35f;
@@ -410,7 +410,7 @@ public class newlevelmapScript : MonoBehaviour {
       {
          if (camLerpTime >= 0f)
          {
-            camLerpTime += Time.deltaTime * camSpeedVal2;
+            camLerpTime += Time.deltaTime * camEndSpeedVal;
             float step = camLerpTime;
 
             transform.rotation = Quaternion.Lerp(worldRot, Quaternion.Euler(new Vector3(scrollAngles[afterAnimatePointerAt - 1], 180f, 0)), step);
@@ -1028,13 +1028,13 @@ public class newlevelmapScript : MonoBehaviour {
 
       int playerOnLevel = PlayerPrefs.GetInt("PlayerOnLevel");
 
-      float val = 0f;
+      float startAngle = 0f;
       float ang = 0f;
       float speedVal = 1f;
 
       if (playerOnLevel == 1)
       {
-         val = scrollAngles[playerOnLevel - 1] - firstMapOffset;
+         startAngle = scrollAngles[playerOnLevel - 1] - firstMapOffset;
          ang = scrollAngles[playerOnLevel - 1];
 
       }
@@ -1042,7 +1042,7 @@ public class newlevelmapScript : MonoBehaviour {
       {
 
          ang = scrollAngles[playerOnLevel - 1];
-         val = ang - mapOffsetVal;
+         startAngle = ang - mapOffsetVal;
       }
 
       LeanTween.value(gameObject, getInstace().getLevelMapAngle(), ang, speedVal).setEase(LeanTweenType.easeOutQuad)
@@ -1062,7 +1062,7 @@ public class newlevelmapScript : MonoBehaviour {
       zipsackOnMapScript.getInstance().resetMap();
       OvalWorldScript.isAnimating = true;
 
-      float val = 0f;
+      float startAngle = 0f;
       float ang = 0f;
 
       if (playerOnLevel <= 25)
@@ -1076,7 +1076,7 @@ public class newlevelmapScript : MonoBehaviour {
 
       if (playerOnLevel == 1)
       {
-         val = scrollAngles[playerOnLevel - 1] - firstMapOffset;
+         startAngle = scrollAngles[playerOnLevel - 1] - firstMapOffset;
          ang = scrollAngles[playerOnLevel - 1];
 
       }
@@ -1084,12 +1084,12 @@ public class newlevelmapScript : MonoBehaviour {
       {
 
          ang = scrollAngles[playerOnLevel - 1];
-         val = ang - mapOffsetVal;
+         startAngle = ang - mapOffsetVal;
       }
 
       if (!animateLevelMap) { Debug.Log("Cannot animate level map"); return; }
 
-      getInstace().setLevelMapAngle(val);
+      getInstace().setLevelMapAngle(startAngle);
       LeanTween.delayedCall(_delay, () =>
       {
          LeanTween.value(gameObject, getInstace().getLevelMapAngle(), ang, _speed).setEase(LeanTweenType.easeOutQuad)
@@ -1221,9 +1221,9 @@ public class newlevelmapScript : MonoBehaviour {
          case 4: val = 1f; break;
       }
 
-      Slider tmpProgBar = MenuManager.getInstance().progressSlider;
+      Slider progressSlider = MenuManager.getInstance().progressSlider;
 
-      tmpProgBar.value = val;
+      progressSlider.value = val;
 
       switch (_target)
       {
@@ -1234,9 +1234,9 @@ public class newlevelmapScript : MonoBehaviour {
          case 4: val = 1f; break;
       }
 
-      LeanTween.value(tmpProgBar.gameObject, tmpProgBar.value, val, 0.5f).setDelay(1.5f).setEase(LeanTweenType.easeInOutQuad)
+      LeanTween.value(progressSlider.gameObject, progressSlider.value, val, 0.5f).setDelay(1.5f).setEase(LeanTweenType.easeInOutQuad)
             .setOnUpdate((float newVal) => {
-                tmpProgBar.value = newVal;
+                progressSlider.value = newVal;
             });
    }
 
