@@ -70,7 +70,6 @@ public class FogOfMap : MonoBehaviour {
 
 	}
 	public void animateFogImages(){
-		float time=0f;
 		GameObject FogObj=null;
 		GameObject clouds1Obj=null;
 		GameObject clouds2Obj=null;

@@ -35,8 +35,7 @@ public class Tutorial : MonoBehaviour {
 		float delay = 0.5f;
 		foreach (RectTransform rt in subRTs) {
 			if (rt.transform.parent == tutorialOverlays[moveNo].transform) {//only a direct child
-				GameObject rtGO = rt.gameObject;
-				MenuManager.scaleElement(rtGO, Vector3.zero, new Vector3(1f, 1f, 1f), 0.7f, delay);
+				MenuManager.scaleElement(rt.gameObject, Vector3.zero, new Vector3(1f, 1f, 1f), 0.7f, delay);
 				delay += 0.2f;
 			}
 			unpausableObjects [unpauseSlot ()] = rt.gameObject;
