@@ -41,7 +41,7 @@ namespace Example
 
 			Kit.Forget();
 			UnityHost.Reset();
-			ForgetSingletons();
+			ResetStatics();
 			UnityHost.SetScreen(width, height);
 			UnityHost.SetDataPath(game.DataDir);
 			UnityHost.SetSeed(seed);
@@ -57,7 +57,7 @@ namespace Example
 		// process would: each static field of the game is put back to the value it had before the first game ran.
 		static List<(FieldInfo field, object value)> firstStatics;
 
-		static void ForgetSingletons()
+		static void ResetStatics()
 		{
 			if (firstStatics == null)
 			{
