@@ -624,16 +624,16 @@ public class EffectManager : MonoBehaviour
         if (particleEffect == null)
             return;
 
-        float defaultPosition = 0;
+        float yPos = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
+            yPos = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
 
         }
 
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
+            yPos = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
 
         if(JammingTime.getInstance().itsJammingTime)
@@ -641,7 +641,7 @@ public class EffectManager : MonoBehaviour
             wheelShake(0);
         }
         particleEffect.transform.parent = GameManager.columns[x].transform;
-        particleEffect.transform.localPosition = new Vector3(0, defaultPosition, 0);
+        particleEffect.transform.localPosition = new Vector3(0, yPos, 0);
 
         particleEffect.SetActive(true);
 
@@ -789,12 +789,10 @@ public class EffectManager : MonoBehaviour
 
         particleEffect.GetComponent<ParticleSystem>().Play();
 
-        Vector3 start = fromPosition;
         Vector3 cp1 = new Vector3(UnityEngine.Random.Range(-20f, 20f), UnityEngine.Random.Range(-20f, 20f), 0);
         Vector3 cp2 = new Vector3(-cp1.x, -cp1.y, 0);
-        Vector3 end = toPosition;
 
-        Vector3[] path = new Vector3[] { start, cp1, cp2, end };
+        Vector3[] path = new Vector3[] { fromPosition, cp1, cp2, toPosition };
 
         LeanTween.move(particleEffect, path, 0.4f).setEase(LeanTweenType.easeInOutQuad);
         LeanTween.delayedCall(0.7f, () =>
@@ -830,12 +828,10 @@ public class EffectManager : MonoBehaviour
         particleEffect.GetComponentsInChildren<ParticleSystem>(true)[3].gameObject.SetActive(true);
         particleEffect.GetComponent<ParticleSystem>().Play();
 
-        Vector3 start = fromPosition;
         Vector3 cp1 = new Vector3(UnityEngine.Random.Range(-20f, 20f), UnityEngine.Random.Range(-20f, 20f), 0);
         Vector3 cp2 = new Vector3(-cp1.x, -cp1.y, 0);
-        Vector3 end = toPosition;
 
-        Vector3[] path = new Vector3[] { start, cp1, cp2, end };
+        Vector3[] path = new Vector3[] { fromPosition, cp1, cp2, toPosition };
 
         if (particleEffect != null)
         {
@@ -1000,16 +996,16 @@ public class EffectManager : MonoBehaviour
 
         particleEffect.transform.parent = GameManager.columns[x].transform;
         particleEffect.SetActive(true);
-        float defaultPosition = 0;
+        float yPos = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
+            yPos = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
         }
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
+            yPos = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
-        particleEffect.transform.localPosition = new Vector3(0, defaultPosition, 0);
+        particleEffect.transform.localPosition = new Vector3(0, yPos, 0);
 
         particleEffect.GetComponent<ParticleSystem>().Play();
 
@@ -1095,18 +1091,18 @@ public class EffectManager : MonoBehaviour
         particleEffectCW.transform.parent = GameManager.columns[x].transform;
         particleEffectCCW.transform.parent = GameManager.columns[x].transform;
 
-        float defaultPosition = 0;
+        float yPos = 0;
         if (LevelData.gameMode == 0)
         {
-            defaultPosition = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
+            yPos = GameManager.defaultPosition + y * GameManager.incrPosition + GameManager.getIncrementPos(y);
         }
         if (LevelData.gameMode == 1)
         {
-            defaultPosition = GameManager.defaultPositionY + y * GameManager.incrPositionY;
+            yPos = GameManager.defaultPositionY + y * GameManager.incrPositionY;
         }
-        particleEffectCW.transform.localPosition = new Vector3(0, defaultPosition, 0);
+        particleEffectCW.transform.localPosition = new Vector3(0, yPos, 0);
 
-        particleEffectCCW.transform.localPosition = new Vector3(0, defaultPosition, 0);
+        particleEffectCCW.transform.localPosition = new Vector3(0, yPos, 0);
 
         particleEffectCW.GetComponent<ParticleSystem>().startColor = GetEffectColor(cubeType);
         foreach (var effect in particleEffectCW.GetComponentsInChildren<ParticleSystem>())
@@ -1335,10 +1331,10 @@ public class EffectManager : MonoBehaviour
                                 cageLevel = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel;
                             }
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].SetActive(false);
-                            Cube.Type tempType = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cubeType;
+                            Cube.Type oldType = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cubeType;
                             bool isSpecial = false;
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.parent = null;
-                            if (tempType == Cube.Type.Color1_H || tempType == Cube.Type.Color2_H || tempType == Cube.Type.Color3_H || tempType == Cube.Type.Color4_H || tempType == Cube.Type.Color5_H || tempType == Cube.Type.Color6_H || tempType == Cube.Type.Color7_H || tempType == Cube.Type.Color8_H)
+                            if (oldType == Cube.Type.Color1_H || oldType == Cube.Type.Color2_H || oldType == Cube.Type.Color3_H || oldType == Cube.Type.Color4_H || oldType == Cube.Type.Color5_H || oldType == Cube.Type.Color6_H || oldType == Cube.Type.Color7_H || oldType == Cube.Type.Color8_H)
                             {
                                 if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] != null)
                                 {
@@ -1347,7 +1343,7 @@ public class EffectManager : MonoBehaviour
                                 GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] = GameManager.makeNewCube(colorSwapShooterType + 8);
                                 isSpecial = true;
                             }
-                            if (tempType == Cube.Type.Color1_B || tempType == Cube.Type.Color2_B || tempType == Cube.Type.Color3_B || tempType == Cube.Type.Color4_B || tempType == Cube.Type.Color5_B || tempType == Cube.Type.Color6_B || tempType == Cube.Type.Color7_B || tempType == Cube.Type.Color8_B)
+                            if (oldType == Cube.Type.Color1_B || oldType == Cube.Type.Color2_B || oldType == Cube.Type.Color3_B || oldType == Cube.Type.Color4_B || oldType == Cube.Type.Color5_B || oldType == Cube.Type.Color6_B || oldType == Cube.Type.Color7_B || oldType == Cube.Type.Color8_B)
                             {
                                 if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] != null)
                                 {
@@ -1376,21 +1372,21 @@ public class EffectManager : MonoBehaviour
                                 GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = cageLevel;
                             }
                             int newJ = jIndex[jCounter];
-        float incrScale = 0;
-        float defaultPosition = 0;
+        float scale = 0;
+        float yPos = 0;
         if (LevelData.gameMode == 0)
         {
-                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
-                incrScale = GameManager.defaultScale + newJ * GameManager.incrementScale;
+                yPos = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
+                scale = GameManager.defaultScale + newJ * GameManager.incrementScale;
         }
         if (LevelData.gameMode == 1)
         {
-            incrScale = GameManager.defaultScale;
-            defaultPosition = GameManager.defaultPositionY + newJ * GameManager.incrPositionY;
+            scale = GameManager.defaultScale;
+            yPos = GameManager.defaultPositionY + newJ * GameManager.incrPositionY;
         }
-                            GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localPosition = new Vector3(0, defaultPosition, 0);
+                            GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localPosition = new Vector3(0, yPos, 0);
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localRotation = Quaternion.identity;
-                            GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localScale = new Vector3(incrScale, incrScale, incrScale);
+                            GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localScale = new Vector3(scale, scale, scale);
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].SetActive(true);
                             PlayScoreEffect(GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.position, colorSwapShooterType, 50 + string.Empty);
                             iCounter++;
@@ -1532,10 +1528,10 @@ public class EffectManager : MonoBehaviour
                             cageLevel = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel;
                         }
                         GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].SetActive(false);
-                        Cube.Type tempType = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cubeType;
+                        Cube.Type oldType = GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cubeType;
                         bool isSpecial = false;
                         GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.parent = null;
-                        if (tempType == Cube.Type.Color1_H || tempType == Cube.Type.Color2_H || tempType == Cube.Type.Color3_H || tempType == Cube.Type.Color4_H || tempType == Cube.Type.Color5_H || tempType == Cube.Type.Color6_H || tempType == Cube.Type.Color7_H || tempType == Cube.Type.Color8_H)
+                        if (oldType == Cube.Type.Color1_H || oldType == Cube.Type.Color2_H || oldType == Cube.Type.Color3_H || oldType == Cube.Type.Color4_H || oldType == Cube.Type.Color5_H || oldType == Cube.Type.Color6_H || oldType == Cube.Type.Color7_H || oldType == Cube.Type.Color8_H)
                         {
                             if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] != null)
                             {
@@ -1544,7 +1540,7 @@ public class EffectManager : MonoBehaviour
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] = GameManager.makeNewCube(colorSwapShooterType + 8);
                             isSpecial = true;
                         }
-                        if (tempType == Cube.Type.Color1_B || tempType == Cube.Type.Color2_B || tempType == Cube.Type.Color3_B || tempType == Cube.Type.Color4_B || tempType == Cube.Type.Color5_B || tempType == Cube.Type.Color6_B || tempType == Cube.Type.Color7_B || tempType == Cube.Type.Color8_B)
+                        if (oldType == Cube.Type.Color1_B || oldType == Cube.Type.Color2_B || oldType == Cube.Type.Color3_B || oldType == Cube.Type.Color4_B || oldType == Cube.Type.Color5_B || oldType == Cube.Type.Color6_B || oldType == Cube.Type.Color7_B || oldType == Cube.Type.Color8_B)
                         {
                             if (GameManager.cubes[iIndex[iCounter], jIndex[jCounter]] != null)
                             {
@@ -1574,22 +1570,22 @@ public class EffectManager : MonoBehaviour
                             GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].GetComponent<Cube>().cageObj.GetComponent<Caged>().cageLevel = cageLevel;
                         }
                         int newJ = jIndex[jCounter];
-        float incrScale = 0;
-        float defaultPosition = 0;
+        float scale = 0;
+        float yPos = 0;
         if (LevelData.gameMode == 0)
         {
-                defaultPosition = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
-                incrScale = GameManager.defaultScale + newJ * GameManager.incrementScale;
+                yPos = GameManager.defaultPosition + newJ * GameManager.incrPosition + GameManager.getIncrementPos(newJ);
+                scale = GameManager.defaultScale + newJ * GameManager.incrementScale;
                 
         }
         if (LevelData.gameMode == 1)
         {
-            incrScale = GameManager.defaultScale;
-            defaultPosition = GameManager.defaultPositionY + newJ * GameManager.incrPositionY;
+            scale = GameManager.defaultScale;
+            yPos = GameManager.defaultPositionY + newJ * GameManager.incrPositionY;
         }
-                        GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localPosition = new Vector3(0, defaultPosition, 0);
+                        GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localPosition = new Vector3(0, yPos, 0);
                         GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localRotation = Quaternion.identity;
-                        GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localScale = new Vector3(incrScale, incrScale, incrScale);
+                        GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.localScale = new Vector3(scale, scale, scale);
                         GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].SetActive(true);
                         PlayScoreEffect(GameManager.cubes[iIndex[iCounter], jIndex[jCounter]].transform.position, colorSwapShooterType, 50 + string.Empty);
                         iCounter++;
@@ -1653,12 +1649,10 @@ public class EffectManager : MonoBehaviour
 
     public static void bezirFunc1(Vector3 startPos, Vector3 endPos, GameObject objToMove)
     {
-        Vector3 start = startPos;
         Vector3 cp1 = new Vector3(UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-20, 20), -10);
         Vector3 cp2 = new Vector3(-cp1.x, -cp1.y, -5);
-        Vector3 end = endPos;
 
-        LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end});
+        LTBezierPath path = new LTBezierPath(new Vector3[] { startPos, cp1, cp2, endPos});
 
         LeanTween.move(objToMove, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
         {
@@ -1668,12 +1662,10 @@ public class EffectManager : MonoBehaviour
 
     public static void bezirFunc2(Vector3 startPos, Vector3 endPos, GameObject objToMove)
     {
-        Vector3 start = startPos;
         Vector3 cp1 = new Vector3(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-30, 30), -10);
         Vector3 cp2 = new Vector3(-cp1.x, -cp1.y, -5);
-        Vector3 end = endPos;
 
-        LTBezierPath path = new LTBezierPath(new Vector3[] { start, cp1, cp2, end });
+        LTBezierPath path = new LTBezierPath(new Vector3[] { startPos, cp1, cp2, endPos });
 
         LeanTween.move(objToMove, path.pts, 2.2f).setOrientToPath(true).setEase(LeanTweenType.easeInQuint).setOnComplete(() =>
         {
@@ -2053,7 +2045,6 @@ public class EffectManager : MonoBehaviour
 
     public static void playStarOnLevelMap(Vector3 pos)
     {
-        GameObject cloneOBJ;
     }
 
     static void setLayer(string layerName, bool withChild, GameObject obj)
