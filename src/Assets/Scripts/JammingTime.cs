@@ -233,10 +233,10 @@ public class JammingTime : MonoBehaviour
 
                 GameManager.assignNextShooter();
 
-                int randomer = Random.Range(0, LevelData.maxColors);
-                randomer = LevelData.levelColors[randomer];
+                int randomIndex = Random.Range(0, LevelData.maxColors);
+                randomIndex = LevelData.levelColors[randomIndex];
 
-                GameManager.nextShooter = GameManager.createNextShooter(randomer);
+                GameManager.nextShooter = GameManager.createNextShooter(randomIndex);
             });
         }
         else if(GameManager.shooterCube.GetComponent<Cube>().isColorSwap){
@@ -306,10 +306,10 @@ public class JammingTime : MonoBehaviour
 
                     GameManager.assignNextShooter();
 
-                    int randomer = Random.Range(0, LevelData.maxColors);
-                    randomer = LevelData.levelColors[randomer];
+                    int randomIndex = Random.Range(0, LevelData.maxColors);
+                    randomIndex = LevelData.levelColors[randomIndex];
 
-                    GameManager.nextShooter = GameManager.createNextShooter(randomer);
+                    GameManager.nextShooter = GameManager.createNextShooter(randomIndex);
                 });
         }
         // Do the destroy and shifting of cubes. This will be executed every time.
@@ -472,7 +472,7 @@ typeOfSpecial = 0;
 
                 if (GameManager.cubes[randomI, randomJ] != null)
                 {
-                    Vector3 temp = GameManager.cubes[randomI, randomJ].transform.position;
+                    Vector3 cubePosition = GameManager.cubes[randomI, randomJ].transform.position;
                     GameManager.cubes[randomI, randomJ].transform.localPosition = new Vector3(0f, targetPlace, 0f);
                     // Effectmanager special trail, assign specials to both the random I, random J and youhave to edit the tool bar to show the random effect based on what is the position remaining
 
@@ -484,7 +484,7 @@ typeOfSpecial = 0;
                         EffectManager.PlayMovesLeftTrail(HUDS.moveDisplay.transform.position, GameManager.cubes[randomI, randomJ].transform.position, randomI, randomJ, cubeType, moveNo, typeOfSpecial);
                     }
 
-                    GameManager.cubes[randomI, randomJ].transform.position = temp;
+                    GameManager.cubes[randomI, randomJ].transform.position = cubePosition;
                 }
 
                  });
@@ -685,7 +685,7 @@ typeOfSpecial = 0;
                     }
 
                 // Make it seem like it started from the tool bar's position
-                Vector3 temp = GameManager.cubes[randomI, randomJ].transform.position;
+                Vector3 cubePosition = GameManager.cubes[randomI, randomJ].transform.position;
                 GameManager.cubes[randomI, randomJ].transform.localPosition = new Vector3(0f, targetPlace, 0f);
 
                      // Effectmanager special trail, assign specials to both the random I, random J and youhave to edit the tool bar to show the random effect based on what is the position remaining
@@ -698,7 +698,7 @@ typeOfSpecial = 0;
                     EffectManager.PlayMovesLeftTrail(HUDS.moveDisplay.transform.position, GameManager.cubes[randomI, randomJ].transform.position, randomI, randomJ, cubeType, moveNo, typeOfSpecial);
                 }
 
-                     GameManager.cubes[randomI, randomJ].transform.position = temp;
+                     GameManager.cubes[randomI, randomJ].transform.position = cubePosition;
 
                  });
             if(moveNo >= 4){
