@@ -1444,8 +1444,8 @@ public class InputManager : MonoBehaviour
 						}
 						else if (GameManager.checkingForPick && modalBoosterWindow.boosterLeftScreen)
 						{
-							Vector3 tempTouch = touch.position;
-							tempTouch.z = 0;
+							Vector3 touchPos = touch.position;
+							touchPos.z = 0;
 							
 							float[,] cubeDistances = new float[LevelData.noOfPartitions, LevelData.noOfCubeRows];
 							
@@ -1455,10 +1455,10 @@ public class InputManager : MonoBehaviour
 							{
 								for (int j = 0; j < LevelData.noOfCubeRows; j++)
 								{
-									Vector3 tempCube = Camera.main.WorldToScreenPoint(GameManager.cubes[i, j].transform.position);
-									tempCube.z = 0;
+									Vector3 cubePos = Camera.main.WorldToScreenPoint(GameManager.cubes[i, j].transform.position);
+									cubePos.z = 0;
 									
-									cubeDistances[i, j] = Vector3.Distance(tempTouch, tempCube);
+									cubeDistances[i, j] = Vector3.Distance(touchPos, cubePos);
 									if (i == 0 && j == 0)
 									{
 										minDist = cubeDistances[i, j];
