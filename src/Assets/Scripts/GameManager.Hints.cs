@@ -127,8 +127,8 @@ public partial class GameManager : MonoBehaviour
 				
 					if (matches.Count > 0) {
 						for (int z = 0; z < (int)matches ["matches"].x; z++) {						
-							arg = "match" + z + "Count";						
-							for (int j = 0; j < matches[arg].x; j++) {							
+							countKey = "match" + z + "Count";						
+							for (int j = 0; j < matches[countKey].x; j++) {							
 								if (matches  [("match" + z + System.String.Empty + j)] == new Vector3(checkColumn, w, cubeTypeCheck)) {									
 									isInMatchList = true;
 								}
@@ -148,16 +148,16 @@ public partial class GameManager : MonoBehaviour
 			
 			
 			for (int z = 0; z < (int)matches ["matches"].x; z++) {			
-				arg = "match" + z + "Count";			
-				if (!matches.ContainsKey(arg)) {
+				countKey = "match" + z + "Count";			
+				if (!matches.ContainsKey(countKey)) {
 					continue;
 				}
-				if (matches [arg].x > 2) {					
-					hintCubes = new GameObject[(int)matches [arg].x];
+				if (matches [countKey].x > 2) {					
+					hintCubes = new GameObject[(int)matches [countKey].x];
 					
 					int hintIndex = 0;
 					
-					for (int m = 0; m < (int)matches [arg].x; m++) {
+					for (int m = 0; m < (int)matches [countKey].x; m++) {
 						string str = "match" + z + System.String.Empty + m;
 						int x = (int) matches [str].x;
 						int y = (int)matches [str].y;

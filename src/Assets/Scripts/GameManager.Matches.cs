@@ -168,9 +168,9 @@ public partial class GameManager : MonoBehaviour
                     
                     if (matches.Count > 0) {
                         for (int indx1 = 0; indx1 < (int)matches["matches"].x; indx1++) {
-                            arg = "match" + indx1 + "Count";
+                            countKey = "match" + indx1 + "Count";
                             
-                            for (int indx2=0; indx2 < matches[arg].x; indx2++) {
+                            for (int indx2=0; indx2 < matches[countKey].x; indx2++) {
                                 string matchKey = "match" + indx1 + "" + indx2;
                                 if (matches[matchKey] == new Vector3(i, j, cType)) {
                                     cubePresent = true;
@@ -234,17 +234,17 @@ public partial class GameManager : MonoBehaviour
                 
             }
             
-            arg = "match" + i + "Count";
+            countKey = "match" + i + "Count";
 
-            if (!matches.ContainsKey(arg)) continue;
-            if ((int)matches[arg].x <= 2) continue;
+            if (!matches.ContainsKey(countKey)) continue;
+            if ((int)matches[countKey].x <= 2) continue;
 
             bool bombFormation = false;
             Vector3 matchPosn = Vector3.zero;
 
             int cubeTp = 0;
 
-            for (int j = 0; j < (int)matches[arg].x; j++){
+            for (int j = 0; j < (int)matches[countKey].x; j++){
                 string cubeKey = "match" + i + "" + j;
                 
                 int mindx = (int)matches[cubeKey].x;
@@ -265,23 +265,23 @@ public partial class GameManager : MonoBehaviour
                 
             }
             
-            matchPosn.x /= (int)matches[arg].x;
-            matchPosn.y /= (int)matches[arg].x;
-            matchPosn.z /= (int)matches[arg].x;
+            matchPosn.x /= (int)matches[countKey].x;
+            matchPosn.y /= (int)matches[countKey].x;
+            matchPosn.z /= (int)matches[countKey].x;
 
             int combo = 0;
 
             if (directMatch) {
-                combo = ((int)matches[arg].x - 2) * 100 * (matchComboCount + 1);
+                combo = ((int)matches[countKey].x - 2) * 100 * (matchComboCount + 1);
 
                 if (combo == 0){
-                    combo = ((int)matches[arg].x - 2) * 100;
+                    combo = ((int)matches[countKey].x - 2) * 100;
                 }
             }else{
-                combo = ((int)matches[arg].x - 2) * 60 * (matchComboCount + 1);
+                combo = ((int)matches[countKey].x - 2) * 60 * (matchComboCount + 1);
 
                 if (combo == 0){
-                    combo = ((int)matches[arg].x - 2) * 60;
+                    combo = ((int)matches[countKey].x - 2) * 60;
                 }
             }
 
@@ -291,7 +291,7 @@ public partial class GameManager : MonoBehaviour
             AudioManager.PlayMatchExplosion(matchComboCount - 1);
             EffectManager.PlayScoreEffect(matchPosn, cubeTp, combo + "");
 
-            for (int j = 0; j <= matches[arg].x - 1; j++)
+            for (int j = 0; j <= matches[countKey].x - 1; j++)
             {
 
                 string cubeKey = "match" + i + "" + j;
@@ -413,10 +413,10 @@ public partial class GameManager : MonoBehaviour
                 }
 
 
-                if ((int)matches[arg].x >= 6 && !isMagicBall &&  !isColorSwap && LevelData.magicBallPowerUpEnabled && !jammingTime.itsJammingTime){
-                    GameObject[] tempCubes = new GameObject[(int)matches[arg].x];
+                if ((int)matches[countKey].x >= 6 && !isMagicBall &&  !isColorSwap && LevelData.magicBallPowerUpEnabled && !jammingTime.itsJammingTime){
+                    GameObject[] tempCubes = new GameObject[(int)matches[countKey].x];
                     
-                    for (int k = 0; k <= matches[arg].x - 1; k++) 
+                    for (int k = 0; k <= matches[countKey].x - 1; k++) 
                     {
                         string memberKey = "match" + i + "" + k;
                         int mindx1 = (int) matches[memberKey].x;
@@ -478,15 +478,15 @@ public partial class GameManager : MonoBehaviour
                 }
 
 
-                if ((int) matches[arg].x == 4 && LevelData.bombPowerUpEnabled)
+                if ((int) matches[countKey].x == 4 && LevelData.bombPowerUpEnabled)
                 {
 
                     if (mindx == InputManager.shootedColumn && !bombFormation)
                     {
-                        GameObject[] tempCubes = new GameObject[(int)matches[arg].x];
+                        GameObject[] tempCubes = new GameObject[(int)matches[countKey].x];
 
                         bool updateBomb = false;
-                        for (int k = 0; k <= matches[arg].x - 1; k++)
+                        for (int k = 0; k <= matches[countKey].x - 1; k++)
                         {
                             string memberKey = "match" + i + "" + k;
                             int mindx1 = (int)matches[memberKey].x;
@@ -522,7 +522,7 @@ public partial class GameManager : MonoBehaviour
                         
                         if (!updateBomb)
                         {
-                            for (int k = 0; k <= matches[arg].x - 1; k++)
+                            for (int k = 0; k <= matches[countKey].x - 1; k++)
                             {
                                 string memberKey = "match" + i + "" + k;
                                 int mindx1 = (int)matches[memberKey].x;
@@ -700,10 +700,10 @@ public partial class GameManager : MonoBehaviour
                     }
 
                     if (j == 3 && !bombFormation) {
-                        GameObject[] tempCubes = new GameObject[(int)matches[arg].x];
+                        GameObject[] tempCubes = new GameObject[(int)matches[countKey].x];
 
                         bool updateBomb = false;
-                        for (int k = 0; k <= matches[arg].x - 1; k++)
+                        for (int k = 0; k <= matches[countKey].x - 1; k++)
                         {
                             string memberKey = "match" + i + "" + k;
                             int mindx1 = (int)matches[memberKey].x;
@@ -740,7 +740,7 @@ public partial class GameManager : MonoBehaviour
                         if (!updateBomb)
                         {
 
-                            for (int k = 0; k <= matches[arg].x - 1; k++)
+                            for (int k = 0; k <= matches[countKey].x - 1; k++)
                             {
 
                                 string memberKey = "match" + i + "" + k;
@@ -924,12 +924,12 @@ public partial class GameManager : MonoBehaviour
 
                 }
 
-                if ((int) matches[arg].x == 5 && LevelData.stripesPowerUpEnabled ) {
+                if ((int) matches[countKey].x == 5 && LevelData.stripesPowerUpEnabled ) {
                     if (mindx == InputManager.shootedColumn && !bombFormation) {
-                        GameObject[] tempCubes = new GameObject[(int)matches[arg].x];
+                        GameObject[] tempCubes = new GameObject[(int)matches[countKey].x];
 
                         bool updateStripe = false;
-                        for (int k = 0; k <= matches[arg].x - 1; k++)
+                        for (int k = 0; k <= matches[countKey].x - 1; k++)
                         {
                             string memberKey = "match" + i + "" + k;
                             int mindx1 = (int)matches[memberKey].x;
@@ -965,7 +965,7 @@ public partial class GameManager : MonoBehaviour
 
                         if (!updateStripe)
                         {
-                            for (int k = 0; k <= matches[arg].x - 1; k++)
+                            for (int k = 0; k <= matches[countKey].x - 1; k++)
                             {
                                 string memberKey = "match" + i + "" + k;
                                 int mindx1 = (int)matches[memberKey].x;
@@ -1102,10 +1102,10 @@ public partial class GameManager : MonoBehaviour
                     }
 
                     if (j == 4 && !bombFormation) {
-                        GameObject[] tempCubes = new GameObject[(int)matches[arg].x];
+                        GameObject[] tempCubes = new GameObject[(int)matches[countKey].x];
 
                         bool updateStripe = false;
-                        for (int k = 0; k <= matches[arg].x - 1; k++)
+                        for (int k = 0; k <= matches[countKey].x - 1; k++)
                         {
                             string memberKey = "match" + i + "" + k;
                             int mindx1 = (int)matches[memberKey].x;
@@ -1144,7 +1144,7 @@ public partial class GameManager : MonoBehaviour
 
                         if(!updateStripe)
                         {
-                            for (int k = 0; k <= matches[arg].x - 1; k++)
+                            for (int k = 0; k <= matches[countKey].x - 1; k++)
                             {
 
                                 string memberKey = "match" + i + "" + k;
@@ -1288,7 +1288,7 @@ public partial class GameManager : MonoBehaviour
         }
 
         try{
-            if ((int) matches[arg].x > 2) {
+            if ((int) matches[countKey].x > 2) {
                 EffectManager.wheelShake(0);
             }
         }catch(Exception){}

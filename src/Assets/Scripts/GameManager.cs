@@ -171,7 +171,7 @@ public partial class GameManager : MonoBehaviour {
     private int BEDOnGrid = 0;
     private int BEDOnGridSpawned = 0;
     private Dictionary<string, Vector3> matches = new Dictionary<string, Vector3>();
-    private string arg = string.Empty;
+    private string countKey = string.Empty;
 
     private Vector3 baseNextUpCircularPos = new Vector3(2.9f, 0.71f, 1.31f);
     private Vector3 baseNextUpFlatPos = new Vector3(3.5f, -0.4f, 1.31f);
