@@ -15,8 +15,8 @@ public partial class GameManager : MonoBehaviour
 		for (int i = 0; i < 8; i++)
 		{
 			MAX_CUBE_POOL_INDEX[ i] = LevelData.TOTAL_CUBE_SPACES;
-			MAX_CUBE_POOL_INDEX[ i + 8] = LevelData.TOTAL_CUBE_SPACES / 4;
-			MAX_CUBE_POOL_INDEX[ i + 16] = LevelData.TOTAL_CUBE_SPACES / 4;
+			MAX_CUBE_POOL_INDEX[ i + COLOR1_H_COLOR] = LevelData.TOTAL_CUBE_SPACES / 4;
+			MAX_CUBE_POOL_INDEX[ i + COLOR1_B_COLOR] = LevelData.TOTAL_CUBE_SPACES / 4;
 
 		}
 
@@ -112,14 +112,14 @@ public partial class GameManager : MonoBehaviour
 
 		for (int i = 0; i < LevelData.levelColors.Length; i++)
 		{
-			for (int j = 0; j < MAX_CUBE_POOL_INDEX[LevelData.levelColors[i] + 8]; j++)
+			for (int j = 0; j < MAX_CUBE_POOL_INDEX[LevelData.levelColors[i] + COLOR1_H_COLOR]; j++)
 			{
 				//create our cubes
-				cubePools[LevelData.levelColors[i] + 8, j] = Instantiate(cubePrefabs[ LevelData.levelColors[i] + 8], Vector3.zero, Quaternion.identity) as GameObject;
-				cubePools[LevelData.levelColors[i] + 8, j].name = "COLOR" + LevelData.levelColors[i] + "_H: " + j;
-				cubePools[LevelData.levelColors[i] + 8, j].GetComponent<Cube>().initCube();
+				cubePools[LevelData.levelColors[i] + COLOR1_H_COLOR, j] = Instantiate(cubePrefabs[ LevelData.levelColors[i] + COLOR1_H_COLOR], Vector3.zero, Quaternion.identity) as GameObject;
+				cubePools[LevelData.levelColors[i] + COLOR1_H_COLOR, j].name = "COLOR" + LevelData.levelColors[i] + "_H: " + j;
+				cubePools[LevelData.levelColors[i] + COLOR1_H_COLOR, j].GetComponent<Cube>().initCube();
 
-				cubePools[LevelData.levelColors[i] + 8, j].SetActive(false);
+				cubePools[LevelData.levelColors[i] + COLOR1_H_COLOR, j].SetActive(false);
 			}
 
 		}

@@ -512,25 +512,25 @@ public partial class GameManager : MonoBehaviour
         switch (tp)
         {
             case Cube.Type.Color1:
-                return 0;
+                return COLOR1_COLOR;
             case Cube.Type.Color2:
-                return 1;
+                return COLOR2_COLOR;
             case Cube.Type.Color3:
-                return 2;
+                return COLOR3_COLOR;
             case Cube.Type.Color4:
-                return 3;
+                return COLOR4_COLOR;
             case Cube.Type.Color5:
-                return 4;
+                return COLOR5_COLOR;
             case Cube.Type.Color6:
-                return 5;
+                return COLOR6_COLOR;
             case Cube.Type.Color7:
-                return 6;
+                return COLOR7_COLOR;
             case Cube.Type.Color8:
-                return 7;
+                return COLOR8_COLOR;
             case Cube.Type.Color1_H:
-                return 8;
+                return COLOR1_H_COLOR;
             case Cube.Type.Color2_H:
-                return 9;
+                return COLOR2_H_COLOR;
             case Cube.Type.Color3_H:
                 return COLOR3_H_COLOR;
             case Cube.Type.Color4_H:

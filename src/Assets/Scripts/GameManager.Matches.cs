@@ -1020,7 +1020,7 @@ public partial class GameManager : MonoBehaviour
 
                             nullifyCube(cubes[mindx, jindx]);
 
-                            cubes[mindx, jindx] = makeNewCube(8 + cType);
+                            cubes[mindx, jindx] = makeNewCube(COLOR1_H_COLOR + cType);
 
                             cubes[mindx, jindx].GetComponent<Cube>().x = mindx;
                             cubes[mindx, jindx].GetComponent<Cube>().y = jindx;
@@ -1201,7 +1201,7 @@ public partial class GameManager : MonoBehaviour
 
                             nullifyCube(cubes[mindx, jindx]);
 
-                            cubes[mindx, jindx] = makeNewCube(8 + cType);
+                            cubes[mindx, jindx] = makeNewCube(COLOR1_H_COLOR + cType);
 
                             cubes[mindx, jindx].GetComponent<Cube>().x = mindx;
                             cubes[mindx, jindx].GetComponent<Cube>().y = jindx;

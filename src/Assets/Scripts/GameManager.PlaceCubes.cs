@@ -34,10 +34,10 @@ public partial class GameManager : MonoBehaviour
                 int cubeColor = checkCubeType(cubes[i, j].GetComponent<Cube>().cubeType);
                 cubes[i, j].SetActive(false);
                 nullifyCube(cubes[i, j]);
-                cubes[i, j] = makeNewCube(8 + cubeColor);
+                cubes[i, j] = makeNewCube(COLOR1_H_COLOR + cubeColor);
                 cubes[i, j].GetComponent<Cube>().x = i;
                 cubes[i, j].GetComponent<Cube>().y = j;
-                cubes[i, j].GetComponent<Cube>().cubeType = getCubeType(8 + cubeColor);
+                cubes[i, j].GetComponent<Cube>().cubeType = getCubeType(COLOR1_H_COLOR + cubeColor);
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;
@@ -69,10 +69,10 @@ public partial class GameManager : MonoBehaviour
                 int cubeColor = checkCubeType(cubes[i, j].GetComponent<Cube>().cubeType);
                 cubes[i, j].SetActive(false);
                 nullifyCube(cubes[i, j]);
-                cubes[i, j] = makeNewCube(8 + cubeColor);
+                cubes[i, j] = makeNewCube(COLOR1_H_COLOR + cubeColor);
                 cubes[i, j].GetComponent<Cube>().x = i;
                 cubes[i, j].GetComponent<Cube>().y = j;
-                cubes[i, j].GetComponent<Cube>().cubeType = getCubeType(8 + cubeColor);
+                cubes[i, j].GetComponent<Cube>().cubeType = getCubeType(COLOR1_H_COLOR + cubeColor);
                 cubes[i, j].transform.parent = columns[i].transform;
                 cubes[i, j].transform.position = Vector3.zero;
                 cubes[i, j].transform.rotation = Quaternion.identity;

@@ -168,7 +168,7 @@ public partial class GameManager : MonoBehaviour {
       if (LevelData.levelData[levelDataIndex, 0] == 9) {
         cubes[x, y] = makeNewCube(index);
       } else if (LevelData.levelData[levelDataIndex, 0] == 18) {
-        cubes[x, y] = makeNewCube(index+8);
+        cubes[x, y] = makeNewCube(index + COLOR1_H_COLOR);
       } else if (LevelData.levelData[levelDataIndex, 0] == 27) {
         cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
       }
@@ -188,7 +188,7 @@ public partial class GameManager : MonoBehaviour {
     if (LevelData.levelData[levelDataIndex, 0] == 9) {
       cubes[x, y] = makeNewCube(index);
     } else if (LevelData.levelData[levelDataIndex, 0] == 18) {
-      cubes[x, y] = makeNewCube(index + 8);
+      cubes[x, y] = makeNewCube(index + COLOR1_H_COLOR);
     } else if (LevelData.levelData[levelDataIndex, 0] == 27) {
       cubes[x, y] = makeNewCube(index + COLOR1_B_COLOR);
     }
@@ -279,10 +279,10 @@ public partial class GameManager : MonoBehaviour {
 
     cubes[x, y].SetActive(false);
     nullifyCube(cubes[x, y]);
-    cubes[x, y] = makeNewCube(8 + type);
+    cubes[x, y] = makeNewCube(COLOR1_H_COLOR + type);
     cubes[x, y].GetComponent<Cube>().x = x;
     cubes[x, y].GetComponent<Cube>().y = y;
-    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(8 + type);
+    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(COLOR1_H_COLOR + type);
     cubes[x, y].transform.parent = columns[x].transform;
     cubes[x, y].transform.position = Vector3.zero;
     cubes[x, y].transform.rotation = Quaternion.identity;
@@ -299,10 +299,10 @@ public partial class GameManager : MonoBehaviour {
 
     cubes[x, y].SetActive(false);
     nullifyCube(cubes[x, y]);
-    cubes[x, y] = makeNewCube(16 + type);
+    cubes[x, y] = makeNewCube(COLOR1_B_COLOR + type);
     cubes[x, y].GetComponent<Cube>().x = x;
     cubes[x, y].GetComponent<Cube>().y = y;
-    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(16 + type);
+    cubes[x, y].GetComponent<Cube>().cubeType = getCubeType(COLOR1_B_COLOR + type);
     cubes[x, y].transform.parent = columns[x].transform;
     cubes[x, y].transform.position = Vector3.zero;
     cubes[x, y].transform.rotation = Quaternion.identity;

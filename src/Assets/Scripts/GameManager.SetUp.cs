@@ -83,35 +83,35 @@ public partial class GameManager : MonoBehaviour{
 						randomColor = LevelData.levelColors[randomColor];
 						if (LevelData.levelData[dataIndex, 0] == 1)
 						{
-							cubes[column, row] = makeNewCube(0);
+							cubes[column, row] = makeNewCube(COLOR1_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 2)
 						{
-							cubes[column, row] = makeNewCube(1);
+							cubes[column, row] = makeNewCube(COLOR2_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 3)
 						{
-							cubes[column, row] = makeNewCube(2);
+							cubes[column, row] = makeNewCube(COLOR3_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 4)
 						{
-							cubes[column, row] = makeNewCube(3);
+							cubes[column, row] = makeNewCube(COLOR4_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 5)
 						{
-							cubes[column, row] = makeNewCube(4);
+							cubes[column, row] = makeNewCube(COLOR5_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 6)
 						{
-							cubes[column, row] = makeNewCube(5);
+							cubes[column, row] = makeNewCube(COLOR6_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 7)
 						{
-							cubes[column, row] = makeNewCube(6);
+							cubes[column, row] = makeNewCube(COLOR7_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 8)
 						{
-							cubes[column, row] = makeNewCube(7);
+							cubes[column, row] = makeNewCube(COLOR8_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 9)
 						{
@@ -119,11 +119,11 @@ public partial class GameManager : MonoBehaviour{
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 10)
 						{
-							cubes[column, row] = makeNewCube(8);
+							cubes[column, row] = makeNewCube(COLOR1_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 11)
 						{
-							cubes[column, row] = makeNewCube(9);
+							cubes[column, row] = makeNewCube(COLOR2_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 12)
 						{
@@ -151,7 +151,7 @@ public partial class GameManager : MonoBehaviour{
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 18)
 						{
-							cubes[column, row] = makeNewCube(randomColor + 8);
+							cubes[column, row] = makeNewCube(randomColor + COLOR1_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 19)
 						{
@@ -391,35 +391,35 @@ public partial class GameManager : MonoBehaviour{
 						randomColor = LevelData.levelColors[randomColor];
 						if (LevelData.levelData[dataIndex, 0] == 1)
 						{
-							cubes[column, row] = makeNewCube(0);
+							cubes[column, row] = makeNewCube(COLOR1_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 2)
 						{
-							cubes[column, row] = makeNewCube(1);
+							cubes[column, row] = makeNewCube(COLOR2_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 3)
 						{
-							cubes[column, row] = makeNewCube(2);
+							cubes[column, row] = makeNewCube(COLOR3_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 4)
 						{
-							cubes[column, row] = makeNewCube(3);
+							cubes[column, row] = makeNewCube(COLOR4_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 5)
 						{
-							cubes[column, row] = makeNewCube(4);
+							cubes[column, row] = makeNewCube(COLOR5_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 6)
 						{
-							cubes[column, row] = makeNewCube(5);
+							cubes[column, row] = makeNewCube(COLOR6_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 7)
 						{
-							cubes[column, row] = makeNewCube(6);
+							cubes[column, row] = makeNewCube(COLOR7_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 8)
 						{
-							cubes[column, row] = makeNewCube(7);
+							cubes[column, row] = makeNewCube(COLOR8_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 9)
 						{
@@ -427,11 +427,11 @@ public partial class GameManager : MonoBehaviour{
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 10)
 						{
-							cubes[column, row] = makeNewCube(8);
+							cubes[column, row] = makeNewCube(COLOR1_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 11)
 						{
-							cubes[column, row] = makeNewCube(9);
+							cubes[column, row] = makeNewCube(COLOR2_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 12)
 						{
@@ -459,7 +459,7 @@ public partial class GameManager : MonoBehaviour{
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 18)
 						{
-							cubes[column, row] = makeNewCube(randomColor + 8);
+							cubes[column, row] = makeNewCube(randomColor + COLOR1_H_COLOR);
 						}
 						else if (LevelData.levelData[dataIndex, 0] == 19)
 						{
