@@ -26,14 +26,14 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 float TimeDelay = 0;
-                float delayPerRow = 0;
+                float columnDelay = 0;
                 if (Math.Abs(columnOnTop - i) <= LevelData.noOfPartitions / 4)
                 {
-                    delayPerRow = 0.1f * Math.Abs((columnOnTop - i));
+                    columnDelay = 0.1f * Math.Abs((columnOnTop - i));
                 }
                 else
                 {
-                    delayPerRow = 0.1f * LevelData.noOfPartitions / 4f;
+                    columnDelay = 0.1f * LevelData.noOfPartitions / 4f;
                 }
 
                 if (destroyingRow)
@@ -42,7 +42,7 @@ public partial class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    TimeDelay = delayPerRow + delayTime;
+                    TimeDelay = columnDelay + delayTime;
                 }
 
                 if (rowDestroyed)
@@ -656,7 +656,6 @@ public partial class GameManager : MonoBehaviour
 
     private void stopHintsScaling(GameObject obj)
     {
-        Vector3 originalScale = obj.transform.localScale;
         LeanTween.cancel(obj);
     }
 }

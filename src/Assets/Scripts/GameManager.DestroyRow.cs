@@ -45,13 +45,13 @@ public partial class GameManager : MonoBehaviour {
         }
         int xIndex = 0;
         // Variable to check start of explosion
-        int max = 1;
+        int distance = 1;
         // Variable to check when wave ends reaching the middle
         for (int i = 0; i <= (LevelData.noOfPartitions / 2); i++) {
             // Tween implementation
             LeanTween.value(cubes[x, y], 1f, 9f, .0f).setDelay(.099f * i).setEase(LeanTweenType.easeInOutQuad).setOnComplete(() => {
                 // check if it has not reached mid point
-                if (max < LevelData.noOfPartitions / 2) {
+                if (distance < LevelData.noOfPartitions / 2) {
                     // Explosion check for the cube at x
                     if (cubes[x, y] != null) {
                         // check the type
@@ -99,8 +99,8 @@ public partial class GameManager : MonoBehaviour {
                     else {
                         EffectManager.PlayMatchExplosion(x, y, checkCubeType(exploderCubeType));
                     }
-                    // Bomb explosion check for cubes at x - max from the row
-                    xIndex = x - max;
+                    // Bomb explosion check for cubes at x - distance from the row
+                    xIndex = x - distance;
                     // check xIndex is out of bounds
                     if (xIndex < 0)
                         xIndex = LevelData.noOfPartitions + xIndex;
@@ -171,8 +171,8 @@ public partial class GameManager : MonoBehaviour {
                     else {
                         EffectManager.PlayMatchExplosion(xIndex, y, checkCubeType(exploderCubeType));
                     }
-                    // Bomb explosion check for cubes at x + max from the row
-                    xIndex = x + max;
+                    // Bomb explosion check for cubes at x + distance from the row
+                    xIndex = x + distance;
                     // check xIndex is out of bounds
                     if (xIndex > LevelData.noOfPartitions - 1)
                         xIndex = xIndex - LevelData.noOfPartitions;
@@ -244,9 +244,9 @@ public partial class GameManager : MonoBehaviour {
                     }
                 }
                 // If the wave ends exactly at the middle
-                else if (max == LevelData.noOfPartitions / 2) {
-                    // destroy cubes at x + max
-                    xIndex = x + max;
+                else if (distance == LevelData.noOfPartitions / 2) {
+                    // destroy cubes at x + distance
+                    xIndex = x + distance;
                     // check x index validiy
                     if (xIndex > LevelData.noOfPartitions - 1)
                         xIndex = xIndex - LevelData.noOfPartitions;
@@ -317,8 +317,8 @@ public partial class GameManager : MonoBehaviour {
                     }
                     // if the row is odd destroy one more cube at the center
                     if (LevelData.noOfPartitions % 2 != 0) {
-                        // destroy cubes at x - max index 
-                        xIndex = x - max;
+                        // destroy cubes at x - distance index 
+                        xIndex = x - distance;
                         // validation
                         if (xIndex < 0)
                             xIndex = LevelData.noOfPartitions + xIndex;
@@ -389,8 +389,8 @@ public partial class GameManager : MonoBehaviour {
                         }
                     }
                 }
-                // increase max by 1
-                max++;
+                // increase distance by 1
+                distance++;
             });
         }
         // wait for the explosion delay to end and destroy the cubes

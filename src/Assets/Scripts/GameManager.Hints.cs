@@ -12,17 +12,15 @@ public partial class GameManager : MonoBehaviour
 		int matchDataIndex = 1;
 
 		for (int i = 0; i < LevelData.noOfPartitions; i++) {
-			int colNum = columnOnTop + matchDataIndex - i;
+			int pickFromCol = columnOnTop + matchDataIndex - i;
 			
-			if (colNum >= LevelData.noOfPartitions) {
-				colNum -= LevelData.noOfPartitions;
+			if (pickFromCol >= LevelData.noOfPartitions) {
+				pickFromCol -= LevelData.noOfPartitions;
 			}
-			if (colNum < 0) {
-				colNum += LevelData.noOfPartitions;
+			if (pickFromCol < 0) {
+				pickFromCol += LevelData.noOfPartitions;
 			}
 			
-			int pickFromCol = colNum;
-
 			if(LevelData.rowLockingOn && rowLocked[pickFromCol])
 				continue;//if  row is locked this shud be ignored
 

@@ -217,7 +217,7 @@ public partial class GameManager : MonoBehaviour {
     for (int x = 0; x < LevelData.noOfPartitions; x++) {
       for (int y = 0; y < LevelData.noOfRows; y++) {
         if (cubes[x, y] != null) {
-          int typeInterval = checkCubeType(cubes[x, y].GetComponent<Cube>().cubeType);
+          int cubeColor = checkCubeType(cubes[x, y].GetComponent<Cube>().cubeType);
           if (cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible
             || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker
             || cubes[x, y].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator
@@ -231,30 +231,30 @@ public partial class GameManager : MonoBehaviour {
           //Check right
           if (x == 0) {
             if (cubes[LevelData.noOfPartitions - 1, y] != null)
-              if (checkCubeType(cubes[LevelData.noOfPartitions - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[LevelData.noOfPartitions - 1, y].GetComponent<Cube>().cubeType) == cubeColor)
                 matchesFound++;
           } else {
             if (cubes[x - 1, y] != null)
-              if (checkCubeType(cubes[x - 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[x - 1, y].GetComponent<Cube>().cubeType) == cubeColor)
                 matchesFound++;
           }
           //Check left
           if (x == LevelData.noOfPartitions - 1) {
             if (cubes[0, y] != null)
-              if (checkCubeType(cubes[0, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[0, y].GetComponent<Cube>().cubeType) == cubeColor)
                 matchesFound++;
           } else {
             if (cubes[x + 1, y] != null)
-              if (checkCubeType(cubes[x + 1, y].GetComponent<Cube>().cubeType) == typeInterval)
+              if (checkCubeType(cubes[x + 1, y].GetComponent<Cube>().cubeType) == cubeColor)
                 matchesFound++;
           }
           //Check down
           if (y != 0 && cubes[x, y - 1] != null)
-            if (checkCubeType(cubes[x, y - 1].GetComponent<Cube>().cubeType) == typeInterval)
+            if (checkCubeType(cubes[x, y - 1].GetComponent<Cube>().cubeType) == cubeColor)
               matchesFound++;
           //Check up 
           if (y != LevelData.noOfRows - 1 && cubes[x, y + 1] != null)
-            if (checkCubeType(cubes[x, y + 1].GetComponent<Cube>().cubeType) == typeInterval)
+            if (checkCubeType(cubes[x, y + 1].GetComponent<Cube>().cubeType) == cubeColor)
               matchesFound++;
           if (matchesFound > 1)
             return true;

@@ -225,9 +225,9 @@ public partial class GameManager : MonoBehaviour
 				LeanTween.delayedCall (1f, delegate() {
 					TutorialCanvas.getInstance ().level2TutorialObj.hideCurrentMove ();
 					TutorialCanvas.getInstance ().level2TutorialObj.showNextMove ();
-					Transform transform = GameObject.Find ("2_1").gameObject.transform;
-					GameManager.zoomOutIcon.gameObject.transform.SetParent (transform, true);
-					GameManager.getInstance ().zoomOutTutObj.gameObject.transform.SetParent (transform, true);
+					Transform tutorialStep = GameObject.Find ("2_1").gameObject.transform;
+					GameManager.zoomOutIcon.gameObject.transform.SetParent (tutorialStep, true);
+					GameManager.getInstance ().zoomOutTutObj.gameObject.transform.SetParent (tutorialStep, true);
 					GameManager.getInstance ().zoomOutTutObj.gameObject.SetActive (true);
 					GameManager.zoomOutIcon.GetComponent<pulseScript> ().startPulsing ();
 					InputManager.canShoot = false;
