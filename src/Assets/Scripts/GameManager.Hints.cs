@@ -137,7 +137,7 @@ public partial class GameManager : MonoBehaviour
 					if (isInMatchList == false) {						
 						checkAll = 0;
 						checkVal = 0;	
-						matchIndex2 = 0;
+						matchSize = 0;
 						
 						checkMatch(checkColumn, w, 0, 3);					
 					}

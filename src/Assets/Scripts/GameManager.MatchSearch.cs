@@ -156,15 +156,15 @@ public partial class GameManager : MonoBehaviour {
         if (checkVal == checkAll) {
             checkVal = 0;
             checkAll = 0;
-            if (matchIndex2 > 2) {
-                matches["matches"] = new Vector2(matchIndex1 + 1, 0);
-                matches["match" + matchIndex1 + "Count"] = new Vector2(matchIndex2, 0);
-                matchIndex1++;
+            if (matchSize > 2) {
+                matches["matches"] = new Vector2(matchIndex + 1, 0);
+                matches["match" + matchIndex + "Count"] = new Vector2(matchSize, 0);
+                matchIndex++;
             } else {
-                matches["matches"] = new Vector2(matchIndex1, 0);
-                matches["match" + matchIndex1 + "Count"] = new Vector2(0, 0);
+                matches["matches"] = new Vector2(matchIndex, 0);
+                matches["match" + matchIndex + "Count"] = new Vector2(0, 0);
             }
-            matchIndex2 = 0;
+            matchSize = 0;
         }
     }
     void checkCatacyslmicMatch(int i, int j) {
@@ -206,9 +206,9 @@ public partial class GameManager : MonoBehaviour {
     }
     bool addToMatch(Vector3 newVect) {
         bool isNew = true;
-        if (matchIndex2 > 0) {
-            for (int i = 0; i < matchIndex2; i++) {
-                if (matches["match" + matchIndex1 + string.Empty + i] == newVect) {
+        if (matchSize > 0) {
+            for (int i = 0; i < matchSize; i++) {
+                if (matches["match" + matchIndex + string.Empty + i] == newVect) {
                     isNew = false;
                 }
             }
@@ -216,10 +216,10 @@ public partial class GameManager : MonoBehaviour {
 
         if (isNew) {
 
-            matches["matches"] = new Vector3((matchIndex1 + 1), 0, 0);
-            matches["match" + matchIndex1 + "Count"] = new Vector3((matchIndex2 + 1), 0, 0);
-            matches["match" + matchIndex1 + string.Empty + matchIndex2] = newVect;
-            matchIndex2++;
+            matches["matches"] = new Vector3((matchIndex + 1), 0, 0);
+            matches["match" + matchIndex + "Count"] = new Vector3((matchSize + 1), 0, 0);
+            matches["match" + matchIndex + string.Empty + matchSize] = newVect;
+            matchSize++;
         }
         return isNew;
     }

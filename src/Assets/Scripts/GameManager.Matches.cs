@@ -16,8 +16,8 @@ public partial class GameManager : MonoBehaviour
         blasting = false;
         blastingInViewZone = true;
 
-        matchIndex1 = 0;
-        matchIndex2 = 0;
+        matchIndex = 0;
+        matchSize = 0;
 
         removeHints();
 
@@ -182,7 +182,7 @@ public partial class GameManager : MonoBehaviour
                     if (!cubePresent) {
                         checkAll = 0;
                         checkVal = 0;
-                        matchIndex2 = 0;
+                        matchSize = 0;
                         checkMatch(i, j, 0, 3);
                     }
                 }

@@ -130,8 +130,8 @@ public partial class GameManager : MonoBehaviour {
 
     GameObject[] partitions;
 
-    int matchIndex1;
-    int matchIndex2;
+    int matchIndex;
+    int matchSize;
     int checkAll;
     int checkVal;
     int matchComboCount;
