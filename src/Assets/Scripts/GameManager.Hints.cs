@@ -12,17 +12,15 @@ public partial class GameManager : MonoBehaviour
 		int matchDataIndex = 1;
 
 		for (int i = 0; i < LevelData.noOfPartitions; i++) {
-			int colNum = columnOnTop + matchDataIndex - i;
+			int pickFromCol = columnOnTop + matchDataIndex - i;
 			
-			if (colNum >= LevelData.noOfPartitions) {
-				colNum -= LevelData.noOfPartitions;
+			if (pickFromCol >= LevelData.noOfPartitions) {
+				pickFromCol -= LevelData.noOfPartitions;
 			}
-			if (colNum < 0) {
-				colNum += LevelData.noOfPartitions;
+			if (pickFromCol < 0) {
+				pickFromCol += LevelData.noOfPartitions;
 			}
 			
-			int pickFromCol = colNum;
-
 			if(LevelData.rowLockingOn && rowLocked[pickFromCol])
 				continue;//if  row is locked this shud be ignored
 
@@ -127,8 +125,8 @@ public partial class GameManager : MonoBehaviour
 				
 					if (matches.Count > 0) {
 						for (int z = 0; z < (int)matches ["matches"].x; z++) {						
-							arg = "match" + z + "Count";						
-							for (int j = 0; j < matches[arg].x; j++) {							
+							countKey = "match" + z + "Count";						
+							for (int j = 0; j < matches[countKey].x; j++) {							
 								if (matches  [("match" + z + System.String.Empty + j)] == new Vector3(checkColumn, w, cubeTypeCheck)) {									
 									isInMatchList = true;
 								}
@@ -139,7 +137,7 @@ public partial class GameManager : MonoBehaviour
 					if (isInMatchList == false) {						
 						checkAll = 0;
 						checkVal = 0;	
-						matchIndex2 = 0;
+						matchSize = 0;
 						
 						checkMatch(checkColumn, w, 0, 3);					
 					}
@@ -148,16 +146,16 @@ public partial class GameManager : MonoBehaviour
 			
 			
 			for (int z = 0; z < (int)matches ["matches"].x; z++) {			
-				arg = "match" + z + "Count";			
-				if (!matches.ContainsKey(arg)) {
+				countKey = "match" + z + "Count";			
+				if (!matches.ContainsKey(countKey)) {
 					continue;
 				}
-				if (matches [arg].x > 2) {					
-					hintCubes = new GameObject[(int)matches [arg].x];
+				if (matches [countKey].x > 2) {					
+					hintCubes = new GameObject[(int)matches [countKey].x];
 					
 					int hintIndex = 0;
 					
-					for (int m = 0; m < (int)matches [arg].x; m++) {
+					for (int m = 0; m < (int)matches [countKey].x; m++) {
 						string str = "match" + z + System.String.Empty + m;
 						int x = (int) matches [str].x;
 						int y = (int)matches [str].y;
