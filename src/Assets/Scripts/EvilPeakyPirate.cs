@@ -163,10 +163,10 @@ public class EvilPeakyPirate : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel(gameObject);
-		Vector3 _localPosition = GameManager.isZoomedOutMode ? modalPositionZoomedOut : modalPosition;
-		Vector3 _localScale = GameManager.isZoomedOutMode ? modalScaleZoomedOut : modalScale;
-		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
-		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
+		Vector3 currentModalPosition = GameManager.isZoomedOutMode ? modalPositionZoomedOut : modalPosition;
+		Vector3 currentModalScale = GameManager.isZoomedOutMode ? modalScaleZoomedOut : modalScale;
+		LeanTween.moveLocal(gameObject, currentModalPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
+		LeanTween.scale(gameObject, currentModalScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
 
 	public void goBackToActive() {
@@ -174,10 +174,10 @@ public class EvilPeakyPirate : MonoBehaviour {
 			return;
 		}
 		LeanTween.cancel(gameObject);
-		Vector3 _localPosition = GameManager.isZoomedOutMode ? activeZoomedOutPosition : activePosition;
-		Vector3 _localScale = GameManager.isZoomedOutMode ? activeZoomedOutScale : activeScale;
-		LeanTween.moveLocal(gameObject, _localPosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
-		LeanTween.scale(gameObject, _localScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
+		Vector3 currentActivePosition = GameManager.isZoomedOutMode ? activeZoomedOutPosition : activePosition;
+		Vector3 currentActiveScale = GameManager.isZoomedOutMode ? activeZoomedOutScale : activeScale;
+		LeanTween.moveLocal(gameObject, currentActivePosition, 1.0f).setEase(LeanTweenType.easeInOutQuad);
+		LeanTween.scale(gameObject, currentActiveScale, 1.0f).setEase(LeanTweenType.easeInOutQuad);
 	}
 
 	public void animateEvilBlockHead() {
