@@ -434,19 +434,18 @@ public class ModalBooster : MonoBehaviour {
 					int iIndex = i;
 					int jIndex = j;
 					LeanTween.delayedCall (0.5f, () => {
-						float yVal = jIndex;
 						float yPos = 0;
 
 						float scaleVal = 0;
 						if (LevelData.gameMode == 0) {
-							yPos = (GameManager.defaultPosition) + yVal * GameManager.incrPosition + GameManager.getIncrementPos ((int)yVal);
+							yPos = (GameManager.defaultPosition) + jIndex * GameManager.incrPosition + GameManager.getIncrementPos (jIndex);
 
 
 
-							scaleVal = GameManager.defaultScale + yVal * GameManager.incrementScale;
+							scaleVal = GameManager.defaultScale + jIndex * GameManager.incrementScale;
 						} else if (LevelData.gameMode == 1) {
 							scaleVal = GameManager.defaultScale;
-							yPos = GameManager.defaultPositionY + (yVal * GameManager.incrPositionY);
+							yPos = GameManager.defaultPositionY + (jIndex * GameManager.incrPositionY);
 
 
 						}
