@@ -282,11 +282,11 @@ public class LevelEndDefeat : MonoBehaviour {
         hideRetryBox();
         LeanTween.moveLocal(levelEndScreen.gameObject, new Vector3(0, -600, 0), 0.2f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>
         {
-            int tempLevelNo = LevelData.levelNo;
+            int currentLevel = LevelData.levelNo;
             
-            StartScript.nextLevelToLoad = tempLevelNo;
+            StartScript.nextLevelToLoad = currentLevel;
             LevelData.resetLevelData();
-            LevelData.readLevel(tempLevelNo);
+            LevelData.readLevel(currentLevel);
             LeanTween.alpha(backLay, 0.0f, 0.1f);
             EffectManager.UnloadGameEffects();
             LeanTween.delayedCall(0.2f, () =>
@@ -392,21 +392,22 @@ public class LevelEndDefeat : MonoBehaviour {
 
     string reasonsText() {
         string reasonMessage = "";
-        if (LevelData.levelNo == 20 || LevelData.levelNo == 40 || LevelData.levelNo == 60 || LevelData.levelNo == 80 || LevelData.levelNo == 100 || LevelData.levelNo == 120) {
-            if (LevelData.levelNo == 20) {
+        if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL || LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL ||
+            LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL || LevelData.levelNo == GameManager.FROWN_CLOWN_BOSS_LEVEL || LevelData.levelNo == GameManager.CHUBBY_CHIEF_BOSS_LEVEL) {
+            if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL) {
                 elementsImg.SetActive(false);
                 reasonMessage = ScriptLocalization.LostToCptButtons;
 
             }
-            else if (LevelData.levelNo == 40) {
+            else if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL) {
                 elementsImg.SetActive(false);
                 reasonMessage = ScriptLocalization.LostToNeedles;
             }
-            else if (LevelData.levelNo == 60) {
+            else if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL) {
                 elementsImg.SetActive(false);
                 reasonMessage = ScriptLocalization.LostToReaper;
             }
-            else if (LevelData.levelNo == 80) {
+            else if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL) {
                 elementsImg.SetActive(false);
                 reasonMessage = ScriptLocalization.LostToKingPin;
             }

@@ -58,7 +58,7 @@ public class LevelEndVictory : MonoBehaviour {
         StartScript.FTUE_LOG(Plugin.GAME_WON);
         Monetization.shownPowerUpOnce = false;
 
-        if (LevelData.levelNo == 20 || LevelData.levelNo == 40 || LevelData.levelNo == 60 || LevelData.levelNo == 80)
+        if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL || LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL || LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL || LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL)
         {
 
 
@@ -572,7 +572,7 @@ public class LevelEndVictory : MonoBehaviour {
             }
             else
             {
-                if (LevelData.levelNo == 20)
+                if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL)
                 {
                     if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss2") == 0)
                     {
@@ -584,7 +584,7 @@ public class LevelEndVictory : MonoBehaviour {
                     }
 
                 }
-                if (LevelData.levelNo == 40)
+                if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL)
                 {
                     if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss3") == 0)
                     {
@@ -595,7 +595,7 @@ public class LevelEndVictory : MonoBehaviour {
                         EvilSillySpool.getInstance().goOutOfScreen();
                     }
                 }
-                if (LevelData.levelNo == 60)
+                if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL)
                 {
                     if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss4") == 0)
                     {
@@ -606,7 +606,7 @@ public class LevelEndVictory : MonoBehaviour {
                         EvilWickedWoody.getInstance().goOutOfScreen();
                     }
                 }
-                if (LevelData.levelNo == 80)
+                if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL)
                 {                    
                     EvilKingPin.getInstance().goOutOfScreen();
                 }
@@ -616,19 +616,19 @@ public class LevelEndVictory : MonoBehaviour {
                     onlyAnimateCloseLevelEndVictory();
 
                     newlevelmapScript.getInstace().inGameMapAnim(LevelData.levelNo,LevelData.levelNo,true,true,2);
-                    if (LevelData.levelNo == 20)
+                    if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL)
                     {
                         EvilPeakyPirate.getInstance().hideMe();
                     }
-                    if (LevelData.levelNo == 40)
+                    if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL)
                     {
                         EvilSillySpool.getInstance().goOutOfScreen();
                     }
-                    if (LevelData.levelNo == 60)
+                    if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL)
                     {
                         EvilWickedWoody.getInstance().hideMe();
                     }
-                    if (LevelData.levelNo == 80)
+                    if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL)
                     {
                         EvilKingPin.getInstance().hideMe();
                     }
@@ -755,15 +755,15 @@ public class LevelEndVictory : MonoBehaviour {
             {
                 bool boolToLoadMap = false;
 
-                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss2") == 0 && LevelData.levelNo == 20)
+                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss2") == 0 && LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL)
                 {
                     boolToLoadMap = true;
                 }
-                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss3") == 0 && LevelData.levelNo == 40)
+                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss3") == 0 && LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL)
                 {
                     boolToLoadMap = true;
                 }
-                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss4") == 0 && LevelData.levelNo == 60)
+                if (PlayerPrefs.GetInt("ForceBossOnMenuDoneBoss4") == 0 && LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL)
                 {
                     boolToLoadMap = true;
                 }
@@ -779,19 +779,19 @@ public class LevelEndVictory : MonoBehaviour {
                     ZipsackInGame.getInstance().hideMe();
                     onlyAnimateCloseLevelEndVictory();
                     newlevelmapScript.getInstace().inGameMapAnim(LevelData.levelNo, LevelData.levelNo, true, true,2);
-                    if (LevelData.levelNo == 20)
+                    if (LevelData.levelNo == GameManager.PEAKY_PIRATE_BOSS_LEVEL)
                     {
                         EvilPeakyPirate.getInstance().hideMe();
                     }
-                    if (LevelData.levelNo == 40)
+                    if (LevelData.levelNo == GameManager.SILLY_SPOOL_BOSS_LEVEL)
                     {
                         EvilSillySpool.getInstance().goOutOfScreen();
                     }
-                    if (LevelData.levelNo == 60)
+                    if (LevelData.levelNo == GameManager.WICKED_WOODY_BOSS_LEVEL)
                     {
                         EvilWickedWoody.getInstance().hideMe();
                     }
-                    if (LevelData.levelNo == 80)
+                    if (LevelData.levelNo == GameManager.KING_PIN_BOSS_LEVEL)
                     {
                         EvilKingPin.getInstance().hideMe();
                     }
