@@ -387,19 +387,19 @@ public class ModalBooster : MonoBehaviour {
 			});
 
 			PlayerPrefs.SetInt ("PowerUpUsed", 1);
-			for (int y = LevelData.noOfPartitions-1; y >= 0; y--) {
-				int randCol = UnityEngine.Random.Range (0, y + 1);
-				for (int x = LevelData.noOfCubeRows-1 ; x >= 0; x--) {
-					int randCube = UnityEngine.Random.Range (0, x + 1);
-					GameObject temp = GameManager.cubes [y, x];
-					if(GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Invisible ||
-						GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker ||
-					   GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator ||
-					   GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.Concrete ||
-						GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.BED1 ||
-					GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.BED2 ||
-					GameManager.cubes[y,x].GetComponent<Cube>().cubeType == Cube.Type.BED3 ||
-					GameManager.cubes[y, x].GetComponent<Cube> ().isCaged) {
+			for (int i = LevelData.noOfPartitions-1; i >= 0; i--) {
+				int randCol = UnityEngine.Random.Range (0, i + 1);
+				for (int j = LevelData.noOfCubeRows-1 ; j >= 0; j--) {
+					int randCube = UnityEngine.Random.Range (0, j + 1);
+					GameObject temp = GameManager.cubes [i, j];
+					if(GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.Invisible ||
+						GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Blocker ||
+					   GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.Invisible_Seperator ||
+					   GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.Concrete ||
+						GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.BED1 ||
+					GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.BED2 ||
+					GameManager.cubes[i,j].GetComponent<Cube>().cubeType == Cube.Type.BED3 ||
+					GameManager.cubes[i, j].GetComponent<Cube> ().isCaged) {
 						continue;
 					}
 					if(GameManager.cubes[randCol,randCube].GetComponent<Cube>().cubeType == Cube.Type.Invisible ||
@@ -412,16 +412,16 @@ public class ModalBooster : MonoBehaviour {
 						GameManager.cubes[randCol, randCube].GetComponent<Cube> ().isCaged) {
 						continue;
 					}
-					GameManager.cubes [y, x] = GameManager.cubes [randCol, randCube];
+					GameManager.cubes [i, j] = GameManager.cubes [randCol, randCube];
 					GameManager.cubes [randCol, randCube] = temp;
 
 				}
 			}
-			for (int y = 0; y < LevelData.noOfPartitions; y++) {
-				for (int x = 0; x < LevelData.noOfCubeRows; x++) {
-					GameManager.cubes [y, x].GetComponent<Cube> ().x = y;
-					GameManager.cubes [y, x].GetComponent<Cube> ().y = x;
-					GameManager.cubes [y, x].transform.parent = GameManager.columns [y].transform;
+			for (int i = 0; i < LevelData.noOfPartitions; i++) {
+				for (int j = 0; j < LevelData.noOfCubeRows; j++) {
+					GameManager.cubes [i, j].GetComponent<Cube> ().x = i;
+					GameManager.cubes [i, j].GetComponent<Cube> ().y = j;
+					GameManager.cubes [i, j].transform.parent = GameManager.columns [i].transform;
 
 
 
